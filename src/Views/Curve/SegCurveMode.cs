@@ -1,0 +1,13 @@
+namespace TELLEVIK.Views.Curve
+{
+    /// <summary>
+    /// Drawing styles for section curves.
+    /// </summary>
+    public enum SegCurveMode
+    {
+        Curve,
+        Normal,
+        Line,
+        Gray
+    }
+}
