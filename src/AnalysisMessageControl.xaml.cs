@@ -1,6 +1,5 @@
 using TELLEVIK.Controller;
 using TELLEVIK.Models.FileFormat.Analysis;
-using TELLEVIK.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using TELLEVIK.Models;
 using TELLEVIK.Models.FileFormat;
 using TELLEVIK.Models.FileFormat.Analysis;
-using TELLEVIK.Models.FileFormat.SideBarFiles;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -31,6 +31,8 @@ namespace TELLEVIK
 
         public App()
         {
+            // The data files are GB2312 text, an encoding .NET provides only once registered.
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             DispatcherUnhandledException += new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
         }
         protected override void OnStartup(StartupEventArgs e)

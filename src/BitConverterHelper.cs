@@ -5,8 +5,6 @@ using System.Linq;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Windows.Media.Effects;
-using Aspose.Words;
-using Aspose.Cells;
 
 
 namespace TELLEVIK

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using TELLEVIK.Framework;
 using TELLEVIK.Models;
 using TELLEVIK.Models.FileFormat;
 using System.Collections.ObjectModel;

@@ -2,9 +2,6 @@ using log4net;
 using TELLEVIK.Models;
 using System.Windows;
 using System.Windows.Controls;
-using TELLEVIK.Framework;
-using TELLEVIK.DB;
-using TELLEVIK.CalculateWay;
 using TELLEVIK.Tools;
 
 namespace TELLEVIK

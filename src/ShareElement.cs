@@ -679,22 +679,22 @@ namespace TELLEVIK
         }
         /// <summary>
         /// 是数字
-        /// isGreaterThanZero - 大于 0，isContainsDecimalPoint - 包含小数点
+        /// isContainZero - 非负（0 及以上），isFloat - 包含小数点
         /// </summary>
         /// <param name="strInputTxt"></param>
-        /// <param name="isGreaterThanZero">大于0</param>
-        /// <param name="isContainsDecimalPoint">包含小数</param>
+        /// <param name="isContainZero">非负</param>
+        /// <param name="isFloat">包含小数</param>
         /// <returns></returns>
-        public static bool IsNumber(string strInputTxt,bool isGreaterThanZero ,bool isContainsDecimalPoint)
+        public static bool IsNumber(string strInputTxt,bool isContainZero ,bool isFloat)
         {
-            // The last option set wins: when isContainsDecimalPoint is false, only unsigned
-            // integers match, whatever isGreaterThanZero says. A blank string returns false.
+            // The last option set wins: when isFloat is false, only unsigned
+            // integers match, whatever isContainZero says. A blank string returns false.
             string strNumber = @"^-?\d*\.?\d+$";
-            if(isGreaterThanZero)
+            if(isContainZero)
             {
                 strNumber = @"^\d*\.?\d+$";
             }
-            if(!isContainsDecimalPoint)
+            if(!isFloat)
             {
                 strNumber = @"^[0-9]\d*$";
             }

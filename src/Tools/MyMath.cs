@@ -1,13 +1,12 @@
 using TELLEVIK.Models;
 using TELLEVIK.Models.FileFormat;
-using TELLEVIK.ViewModels;
 using TELLEVIK.Views.Curve;
 using System;
 using System.Windows;
 
 namespace TELLEVIK.Tools
 {
-    public class MyMath
+    public static class MyMath
     {
         /// <summary>
         /// Tolerance used by every comparison below: values closer than 1e-5 count as equal,
@@ -21,14 +20,14 @@ namespace TELLEVIK.Tools
         {
             return Math.Abs(d1 - d2) < PEPS2;
         }
-        public static bool Equal(float f1, float f2)
+        public static bool Equal(this float f1, float f2)
         {
             return Math.Abs(f1 - f2) < PEPS2;
         }
         /// <summary>
         /// 判断f1是否小于等于f2
         /// </summary>
-        public static bool LessThanEqual(float f1, float f2)
+        public static bool LessThanEqual(this float f1, float f2)
         {
             if (Equal(f1, f2) || f1 < f2)
             {
@@ -39,7 +38,7 @@ namespace TELLEVIK.Tools
         /// <summary>
         /// Strict comparison: values within the tolerance are not less, even if f1 &lt; f2 exactly.
         /// </summary>
-        public static bool LessThan(float f1, float f2)
+        public static bool LessThan(this float f1, float f2)
         {
             if (Equal(f1, f2))
             {
@@ -54,7 +53,7 @@ namespace TELLEVIK.Tools
         /// <summary>
         /// 判断f1是否大于等于f2
         /// </summary>
-        public static bool GreaterThanEqual(float f1, float f2)
+        public static bool GreaterThanEqual(this float f1, float f2)
         {
             if (Equal(f1, f2) || f1 > f2)
             {
@@ -65,7 +64,7 @@ namespace TELLEVIK.Tools
         /// <summary>
         /// Strict comparison: values within the tolerance are not greater.
         /// </summary>
-        public static bool GreaterThan(float f1, float f2)
+        public static bool GreaterThan(this float f1, float f2)
         {
             if (Equal(f1, f2))
             {

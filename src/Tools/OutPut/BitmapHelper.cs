@@ -1,12 +1,9 @@
-using Aspose.Words.Saving;
 using TELLEVIK.Models;
 using TELLEVIK.Models.FileFormat;
 using TELLEVIK.Models.FileFormat.Analysis;
 using TELLEVIK.Tools.OutPut;
-using TELLEVIK.Tools.WaveDataHandle;
 using TELLEVIK.Views;
 using TELLEVIK.Views.Curve;
-using TELLEVIK.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq;

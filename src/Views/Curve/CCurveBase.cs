@@ -1,7 +1,5 @@
-using TELLEVIK.Models.DataInfo;
 using TELLEVIK.Models.FileFormat;
 using TELLEVIK.Tools;
-using TELLEVIK.ViewModels.Curve;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using TELLEVIK.ViewModels.Config;
 using System;
 using System.Collections.Generic;
 using System.Windows;

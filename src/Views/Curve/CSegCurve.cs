@@ -9,9 +9,7 @@ using System.Drawing;
 using System.Windows.Input;
 using TELLEVIK.Models.FileFormat;
 using TELLEVIK.Tools;
-using TELLEVIK.Tools.ViewModels.Ruler;
 using TELLEVIK.Tools.OutPut;
-using TELLEVIK.Models.SubMarine;
 
 namespace TELLEVIK.Views.Curve
 {

@@ -5,18 +5,13 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using TELLEVIK.Refreshbale;
 using TELLEVIK.Views.Curve;
 using System.Linq;
-using TELLEVIK.Views.Resources.Dialogs;
 using Color = System.Windows.Media.Color;
 using Colors = System.Windows.Media.Colors;
 using Pen = System.Windows.Media.Pen;
 using Point = System.Windows.Point;
 using Brushes = System.Windows.Media.Brushes;
-using kernel.Draw;
-using TELLEVIK.Tools.SundryExtend;
-using TELLEVIK.Tools.Static;
 
 
 namespace TELLEVIK.Views.Curve

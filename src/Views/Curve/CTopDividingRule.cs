@@ -8,11 +8,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using log4net;
 using TELLEVIK.Models.FileFormat;
-using TELLEVIK.ProgramSet;
 using TELLEVIK.Tools;
-using TELLEVIK.Windows.Message;
-using TELLEVIK.Windows.Curve;
-using TELLEVIK.Windows.CurvePieceView;
 using System.Windows.Threading;
 
 namespace TELLEVIK.Views.Curve

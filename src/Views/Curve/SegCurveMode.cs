@@ -5,7 +5,7 @@ namespace TELLEVIK.Views.Curve
     /// </summary>
     public enum SegCurveMode
     {
-        Curve,
+        Wave,
         Normal,
         Line,
         Gray

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Linq;
+using TELLEVIK.Models.FileFormat;
+using Xunit;
+
+namespace TELLEVIK.Tests
+{
+    public class FillerPointTests
+    {
+        [Fact]
+        public void PointsAreFilledFromTheTopAndDownToThePileLength()
+        {
+            List<CCklTestPoint> points = new[] { 1.0f, 1.25f, 1.5f }
+                .Select(d => new CCklTestPoint { SourDepth = d, IsValid = true }).ToList();
+
+            List<CCklTestPoint> result = CAppFileController.completionRayInfo(points, 1.5f, 2.0f, 256, 0.25f, 10, 2, 1);
+
+            List<CCklTestPoint> fillers = result.Where(p => !p.IsValid).ToList();
+            Assert.Equal(new[] { 0f, 0.25f, 0.5f, 0.75f, 1.75f, 2.0f }, fillers.Select(p => p.SourDepth).OrderBy(d => d));
+            Assert.All(fillers, p =>
+            {
+                Assert.Null(p.WaveData);
+                Assert.Equal(256, p.ArryAData.Length);
+                Assert.Equal(1, p.SectionInedex);
+                Assert.Equal(10, p.Delay);
+            });
+        }
+
+        [Fact]
+        public void NoMoveAddsNoPoint()
+        {
+            List<CCklTestPoint> points = new List<CCklTestPoint> { new CCklTestPoint { SourDepth = 1, IsValid = true } };
+
+            Assert.Single(CAppFileController.completionRayInfo(points, 1, 3, 256, 0, 10, 2, 0));
+        }
+    }
+}
