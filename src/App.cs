@@ -27,6 +27,10 @@ namespace TELLEVIK
         public static extern int ShowWindow(IntPtr hwnd, int nCmdShow);
         private static string language;
         public static String DefaultOutoutPath = "";
+        /// <summary>
+        /// 命令行给出的文件, 主窗口启动后打开
+        /// </summary>
+        public static string StartupFileName = string.Empty;
         private string _strAppRegistryKey = @"Software\ExampleVendor\" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
 
         public App()
@@ -64,12 +68,12 @@ namespace TELLEVIK
             if (e.Args.Length > 0)
             {
                 // The raw command line is split on quotes, so a quoted path arrives as its own
-                // piece. The first piece containing ".CKL" (case-sensitive) is taken.
+                // piece. The first piece containing ".CHT" or ".CHA" (case-sensitive) is taken.
                 String[] sArray = System.Environment.CommandLine.Split('"');
 
                 for (int i = 0; i < sArray.Length; i++)
                 {
-                    if (sArray[i].Contains(".CKL"))
+                    if (sArray[i].Contains(".CHT") || sArray[i].Contains(".CHA"))
                     {
                         filename = sArray[i].TrimStart();
                         break;
@@ -77,13 +81,14 @@ namespace TELLEVIK
                 }
 
                 // An unquoted command line leaves the exe path in the same piece. Removing through
-                // ".exe" plus one separator character turns "C:\a\Z.exe C:\d\x.CKL" into
-                // "C:\d\x.CKL".
+                // ".exe" plus one separator character turns "C:\a\Z.exe C:\d\x.CHT" into
+                // "C:\d\x.CHT".
                 int index = filename.IndexOf(".exe");
                 if (index != -1)
                 {
                     filename = filename.Remove(0, index + 5);
                 }
+                StartupFileName = filename;
             }
             #endregion
 

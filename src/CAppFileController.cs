@@ -2258,6 +2258,49 @@ namespace TELLEVIK
             return nOpenFileType;
         }
         /// <summary>
+        /// 测点表: 剖面0每个测点一行，行号即测点序号
+        /// </summary>
+        public static List<CDataTableInfo> createDataTableInfos(List<CCklSection> lstCCklSection)
+        {
+            List<CDataTableInfo> lstDataTableInfos = new List<CDataTableInfo>();
+            for (int i = 0; lstCCklSection.Count > 0 && i < lstCCklSection[0].TestPointList.Count; i++)
+            {
+                lstDataTableInfos.Add(createDataTableInfo(lstCCklSection, i));
+            }
+            return lstDataTableInfos;
+        }
+
+        /// <summary>
+        /// 测点表的一行: 剖面0与剖面1同一测点的跨距(mm)、声时(us)及其差，
+        /// 波速差 = 跨距差/声时差 (mm/us 即 km/s)，两点有一个无效或声时相同则为0
+        /// </summary>
+        public static CDataTableInfo createDataTableInfo(List<CCklSection> lstCCklSection, int nIndex)
+        {
+            CCklTestPoint pointS0 = lstCCklSection[0].TestPointList[nIndex];
+            CDataTableInfo info = new CDataTableInfo()
+            {
+                NumberIndex = nIndex,
+                Depth = pointS0.SourDepth,
+                SpanSectionS0 = lstCCklSection[0].CrossD,
+                TimeSectionS0 = pointS0.FirstSoundTime,
+                WaveS0Data = pointS0.WaveData
+            };
+            bool isValid = false;
+            if (lstCCklSection.Count > 1 && nIndex < lstCCklSection[1].TestPointList.Count)
+            {
+                CCklTestPoint pointS1 = lstCCklSection[1].TestPointList[nIndex];
+                info.SpanSectionS1 = lstCCklSection[1].CrossD;
+                info.TimeSectionS1 = pointS1.FirstSoundTime;
+                info.WaveS1Data = pointS1.WaveData;
+                isValid = pointS0.IsValid && pointS1.IsValid;
+            }
+            info.SpanDifference = Math.Abs(info.SpanSectionS0 - info.SpanSectionS1);
+            info.TimeDifference = Math.Abs(info.TimeSectionS0 - info.TimeSectionS1);
+            info.WaveVelocityDifference = isValid && info.TimeDifference.GreaterThan(0) ? info.SpanDifference / info.TimeDifference : 0;
+            return info;
+        }
+
+        /// <summary>
         /// 文件关闭后操作 清除内容 清除路径
         /// </summary>
         private void ClearCPRTByteMessage()
