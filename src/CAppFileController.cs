@@ -2258,6 +2258,58 @@ namespace TELLEVIK
             return nOpenFileType;
         }
         /// <summary>
+        /// 波形改变后，按读入文件时的方法重算电压、频谱、主频和波幅
+        /// </summary>
+        public void setWaveData(CCklSection section, CCklTestPoint testPoint, short[] waveData)
+        {
+            float frequence = 0;
+            testPoint.WaveData = waveData;
+            testPoint.ArryAData = m_algorithm.calculateVoltage(waveData, testPoint.Gain);
+            testPoint.ArryFFTData = m_algorithm.calculateFFT(waveData, section.DatLen, section.SamplingFrequency, ref frequence);
+            testPoint.FrequenceIndex = testPoint.ArryFFTData.ToList().IndexOf(testPoint.ArryFFTData.Max());
+            testPoint.AmplitudeValue = m_algorithm.getCurdB(waveData[testPoint.AIndex], testPoint.Gain);
+            testPoint.Frequence = frequence;
+        }
+
+        /// <summary>
+        /// 数字滤波: 剖面每个测点的原始波形滤波后替换显示波形，截止频率单位kHz
+        /// </summary>
+        public void filterSection(int nSection, bool isLowFilter, float fLowKHz, bool isHighFilter, float fHighKHz)
+        {
+            CCklSection section = m_lstCCklSection[nSection];
+            foreach (CCklTestPoint testPoint in section.TestPointList.Where(p => p.WaveDataCopy != null))
+            {
+                // The original stays in WaveDataCopy, so each filtering starts from it.
+                short[] waveData = new short[testPoint.WaveDataCopy.Length];
+                m_algorithm.filterWave(testPoint.WaveDataCopy, waveData, section.SamplingFrequency, isHighFilter, fHighKHz * 1000, isLowFilter, fLowKHz * 1000, waveData.Length);
+                setWaveData(section, testPoint, waveData);
+            }
+        }
+
+        /// <summary>
+        /// 声时修正: 剖面有效测点的首波声时 = 采样序号·采样间隔 + 通道延时 − 修正值 (us)
+        /// </summary>
+        public void correctTime(int nSection, float fCorrectValue)
+        {
+            CCklSection section = m_lstCCklSection[nSection];
+            foreach (CCklTestPoint testPoint in section.TestPointList.Where(p => p.IsValid))
+            {
+                testPoint.FirstSoundTime = testPoint.TimeIndex * section.SamplingFrequency + section.ChannelDelay - fCorrectValue;
+            }
+        }
+
+        /// <summary>
+        /// 波形中心位置: 各测点深度为原始深度加偏移(m)
+        /// </summary>
+        public void modifyPosition(float fAddHeight)
+        {
+            foreach (CCklTestPoint testPoint in m_lstCCklSection.SelectMany(p => p.TestPointList))
+            {
+                testPoint.SourDepth = testPoint.DepthCopy + fAddHeight;
+            }
+        }
+
+        /// <summary>
         /// 测点表: 剖面0每个测点一行，行号即测点序号
         /// </summary>
         public static List<CDataTableInfo> createDataTableInfos(List<CCklSection> lstCCklSection)

@@ -1,11 +1,19 @@
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Xps.Packaging;
+using TELLEVIK.Controller;
 using TELLEVIK.Models;
 using TELLEVIK.Models.FileFormat;
+using TELLEVIK.Models.Setting;
+using TELLEVIK.Tools.OutPut;
+using TELLEVIK.Views.Curve;
+using TELLEVIK.Views.MyDialog;
+using TELLEVIK.Views.MyDialog.ProcessWave;
 
 namespace TELLEVIK
 {
@@ -24,6 +32,12 @@ namespace TELLEVIK
         private ViewType m_mainViewType = ViewType.SegView;
         private bool m_isSidebarVisible = true;
         private bool m_isAnalysisSidebarVisible = true;
+        private XpsDocument m_previewDocument;
+        private short[] m_copiedWave;
+        /// <summary>
+        /// 剖面1的声时修正值(us); 剖面0的保存在设置中
+        /// </summary>
+        private int m_nCorrectTimeS1 = 0;
 
         public MainWindow()
         {
@@ -43,6 +57,30 @@ namespace TELLEVIK
             bindCommand(CustomCommands.StatusBarCommand, (s, e) => toggleVisibility(statusBarMain));
             bindCommand(CustomCommands.SidebarCommand, (s, e) => { m_isSidebarVisible = !m_isSidebarVisible; showView(m_viewType); });
             bindCommand(CustomCommands.AnalysisSidebarCommand, (s, e) => { m_isAnalysisSidebarVisible = !m_isAnalysisSidebarVisible; showView(m_viewType); });
+            bindCommand(CustomCommands.PrintSetCommand, (s, e) => new PrintSetWnd(App.CSystemSetData.PrintSetData) { Owner = this }.ShowDialog());
+            bindCommand(CustomCommands.PrintCommand, Print_Executed);
+            bindCommand(CustomCommands.PrintPreviewCommand, PrintPreview_Executed);
+            bindCommand(CustomCommands.DisplaySetCommand, DisplaySet_Executed);
+            bindCommand(CustomCommands.DetectParamStatusCommand, DetectParamStatus_Executed);
+            bindCommand(CustomCommands.ChooseStandardCommand, ChooseStandard_Executed);
+            bindCommand(CustomCommands.CurveAdjustmentCommand, CurveAdjustment_Executed);
+            bindCommand(CustomCommands.DigitalFilteringCommand, DigitalFiltering_Executed);
+            bindCommand(CustomCommands.SoundTimeCorrectCommand, SoundTimeCorrect_Executed);
+            bindCommand(CustomCommands.MergeFileCommand, MergeFile_Executed);
+            bindCommand(CustomCommands.ExportSingleWaveCommand, ExportSingleWave_Executed);
+            bindCommand(CustomCommands.ExportToExcelCommand, ExportToExcel_Executed);
+            bindCommand(CustomCommands.ExportDataToExcelCommand, ExportDataToExcel_Executed);
+            bindCommand(CustomCommands.ExportToWordCommand, ExportToWord_Executed);
+            bindCommand(CustomCommands.ExportToBMPCommand, ExportToBMP_Executed);
+            bindCommand(CustomCommands.EnlargeWaveCommand, (s, e) => stepZoom(true));
+            bindCommand(CustomCommands.NarrowWaveCommand, (s, e) => stepZoom(false));
+            bindCommand(CustomCommands.CopyWaveCommand, CopyWave_Executed);
+            bindCommand(CustomCommands.PasteWaveCommand, PasteWave_Executed);
+            bindCommand(CustomCommands.LanguageCommand, Language_Executed);
+            bindCommand(CustomCommands.ViewLogCommand, ViewLog_Executed);
+            bindCommand(CustomCommands.AboutCommand, (s, e) => new AboutWnd(MyAppVersionInfo.AppVersion) { Owner = this }.ShowDialog());
+            // The folder chosen for one BMP export is proposed for the next.
+            WordHelper.actionModifyOutputPath = strPath => App.DefaultOutoutPath = strPath;
 
             tabelView.ActionChangeMessageControl = changeMessageControl;
             tabelView.ActionChangeTableIndex = (list, index, isRefresh, isRuler) => segView.refresh(index);
@@ -322,6 +360,287 @@ namespace TELLEVIK
                 return;
             showView(ViewType.AnalysisView);
             refreshAnalysisView();
+        }
+
+        private void closePreview()
+        {
+            // The preview holds temp.xps open, which the next export overwrites.
+            previewViewer.Document = null;
+            m_previewDocument?.Close();
+            m_previewDocument = null;
+        }
+
+        private void Print_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            System.Windows.Controls.PrintDialog pdlg = new System.Windows.Controls.PrintDialog();
+            if (pdlg.ShowDialog() == true)
+            {
+                closePreview();
+                WordHelper.printReport(pdlg, App.CSystemSetData.PrintSetData);
+            }
+        }
+
+        private void PrintPreview_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            closePreview();
+            m_previewDocument = WordHelper.openReportXps(App.CSystemSetData.PrintSetData);
+            previewViewer.Document = m_previewDocument.GetFixedDocumentSequence();
+            showView(ViewType.PreViewView);
+        }
+
+        /// <summary>
+        /// 显示设置: 对话框改动的就是当前设置对象, 各项改动即时作用到视图上
+        /// </summary>
+        private void DisplaySet_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            CDisplaySet displaySet = App.CSystemSetData.DisplaySetData;
+            DisplaySetWnd wnd = new DisplaySetWnd(displaySet) { Owner = this };
+            int nShowNum = displaySet.ShowNum;
+            int nZoomIndex = displaySet.CurveZoomNum;
+            wnd.actionModifyCurve = isWave =>
+            {
+                foreach (CCurveBase curve in segView.Curves)
+                {
+                    curve.IsWaveType = isWave;
+                }
+                segView.refreshMessage();
+            };
+            wnd.actionModifyPileStyle = messageControl.modifyPileStyle;
+            wnd.actionModifySinglePosition = segView.setSinglePosition;
+            wnd.actionZoomSingleWave = index => segView.setSingleWaveHeight(nShowNum, nZoomIndex = index);
+            wnd.actionModifyCurveShowNum = num => segView.setSingleWaveHeight(nShowNum = num, nZoomIndex);
+            wnd.actionModifySpectrumNum = num =>
+            {
+                foreach (CCurveBase curve in segView.Curves)
+                {
+                    curve.SpectrumNum = Math.Max(1, num);
+                }
+            };
+            wnd.actionModifyColor = (index, strColor) =>
+            {
+                if (index == 0)
+                {
+                    foreach (CCurveBase curve in new CCurveBase[] { segView.SegCurves[0], segView.SegCurves[1], segView.SingleCurves[0], segView.SingleCurves[1], tabelView.s0CSingleAxisCurve, tabelView.s1CSingleAxisCurve })
+                    {
+                        curve.TimeLineColor = ShareElement.StringToColor(strColor);
+                    }
+                    return;
+                }
+                tabelView.modifyCurveColor(strColor);
+                analysisView.modifyCurveColor(strColor);
+            };
+            wnd.actionModifyDisplay = (isCurrentWave, isT, isA, isReverse) =>
+            {
+                segView.setDisplay(isCurrentWave, isT, isA, isReverse);
+                foreach (CCurveBase curve in new CCurveBase[] { tabelView.s0CSingleAxisCurve, tabelView.s1CSingleAxisCurve })
+                {
+                    curve.IsDisplayTLine = isT;
+                    curve.WaveReverse = isReverse ? -1 : 1;
+                }
+            };
+            wnd.actionModifyPosition = (fAddHeight, isRefresh) =>
+            {
+                if (!App.CAppFile.IsOpen || App.CAppFile.LstCCklSection.Count < 2)
+                    return;
+                App.CAppFile.modifyPosition(fAddHeight);
+                m_lstDataTableInfos = getTableItemSource(App.CAppFile.LstCCklSection);
+                tabelView.modifyPosition(m_lstDataTableInfos);
+                analysisView.modifyPosition(m_lstDataTableInfos);
+                segView.refresh(segView.SelectedIndex);
+            };
+            wnd.actionModifySegCurve = segView.setSegCurve;
+            wnd.ShowDialog();
+        }
+
+        private void DetectParamStatus_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            DetectParamStatusWnd wnd = new DetectParamStatusWnd(App.CAppFile.CCklFileData, App.CAppFile.LstCCklSection, App.CAppFile.LstCCklSection[0].Move) { Owner = this };
+            // The spans changed, so the table, the curves and the analysis are rebuilt.
+            wnd.actionRefreshView = isRefresh => refreshAllViews();
+            wnd.ShowDialog();
+        }
+
+        private void ChooseStandard_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            string strName = e.Parameter as string;
+            if (string.IsNullOrEmpty(strName))
+                return;
+            App.CAppFile.SetAlgorithm(strName);
+            analysisMessageControl.setStandard(Array.IndexOf(STANDARDS, strName));
+            redrawAnalysisView();
+            setStatus("标准: " + strName);
+        }
+
+        private void CurveAdjustment_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            CurveAdjustWnd wnd = new CurveAdjustWnd(App.CSystemSetData.DisplaySetData.ProcessCurveData) { Owner = this };
+            wnd.ActionDisplaySpeedDepthCurve = (isVisible, fStart, fEnd, isRefreshRuler) =>
+            {
+                if (App.CAppFile.IsOpen && App.CAppFile.LstCCklSection.Count > 1)
+                    tabelView.refreshSpeedDepthCurve(isVisible, fStart, fEnd, isRefreshRuler);
+            };
+            wnd.ShowDialog();
+            // The analysis table follows the speed range now saved.
+            redrawAnalysisView();
+        }
+
+        private void DigitalFiltering_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            DataFilteringWnd wnd = new DataFilteringWnd(App.CSystemSetData.DisplaySetData.ProcessCurveData) { Owner = this };
+            // The dialog passes its cut-offs in kHz.
+            wnd.ActionDataFilter = (nChannel, isLow, fLow, isHigh, fHigh, isRefresh) =>
+            {
+                App.CAppFile.filterSection(nChannel, isLow, fLow, isHigh, fHigh);
+                redrawChannel(nChannel);
+            };
+            wnd.ShowDialog();
+        }
+
+        /// <summary>
+        /// 一个剖面的波形或声时改变后, 重画曲线并刷新表格
+        /// </summary>
+        private void redrawChannel(int nChannel)
+        {
+            segView.refresh(segView.SelectedIndex);
+            m_lstDataTableInfos = getTableItemSource(App.CAppFile.LstCCklSection);
+            tabelView.init(tabelView._nSelectDepthIndex, m_lstDataTableInfos);
+            tabelView.redrawCurve(nChannel);
+        }
+
+        private void SoundTimeCorrect_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            ProcessCurve processCurve = App.CSystemSetData.DisplaySetData.ProcessCurveData;
+            TimeCorrectWnd wnd = new TimeCorrectWnd((int)processCurve.CorrectTimeS0Value, m_nCorrectTimeS1) { Owner = this };
+            wnd.ActionCorrectTime = (nS0, nS1) =>
+            {
+                processCurve.CorrectTimeS0Value = nS0;
+                m_nCorrectTimeS1 = nS1;
+                App.CSystemSetData.writeConfigFile(App.CSystemSetData);
+                App.CAppFile.correctTime(0, nS0);
+                App.CAppFile.correctTime(1, nS1);
+                redrawChannel(0);
+                redrawChannel(1);
+            };
+            wnd.ShowDialog();
+        }
+
+        private void MergeFile_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            new CombineFileWnd(App.CAppFile.StrFilePath) { Owner = this }.ShowDialog();
+        }
+
+        private void ExportSingleWave_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            string strPath = chooseSaveFile("位图(*.bmp)|*.bmp", ".bmp", App.CAppFile.CCklFileData.Pileid);
+            if (strPath == null)
+                return;
+            bool isSuccess = BitmapHelper.SaveTestPointWaveBMP(strPath, 1000, 1100, segView.SelectedIndex, 70, 50, 30, 30, 1);
+            setStatus((isSuccess ? "已导出: " : "导出失败: ") + strPath);
+        }
+
+        private void ExportToExcel_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            string strPath = chooseSaveFile("Excel(*.xlsx)|*.xlsx", ".xlsx", App.CAppFile.CCklFileData.Pileid);
+            if (strPath != null)
+                setStatus((ExcelHelper.OutputDataTableToExcel(strPath, m_lstDataTableInfos) ? "已导出: " : "导出失败: ") + strPath);
+        }
+
+        private void ExportDataToExcel_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            string strPath = chooseSaveFile("Excel(*.xlsx)|*.xlsx", ".xlsx", App.CAppFile.CCklFileData.Pileid);
+            if (strPath != null)
+                setStatus((ExcelHelper.OutputWaveDataToExcel(strPath) ? "已导出: " : "导出失败: ") + strPath);
+        }
+
+        private void ExportToWord_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            string strPath = chooseSaveFile("Word(*.docx)|*.docx", ".docx", App.CAppFile.CCklFileData.Pileid);
+            if (strPath != null)
+                setStatus((WordHelper.ExportReport(strPath, App.CSystemSetData.PrintSetData, m_lstDataTableInfos, OutPutType.WORD) ? "已导出: " : "导出失败: ") + strPath);
+        }
+
+        private void ExportToBMP_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            // Each page asks for its file, starting in the folder of the last export.
+            string strFolder = string.IsNullOrEmpty(App.DefaultOutoutPath) ? Path.GetDirectoryName(App.CAppFile.StrFilePath) : App.DefaultOutoutPath;
+            WordHelper.ExportReport(Path.Combine(strFolder, App.CAppFile.CCklFileData.Pileid + ".bmp"), App.CSystemSetData.PrintSetData, m_lstDataTableInfos, OutPutType.BMP);
+        }
+
+        /// <summary>
+        /// 放大或缩小剖面曲线的节点数, 按 getZoomBeishu 的倍数逐级改变并保存
+        /// </summary>
+        private void stepZoom(bool isEnlarge)
+        {
+            CDisplaySet displaySet = App.CSystemSetData.DisplaySetData;
+            displaySet.NumberZoom = CDisplaySet.getNextZoom(displaySet.NumberZoom, isEnlarge);
+            segView.setSegCurve(displaySet.NumberZoom, displaySet.ZoneZoom, displaySet.PValue, displaySet.GrayMax, displaySet.GrayMin,
+                (SegCurveMode)Enum.Parse(typeof(SegCurveMode), displaySet.WaveModel.ToString()));
+            App.CSystemSetData.writeConfigFile(App.CSystemSetData);
+            setStatus("节点数: " + displaySet.NumberZoom);
+        }
+
+        private void CopyWave_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            CCklTestPoint testPoint = App.CAppFile.LstCCklSection[segView.FocusSection].TestPointList[segView.SelectedIndex];
+            if (testPoint.WaveData == null)
+                return;
+            m_copiedWave = (short[])testPoint.WaveData.Clone();
+            setStatus("已复制波形");
+        }
+
+        private void PasteWave_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen() || m_copiedWave == null)
+                return;
+            CCklSection section = App.CAppFile.LstCCklSection[segView.FocusSection];
+            CCklTestPoint testPoint = section.TestPointList[segView.SelectedIndex];
+            if (m_copiedWave.Length != section.DatLen)
+            {
+                MessageBox.Show("波形长度不同，不能粘贴", "粘贴波形", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
+            testPoint.WaveDataCopy = (short[])m_copiedWave.Clone();
+            App.CAppFile.setWaveData(section, testPoint, (short[])m_copiedWave.Clone());
+            redrawChannel(segView.FocusSection);
+        }
+
+        private void Language_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            string strLanguage = e.Parameter as string ?? "zh-CN";
+            App.Language = strLanguage;
+            App.CSystemSetData.SLanguage = strLanguage;
+            App.CSystemSetData.writeConfigFile(App.CSystemSetData);
+        }
+
+        private void ViewLog_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            string strLogPath = Environment.CurrentDirectory + "\\Log";
+            Directory.CreateDirectory(strLogPath);
+            Process.Start(new ProcessStartInfo(strLogPath) { UseShellExecute = true });
         }
     }
 }

@@ -120,6 +120,62 @@ namespace TELLEVIK
             }
         }
 
+        /// <summary>
+        /// 单道波形的位置: 0左、1中、2右, 各占一半宽度
+        /// </summary>
+        public void setSinglePosition(int nPosition)
+        {
+            foreach (CSingleCurve singleCurve in SingleCurves)
+            {
+                Grid.SetColumn(singleCurve, nPosition);
+                Grid.SetColumnSpan(singleCurve, 2);
+            }
+        }
+
+        /// <summary>
+        /// 单道波形的高度: 显示长度乘放大倍数 (1、2、4、8)
+        /// </summary>
+        public void setSingleWaveHeight(int nShowNum, int nZoomIndex)
+        {
+            foreach (CSingleCurve singleCurve in SingleCurves)
+            {
+                singleCurve.WaveHeight = nShowNum * (1 << nZoomIndex);
+            }
+        }
+
+        /// <summary>
+        /// 是否显示单道波形、首波声时线、波幅, 以及波形反向
+        /// </summary>
+        public void setDisplay(bool isDisplayCurrentWave, bool isDisplayT, bool isDisplayA, bool isWaveReverse)
+        {
+            s0SinglePanel.Visibility = s1SinglePanel.Visibility = isDisplayCurrentWave ? Visibility.Visible : Visibility.Collapsed;
+            foreach (CCurveBase curve in Curves)
+            {
+                curve.IsDisplayTLine = isDisplayT;
+                curve.WaveReverse = isWaveReverse ? -1 : 1;
+            }
+            s0CurveMessage.IsHasDB = s1CurveMessage.IsHasDB = isDisplayA;
+            refreshMessage();
+        }
+
+        /// <summary>
+        /// 剖面曲线的模式、节点数、节点缩放、阈值和灰度范围
+        /// </summary>
+        public void setSegCurve(int nNumberZoom, int nZoneZoom, int nPValue, int nGrayMax, int nGrayMin, SegCurveMode waveModel)
+        {
+            foreach (CSegCurve segCurve in SegCurves)
+            {
+                segCurve.NumberZoom = nNumberZoom;
+                segCurve.ZoneZoom = nZoneZoom;
+                segCurve.PValue = nPValue;
+                segCurve.GrayMax = nGrayMax;
+                segCurve.GrayMin = nGrayMin;
+                segCurve.WaveModel = waveModel;
+                // These properties do not redraw by themselves.
+                segCurve.ReDraw(_nSelectDepthIndex);
+            }
+        }
+
         private void SegCurve_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             CSegCurve segCurve = (CSegCurve)sender;

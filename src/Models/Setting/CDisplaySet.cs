@@ -397,6 +397,24 @@ namespace TELLEVIK.Models.Setting
 					return 1;	
 			}
 		}
+
+		/// <summary>
+		/// The next factor of getZoomBeishu above (enlarge) or below the given zoom, or the zoom
+		/// itself at the end of the range.
+		/// </summary>
+		public static int getNextZoom(int nZoom, bool isEnlarge)
+		{
+			int nNext = nZoom;
+			for (int i = 7; i >= 0; i--)
+			{
+				int nFactor = getZoomBeishu(isEnlarge ? i : 7 - i);
+				if (isEnlarge ? nFactor > nZoom : nFactor < nZoom)
+				{
+					nNext = nFactor;
+				}
+			}
+			return nNext;
+		}
     }
 
     /// <summary>

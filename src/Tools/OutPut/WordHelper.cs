@@ -16,6 +16,29 @@ namespace TELLEVIK.Tools.OutPut
     public class WordHelper
     {
         public static Action<string> actionModifyOutputPath { get; set; } = null;
+
+        /// <summary>
+        /// 成果报告导出为当前目录下的temp.xps并打开, 用于打印和打印预览
+        /// </summary>
+        public static System.Windows.Xps.Packaging.XpsDocument openReportXps(CPrintSet cPrintSet)
+        {
+            // The path depends on the working directory, and each export overwrites the last.
+            string inputFile = Directory.GetCurrentDirectory() + "\\temp.xps";
+            ExportReport(inputFile, cPrintSet, MainWindow.getTableItemSource(App.CAppFile.LstCCklSection), OutPutType.XPS);
+            return new System.Windows.Xps.Packaging.XpsDocument(inputFile, FileAccess.ReadWrite);
+        }
+
+        /// <summary>
+        /// 用打印对话框选定的打印机打印成果报告
+        /// </summary>
+        public static void printReport(System.Windows.Controls.PrintDialog pdlg, CPrintSet cPrintSet)
+        {
+            using (System.Windows.Xps.Packaging.XpsDocument doc = openReportXps(cPrintSet))
+            {
+                var fixedDocSequence = doc.GetFixedDocumentSequence();
+                pdlg.PrintDocument(fixedDocSequence.DocumentPaginator, "结果文档");
+            }
+        }
         #region Field
 
         //表头类型

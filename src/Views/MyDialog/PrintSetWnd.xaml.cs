@@ -179,10 +179,6 @@ namespace TELLEVIK.Views.MyDialog
             System.Windows.Controls.PrintDialog pdlg = new System.Windows.Controls.PrintDialog();
             if (true == pdlg.ShowDialog())
             {
-                // The path depends on the working directory, not on where the executable lives.
-                string inputFile = Directory.GetCurrentDirectory() + "\\temp.xps";
-                List<CDataTableInfo> collteminfo;
-                collteminfo = MainWindow.getTableItemSource(App.CAppFile.LstCCklSection);
                 // This builds a separate CPrintSet from the live control values without pushing
                 // the bindings, so printing uses the unsaved edits but leaves the shared settings
                 // object untouched until OK.
@@ -215,15 +211,8 @@ namespace TELLEVIK.Views.MyDialog
                     OuterBorder = int.Parse(txtWBK.Text),
                     InnerBorder = int.Parse(txtNBK.Text)
                 };
-                WordHelper.ExportReport(inputFile, cPrintSet, collteminfo, OutPutType.XPS);
-                // The report is written to temp.xps in the current directory and read back in this
-                // step, so the export has to finish first, and each print overwrites the file left
-                // by the one before.
-                using (XpsDocument doc = new XpsDocument(inputFile, FileAccess.ReadWrite))
-                {
-                    var fixedDocSequence = doc.GetFixedDocumentSequence();
-                    pdlg.PrintDocument(fixedDocSequence.DocumentPaginator, "结果文档");
-                }
+                // The report is written to temp.xps in the current directory and printed from there.
+                WordHelper.printReport(pdlg, cPrintSet);
             }
         }
     }
