@@ -366,7 +366,7 @@ namespace TELLEVIK
                     float f = CCklFileData.PileLen;
                     // Pile length is snapped up to the next measuring grid line counted down from
                     // the deepest source depth of the first section, in Move steps.
-                    findpilenheight(ref f, m_lstCCklSection[0].Move);
+                    findpilenheight(ref f, m_lstCCklSection[0].Move / 1000f);
                     CCklFileData.PileLen = f;
                     CCklFileData.ReportMaxDepth = CCklFileData.PileLen;
                     // The report depth is capped at the deepest measured point of the first
@@ -437,8 +437,7 @@ namespace TELLEVIK
             if (pilen < pileh)
             {
                 int aaaa = 0;
-                // Move here is in millimetres while depths are in metres, so pileh/move is small
-                // and the loop may not reach the pile length; the exact-match test uses float
+                // Move is in metres here, like the depths; the exact-match test uses float
                 // equality.
                 for (int m = 0; m < ((float)pileh / move); m++)
                 {
@@ -501,7 +500,7 @@ namespace TELLEVIK
                             continue;
                         case "vmanual":
                             this.CCklFileData.VSet.Manual =
-                                BitConverterHelper.GetString(arryByte[i], arryByte[i].Length - 8, 8) == "0" ? false : true;
+                                strValue == "0" ? false : true;
                             continue;
                         case "vc":
                             this.CCklFileData.VSet.Criterion =
@@ -517,7 +516,7 @@ namespace TELLEVIK
                             continue;
                         case "tmanual":
                             this.CCklFileData.TSet.Manual =
-                                BitConverterHelper.GetString(arryByte[i], arryByte[i].Length - 8, 8) == "0" ? false : true;
+                                strValue == "0" ? false : true;
                             continue;
                         case "tc":
                             this.CCklFileData.TSet.Criterion =
@@ -533,7 +532,7 @@ namespace TELLEVIK
                             continue;
                         case "fmanual":
                             this.CCklFileData.FSet.Manual =
-                                BitConverterHelper.GetString(arryByte[i], arryByte[i].Length - 8, 8) == "0" ? false : true;
+                                strValue == "0" ? false : true;
                             continue;
                         case "fc":
                             this.CCklFileData.FSet.Criterion =
@@ -549,15 +548,15 @@ namespace TELLEVIK
                             continue;
                         case "amanual":
                             this.CCklFileData.ASet.Manual =
-                                BitConverterHelper.GetString(arryByte[i], arryByte[i].Length - 8, 8) == "0" ? false : true;
+                                strValue == "0" ? false : true;
                             continue;
                         case "ac":
                             this.CCklFileData.ASet.Criterion =
                                 getFloatValue(BitConverterHelper.GetString(arryByte[i], arryByte[i].Length - 8, 8));
                             continue;
                         case "pmax":
-                            this.CCklFileData.PsdSet.Max =
-                                getFloatValue(BitConverterHelper.GetString(arryByte[i], arryByte[i].Length - 8, 8));
+                            // pmax is written 9 bytes wide, so its whole value is taken.
+                            this.CCklFileData.PsdSet.Max = getFloatValue(strValue);
                             continue;
                         case "pmin":
                             this.CCklFileData.PsdSet.Min =
@@ -565,7 +564,7 @@ namespace TELLEVIK
                             continue;
                         case "pmanual":
                             this.CCklFileData.PsdSet.Manual =
-                                BitConverterHelper.GetString(arryByte[i], arryByte[i].Length - 8, 8) == "0" ? false : true;
+                                strValue == "0" ? false : true;
                             continue;
                         case "pc":
                             this.CCklFileData.PsdSet.Criterion =
@@ -1188,9 +1187,8 @@ namespace TELLEVIK
                         Buffer.BlockCopy(bytesArry, nSeekLocate, bytes, 0, nTestPointByteLength);
                         for (int j = 0; j < bytes.Length; j++)
                         {
-                            // Samples are shifted by 2048 on load, while the writers subtract only
-                            // 2047, so a load and save round trip raises every sample by one; keep
-                            // the two constants in step if either side changes.
+                            // Samples are shifted by 2048 on load and the writers subtract the same
+                            // 2048; keep the two constants in step if either side changes.
                             bytes[j] = (Int16)(bytes[j] + 2047 + 1);
                         }
                         float[] asArry = m_algorithm.calculateVoltage(bytes, cCklTestPointData.Gain);
@@ -1494,7 +1492,7 @@ namespace TELLEVIK
             }
         }
          /// <summary>
-        /// 将声波波数据修改成原始波数据（即在先前的没有2047基础上再加2047） 并重新保存成CKD（声波数据文件） 
+        /// 将声波波数据还原成原始波数据（即减去读入时加上的2048） 并重新保存成CKD（声波数据文件） 
         /// </summary>
         /// <param name="strResultCHDFilePath">CHD文件路径</param>
         /// <param name="nSecIndex">剖面索引</param>
@@ -1513,9 +1511,8 @@ namespace TELLEVIK
             //还原
             for (int j = 0; j < shortDataArry.Length; j++)
             {
-                // This subtracts 2047 while loading added 2048, so every saved sample ends one
-                // higher than in the source file.
-                shortContents[j] = (Int16)(shortDataArry[j] - 2047);
+                // This takes off the 2048 that loading added.
+                shortContents[j] = (Int16)(shortDataArry[j] - 2048);
             }
             Buffer.BlockCopy(shortContents, 0, bytesNewContent, 0, nDepthDataLen);
             bw.Write(bytesNewContent, 0, bytesNewContent.Length);
@@ -1523,7 +1520,7 @@ namespace TELLEVIK
             fscdp.Dispose();
         }
         /// <summary>
-        /// 将声波波数据修改成原始波数据（即在先前的没有2047基础上再加2047） 并重新保存成CKD（声波数据文件） 
+        /// 将声波波数据还原成原始波数据（即减去读入时加上的2048） 并重新保存成CKD（声波数据文件） 
         /// </summary>
         /// <param name="strResultFilePath">文件保存路径</param>
         private void WriteCHDFile(string strResultFilePath)
@@ -1573,7 +1570,7 @@ namespace TELLEVIK
                         //还原
                         for (int k = 0; k < shortDataArry.Length; k++)
                         {
-                            shortContents[k] = (Int16)(shortDataArry[k] - 2047);
+                            shortContents[k] = (Int16)(shortDataArry[k] - 2048);
                         }
                         // The buffer length comes from the source CHD file or from the count of
                         // valid points; if refreshed seeks point beyond that length, BlockCopy
@@ -1866,7 +1863,8 @@ namespace TELLEVIK
                 string ln2 = "";
                 ln2 = m_arryStrParaTitle[4] + ":\r\n";
                 ln2 += "SI    CrossD    Move    Gain  T0(us)  dT(us)  Delay   DatLen   FiltL   FiltH  Sen_dH    TEMP    TEMP    TEMP    TEMP    TEMP\r\n";
-                ln2 = ln2 + getString(m_lstCCklSection[nSecIndex].SectionIndex.ToString(), 4, false);
+                // The file holds this one section, so it is section 0 there.
+                ln2 = ln2 + getString("0", 4, false);
                 ln2 = ln2 + getString((m_lstCCklSection[nSecIndex].CrossD / 1000).ToString("F2"), 8, true);
                 ln2 = ln2 + getString((m_lstCCklSection[nSecIndex].Move / 1000).ToString("F2"), 8, true);
                 ln2 = ln2 + getString(m_lstCCklSection[nSecIndex].ChannelGain.ToString(), 8, true);
@@ -1917,8 +1915,8 @@ namespace TELLEVIK
             ln = ln + getString("amin", 8, false) + ":" + getString(this.CCklFileData.ASet.Min.ToString("F3"), 8, true) + "\r\n";
             ln = ln + getString("amanual", 8, false) + ":" + getString(this.CCklFileData.ASet.Manual ? "1" : "0", 8, true) + "\r\n";
             ln = ln + getString("ac", 8, false) + ":" + getString(this.CCklFileData.ASet.Criterion.ToString("F3"), 8, true) + "\r\n";
-            // pmax is padded to 9 bytes, unlike the other 8-byte values; the reader still takes
-            // only the last 8 bytes.
+            // pmax is padded to 9 bytes, unlike the other 8-byte values; the reader takes the
+            // whole value after the colon.
             ln = ln + getString("pmax", 8, false) + ":" + getString(this.CCklFileData.PsdSet.Max.ToString("F3"), 9, true) + "\r\n";
             ln = ln + getString("pmin", 8, false) + ":" + getString(this.CCklFileData.PsdSet.Min.ToString("F3"), 8, true) + "\r\n";
             ln = ln + getString("pmanual", 8, false) + ":" + getString(this.CCklFileData.PsdSet.Manual ? "1" : "0", 8, true) + "\r\n";
@@ -2101,7 +2099,8 @@ namespace TELLEVIK
             CCklSection cCklSection = m_lstCCklSection[nSecIndex];
             //通道  SI  发切  收切  首波0.1us 振幅0.1dB  频率0.1dB   变径
             String strCurDepthData = "";
-            strCurDepthData += getString(cCklSection.SectionIndex.ToString(), 2, false);
+            // The reader takes SI as the position of the section in the file, where it is the only one.
+            strCurDepthData += getString("0", 2, false);
             strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].SourDepth.ToString("F2"), 8, true);
             strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].DestDepth.ToString("F2"), 8, true);
             strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].FirstSoundTime.ToString("F1"), 8, true);
@@ -2168,8 +2167,8 @@ namespace TELLEVIK
             strCurDepthData += getString(cCklSection.TestPointList[nIndex].Tf1.ToString("F1"), 8, true);
             strCurDepthData += getString(cCklSection.TestPointList[nIndex].Tf2.ToString("F1"), 8, true);
             //使用最大正负周波求法求AbsMax
-            short nsMin = (Int16)(cCklSection.TestPointList[nIndex].WaveData.Min() - 2047);
-            short nsMax = (Int16)(cCklSection.TestPointList[nIndex].WaveData.Max() - 2047);
+            short nsMin = (Int16)(cCklSection.TestPointList[nIndex].WaveData.Min() - 2048);
+            short nsMax = (Int16)(cCklSection.TestPointList[nIndex].WaveData.Max() - 2048);
             // AbsMax is recomputed from the restored samples on every save rather than copied from
             // the stored value.
             short ns = MyMath.GreaterThan(System.Math.Abs(nsMax), System.Math.Abs(nsMin)) ? System.Math.Abs(nsMax) : System.Math.Abs(nsMin) ;
@@ -2359,6 +2358,9 @@ namespace TELLEVIK
         {
             CCklFileData.Clear();
             m_lstCCklSection.Clear();
+            // readAnalysisParams appends the layers of the file it reads.
+            m_cCklLeftLayers.Clear();
+            m_cCklRightLayers.Clear();
         }
      
      

@@ -930,11 +930,11 @@ namespace TELLEVIK.Algorithms
 			{
 					if (cCklSection.TestPointList[i].WaveData != null)
 					{
-							// The amplitude index is clamped to 0..DatLen; an index equal to
-							// DatLen needs WaveData longer than DatLen.
-							int index = (int)cCklSection.TestPointList[i].AmplitudeTime - (int)cCklSection.ChannelDelay;
+							// The amplitude time becomes a sample index as in loading, clamped to
+							// 0..DatLen-1.
+							int index = (int)((cCklSection.TestPointList[i].AmplitudeTime - cCklSection.ChannelDelay) / cCklSection.SamplingFrequency);
 							index = index < 0 ? 0 : index;
-							index = index > cCklSection.DatLen ? cCklSection.DatLen : index;
+							index = index > cCklSection.DatLen - 1 ? cCklSection.DatLen - 1 : index;
 							float tmpCurA = getCurA(cCklSection.TestPointList[i].WaveData[index], cCklSection.ChannelGain);
 							// Converts millivolts to volts, then to dB relative to 1 µV. For
 							// example, 1 mV gives 60 dB.
