@@ -37,7 +37,7 @@ namespace TELLEVIK
         private void BlogHl_Click(object sender, RoutedEventArgs e)
         {
             //跳转进入作者博客网站
-            Process.Start(@"http://www.vendor.example/");
+            Process.Start(new ProcessStartInfo(@"http://www.vendor.example/") { UseShellExecute = true });
         }
     }
 }

@@ -37,6 +37,8 @@ namespace TELLEVIK
         {
             // The data files are GB2312 text, an encoding .NET provides only once registered.
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            // LogHelper's loggers write only once log4net is configured.
+            log4net.Config.XmlConfigurator.Configure(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
             DispatcherUnhandledException += new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
         }
         protected override void OnStartup(StartupEventArgs e)

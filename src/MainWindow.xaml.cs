@@ -232,7 +232,7 @@ namespace TELLEVIK
             }
             App.CAppFile = cAppFile;
             refreshAllViews();
-            Title = "声波透射法检测分析 - " + strFilePath;
+            Title = FindResource("TELLEVIK") + " - " + strFilePath;
             setStatus("已打开: " + strFilePath);
         }
 
@@ -638,7 +638,8 @@ namespace TELLEVIK
 
         private void ViewLog_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            string strLogPath = Environment.CurrentDirectory + "\\Log";
+            // log4net writes under the program's folder (log4net.config).
+            string strLogPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
             Directory.CreateDirectory(strLogPath);
             Process.Start(new ProcessStartInfo(strLogPath) { UseShellExecute = true });
         }
