@@ -2309,6 +2309,43 @@ namespace TELLEVIK
         }
 
         /// <summary>
+        /// 自动判读: 各剖面有效测点的波形交给 IXREMEXCalFirst，以第一个波形起点为初至，
+        /// 首波声时 = 采样序号·采样间隔 + 通道延时；库读不出的测点保持原值
+        /// </summary>
+        /// <returns>判读出的测点数</returns>
+        public int autoPickFirstArrivals()
+        {
+            int nCount = 0;
+            foreach (CCklSection section in m_lstCCklSection)
+            {
+                foreach (CCklTestPoint testPoint in section.TestPointList.Where(p => p.IsValid && p.WaveData != null))
+                {
+                    CCalFirstAlgorithms.IXREMEX_CAL_FIRST_RETPARAM retParam = new CCalFirstAlgorithms.IXREMEX_CAL_FIRST_RETPARAM();
+                    retParam.SetDefault();
+                    // The library reads the 16-bit samples as they are held.
+                    System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(testPoint.WaveData, System.Runtime.InteropServices.GCHandleType.Pinned);
+                    bool isFound;
+                    try
+                    {
+                        isFound = CCalFirstAlgorithms.IXREMEXCalFirst(handle.AddrOfPinnedObject(), testPoint.WaveData.Length, ref retParam);
+                    }
+                    finally
+                    {
+                        handle.Free();
+                    }
+                    if (!isFound || retParam.TINum <= 0 || retParam.TI[0] < 0 || retParam.TI[0] >= testPoint.WaveData.Length)
+                    {
+                        continue;
+                    }
+                    testPoint.TimeIndex = retParam.TI[0];
+                    testPoint.FirstSoundTime = testPoint.TimeIndex * section.SamplingFrequency + section.ChannelDelay;
+                    nCount++;
+                }
+            }
+            return nCount;
+        }
+
+        /// <summary>
         /// 测点表: 剖面0每个测点一行，行号即测点序号
         /// </summary>
         public static List<CDataTableInfo> createDataTableInfos(List<CCklSection> lstCCklSection)

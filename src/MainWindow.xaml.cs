@@ -78,6 +78,7 @@ namespace TELLEVIK
             bindCommand(CustomCommands.PasteWaveCommand, PasteWave_Executed);
             bindCommand(CustomCommands.LanguageCommand, Language_Executed);
             bindCommand(CustomCommands.ViewLogCommand, ViewLog_Executed);
+            bindCommand(CustomCommands.AutomaticInterpretationCommand, AutomaticInterpretation_Executed);
             bindCommand(CustomCommands.AboutCommand, (s, e) => new AboutWnd(MyAppVersionInfo.AppVersion) { Owner = this }.ShowDialog());
             // The folder chosen for one BMP export is proposed for the next.
             WordHelper.actionModifyOutputPath = strPath => App.DefaultOutoutPath = strPath;
@@ -634,6 +635,28 @@ namespace TELLEVIK
             App.Language = strLanguage;
             App.CSystemSetData.SLanguage = strLanguage;
             App.CSystemSetData.writeConfigFile(App.CSystemSetData);
+        }
+
+        /// <summary>
+        /// 自动判读全部有效测点的初至, 再像手动拾取一样重建表格并重画
+        /// </summary>
+        private void AutomaticInterpretation_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!checkFileOpen())
+                return;
+            int nCount;
+            try
+            {
+                nCount = App.CAppFile.autoPickFirstArrivals();
+            }
+            catch (DllNotFoundException ex)
+            {
+                LogHelper.WriteLog("自动判读库加载失败", ex);
+                MessageBox.Show("找不到自动判读库 " + TELLEVIK.Algorithms.CCalFirstAlgorithms.dllPath, "自动判读", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            refreshAllViews();
+            setStatus("自动判读: " + nCount + " 个测点");
         }
 
         private void ViewLog_Executed(object sender, ExecutedRoutedEventArgs e)
