@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Xps.Packaging;
-using TELLEVIK.Controller;
 using TELLEVIK.Models;
 using TELLEVIK.Models.FileFormat;
 using TELLEVIK.Models.Setting;
@@ -238,14 +237,15 @@ namespace TELLEVIK
         }
 
         /// <summary>
-        /// 文件内容改变后按顺序刷新: 测点表、剖面视图、表格视图(及信息栏)、成果视图
+        /// 文件内容改变后按顺序刷新: 测点表、剖面视图、表格视图(及信息栏)、成果视图;
+        /// 选中第一个测点
         /// </summary>
         private void refreshAllViews()
         {
             m_lstDataTableInfos = getTableItemSource(App.CAppFile.LstCCklSection);
-            int nIndex = segView.SelectedIndex < m_lstDataTableInfos.Count ? segView.SelectedIndex : 0;
-            segView.refresh(nIndex);
-            tabelView.init(nIndex, m_lstDataTableInfos);
+            // TabelView.init refreshes the readouts and the speed curve only for point 0.
+            segView.refresh(0);
+            tabelView.init(0, m_lstDataTableInfos);
             if (m_viewType == ViewType.AnalysisView)
             {
                 refreshAnalysisView();
