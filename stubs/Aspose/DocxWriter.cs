@@ -134,13 +134,12 @@ namespace Aspose.Words
 
         private static W.RunProperties RunProperties(Font font)
         {
-            W.RunProperties properties = new W.RunProperties(
-                new W.RunFonts { Ascii = font.Name, HighAnsi = font.Name, EastAsia = font.Name },
-                new W.FontSize { Val = ((int)Math.Round(font.Size * 2)).ToString() });
+            W.RunProperties properties = new W.RunProperties(new W.RunFonts { Ascii = font.Name, HighAnsi = font.Name, EastAsia = font.Name });
             if (font.Spacing != 0)
             {
                 properties.Append(new W.Spacing { Val = Twips(font.Spacing) });
             }
+            properties.Append(new W.FontSize { Val = ((int)Math.Round(font.Size * 2)).ToString() });
             return properties;
         }
 
