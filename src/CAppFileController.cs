@@ -1191,20 +1191,12 @@ namespace TELLEVIK
                             // 2048; keep the two constants in step if either side changes.
                             bytes[j] = (Int16)(bytes[j] + 2047 + 1);
                         }
-                        float[] asArry = m_algorithm.calculateVoltage(bytes, cCklTestPointData.Gain);
-                        float frequence = 0;
-                        float[] arryFftResult = m_algorithm.calculateFFT(bytes, nSampleLength, m_lstCCklSection[cCklTestPointData.SectionInedex].SamplingFrequency, ref frequence);
-                        cCklTestPointData.WaveData = bytes;
-                        cCklTestPointData.WaveDataCopy = bytes;
-                        cCklTestPointData.ArryAData = asArry;
-                        cCklTestPointData.ArryADataCopy = asArry;
-                        cCklTestPointData.ArryFFTData = arryFftResult;
-                        cCklTestPointData.FrequenceIndex = arryFftResult.ToList().IndexOf(arryFftResult.Max());
                         // The amplitude read from the text row is replaced here by one recomputed
                         // from the shifted sample at AIndex and the point gain, so the file's
                         // A(dB) column only matters before this line.
-                        cCklTestPointData.AmplitudeValue = m_algorithm.getCurdB(bytes[cCklTestPointData.AIndex], cCklTestPointData.Gain);
-                        cCklTestPointData.Frequence = frequence;
+                        setWaveData(m_lstCCklSection[cCklTestPointData.SectionInedex], cCklTestPointData, bytes);
+                        cCklTestPointData.WaveDataCopy = bytes;
+                        cCklTestPointData.ArryADataCopy = cCklTestPointData.ArryAData;
                         if (m_lstCCklSection.Where(p => p.SectionIndex == cCklTestPointData.SectionInedex).Count() > 0)
                         {
                             var item = m_lstCCklSection.Where(p => p.SectionIndex == cCklTestPointData.SectionInedex).First();
@@ -2264,7 +2256,7 @@ namespace TELLEVIK
             float frequence = 0;
             testPoint.WaveData = waveData;
             testPoint.ArryAData = m_algorithm.calculateVoltage(waveData, testPoint.Gain);
-            testPoint.ArryFFTData = m_algorithm.calculateFFT(waveData, section.DatLen, section.SamplingFrequency, ref frequence);
+            testPoint.ArryFFTData = m_algorithm.calculateFFT(waveData, waveData.Length, section.SamplingFrequency, ref frequence);
             testPoint.FrequenceIndex = testPoint.ArryFFTData.ToList().IndexOf(testPoint.ArryFFTData.Max());
             testPoint.AmplitudeValue = m_algorithm.getCurdB(waveData[testPoint.AIndex], testPoint.Gain);
             testPoint.Frequence = frequence;

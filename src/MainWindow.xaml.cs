@@ -500,20 +500,23 @@ namespace TELLEVIK
             wnd.ActionDataFilter = (nChannel, isLow, fLow, isHigh, fHigh, isRefresh) =>
             {
                 App.CAppFile.filterSection(nChannel, isLow, fLow, isHigh, fHigh);
-                redrawChannel(nChannel);
+                redrawChannels(nChannel);
             };
             wnd.ShowDialog();
         }
 
         /// <summary>
-        /// 一个剖面的波形或声时改变后, 重画曲线并刷新表格
+        /// 剖面的波形或声时改变后, 重画曲线并刷新表格
         /// </summary>
-        private void redrawChannel(int nChannel)
+        private void redrawChannels(params int[] channels)
         {
             segView.refresh(segView.SelectedIndex);
             m_lstDataTableInfos = getTableItemSource(App.CAppFile.LstCCklSection);
             tabelView.init(tabelView._nSelectDepthIndex, m_lstDataTableInfos);
-            tabelView.redrawCurve(nChannel);
+            foreach (int nChannel in channels)
+            {
+                tabelView.redrawCurve(nChannel);
+            }
         }
 
         private void SoundTimeCorrect_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -529,8 +532,7 @@ namespace TELLEVIK
                 App.CSystemSetData.writeConfigFile(App.CSystemSetData);
                 App.CAppFile.correctTime(0, nS0);
                 App.CAppFile.correctTime(1, nS1);
-                redrawChannel(0);
-                redrawChannel(1);
+                redrawChannels(0, 1);
             };
             wnd.ShowDialog();
         }
@@ -626,7 +628,7 @@ namespace TELLEVIK
             }
             testPoint.WaveDataCopy = (short[])m_copiedWave.Clone();
             App.CAppFile.setWaveData(section, testPoint, (short[])m_copiedWave.Clone());
-            redrawChannel(segView.FocusSection);
+            redrawChannels(segView.FocusSection);
         }
 
         private void Language_Executed(object sender, ExecutedRoutedEventArgs e)
