@@ -69,9 +69,9 @@ namespace TELLEVIK
             #region 获取文件名称
             if (e.Args.Length > 0)
             {
-                // The raw command line is split on quotes, so a quoted path arrives as its own
-                // piece. The first piece containing ".CHT" or ".CHA" (case-sensitive) is taken.
-                String[] sArray = System.Environment.CommandLine.Split('"');
+                // Each argument arrives as its own piece. The first one containing ".CHT" or ".CHA"
+                // (case-sensitive) is taken.
+                String[] sArray = e.Args;
 
                 for (int i = 0; i < sArray.Length; i++)
                 {
@@ -82,14 +82,6 @@ namespace TELLEVIK
                     }
                 }
 
-                // An unquoted command line leaves the exe path in the same piece. Removing through
-                // ".exe" plus one separator character turns "C:\a\Z.exe C:\d\x.CHT" into
-                // "C:\d\x.CHT".
-                int index = filename.IndexOf(".exe");
-                if (index != -1)
-                {
-                    filename = filename.Remove(0, index + 5);
-                }
                 StartupFileName = filename;
             }
             #endregion

@@ -56,7 +56,7 @@ namespace TELLEVIK
             bindCommand(CustomCommands.StatusBarCommand, (s, e) => toggleVisibility(statusBarMain));
             bindCommand(CustomCommands.SidebarCommand, (s, e) => { m_isSidebarVisible = !m_isSidebarVisible; showView(m_viewType); });
             bindCommand(CustomCommands.AnalysisSidebarCommand, (s, e) => { m_isAnalysisSidebarVisible = !m_isAnalysisSidebarVisible; showView(m_viewType); });
-            bindCommand(CustomCommands.PrintSetCommand, (s, e) => new PrintSetWnd(App.CSystemSetData.PrintSetData) { Owner = this }.ShowDialog());
+            bindCommand(CustomCommands.PrintSetCommand, (s, e) => { closePreview(); new PrintSetWnd(App.CSystemSetData.PrintSetData) { Owner = this }.ShowDialog(); });
             bindCommand(CustomCommands.PrintCommand, Print_Executed);
             bindCommand(CustomCommands.PrintPreviewCommand, PrintPreview_Executed);
             bindCommand(CustomCommands.DisplaySetCommand, DisplaySet_Executed);
@@ -95,12 +95,20 @@ namespace TELLEVIK
             analysisView.ActionsetCalaulateWayEnable = analysisMessageControl.setStyleEnable;
             analysisMessageControl.actionChangeAnalysisTable = (analysisParams, rightLayers) =>
                 analysisView.reDraw(App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveStart, App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveEnd,
-                    analysisParams, App.CAppFile.LstCklLeftLayers, rightLayers, m_lstDataTableInfos);
+                    analysisParams, App.CAppFile.LstCklLeftLayers, App.CAppFile.LstCklRightLayers, m_lstDataTableInfos);
             analysisMessageControl.actionChangeStandard = (index, name) =>
             {
                 App.CAppFile.SetAlgorithm(name);
                 redrawAnalysisView();
             };
+            // Saved display settings that the curves' defaults don't take, applied as Display
+            // settings applies them.
+            CDisplaySet displaySet = App.CSystemSetData.DisplaySetData;
+            segView.setSinglePosition(displaySet.CurvePosition);
+            segView.setSingleWaveHeight(displaySet.ShowNum, displaySet.CurveZoomNum);
+            setDisplay(displaySet.IsDisplayCurrentWave, displaySet.IsDisplayCurveT, displaySet.IsDisplayCurveA, displaySet.IsWaveReverse);
+            tabelView.modifyCurveColor(displaySet.ColorCurveSpeed);
+            analysisView.modifyCurveColor(displaySet.ColorCurveSpeed);
             setStatus("就绪");
         }
 
@@ -190,7 +198,7 @@ namespace TELLEVIK
 
         private static string chooseOpenFile(string strFilter)
         {
-            OpenFileDialog dialog = new OpenFileDialog() { Filter = strFilter };
+            OpenFileDialog dialog = new OpenFileDialog() { Filter = strFilter, RestoreDirectory = true };
             return dialog.ShowDialog() == true ? dialog.FileName : null;
         }
 
@@ -200,7 +208,7 @@ namespace TELLEVIK
         /// </summary>
         private static string chooseSaveFile(string strFilter, string strExtension, string strFileName)
         {
-            SaveFileDialog dialog = new SaveFileDialog() { Filter = strFilter, FileName = strFileName };
+            SaveFileDialog dialog = new SaveFileDialog() { Filter = strFilter, FileName = strFileName, RestoreDirectory = true };
             if (dialog.ShowDialog() != true)
             {
                 return null;
@@ -232,8 +240,17 @@ namespace TELLEVIK
             }
             App.CAppFile = cAppFile;
             refreshAllViews();
-            Title = FindResource("TELLEVIK") + " - " + strFilePath;
+            refreshTitle();
             setStatus("已打开: " + strFilePath);
+        }
+
+        /// <summary>
+        /// 标题: 当前语言的程序名, 打开文件后加上文件路径
+        /// </summary>
+        private void refreshTitle()
+        {
+            if (App.CAppFile.IsOpen)
+                Title = FindResource("TELLEVIK") + " - " + App.CAppFile.StrFilePath;
         }
 
         /// <summary>
@@ -246,16 +263,22 @@ namespace TELLEVIK
             // TabelView.init refreshes the readouts and the speed curve only for point 0.
             segView.refresh(0);
             tabelView.init(0, m_lstDataTableInfos);
+            // The analysis view keeps the layer lists it was given, so it takes the new file's
+            // even while hidden.
             if (m_viewType == ViewType.AnalysisView)
             {
                 refreshAnalysisView();
+            }
+            else
+            {
+                redrawAnalysisView();
             }
         }
 
         private void refreshAnalysisView()
         {
             analysisMessageControl.refreshDataContext(App.CAppFile, App.CProjectData);
-            analysisMessageControl.setStandard(Array.FindIndex(STANDARDS, p => p.Replace(" ", "") == App.CAppFile.CCklFileData.Standard.Replace(" ", "")));
+            analysisMessageControl.setStandard(Array.FindIndex(STANDARDS, p => p.Replace(" ", "").Replace('-', '_') == App.CAppFile.CCklFileData.Standard.Replace(" ", "").Replace('-', '_')));
             redrawAnalysisView();
         }
 
@@ -320,7 +343,7 @@ namespace TELLEVIK
         {
             if (!checkFileOpen())
                 return;
-            SaveFileDialog dialog = new SaveFileDialog() { Filter = "声波原始文件(*.CHT)|*.CHT|声波成果文件(*.CHA)|*.CHA", FileName = Path.GetFileNameWithoutExtension(App.CAppFile.StrFilePath) };
+            SaveFileDialog dialog = new SaveFileDialog() { Filter = "声波原始文件(*.CHT)|*.CHT|声波成果文件(*.CHA)|*.CHA", FileName = Path.GetFileNameWithoutExtension(App.CAppFile.StrFilePath), RestoreDirectory = true };
             if (dialog.ShowDialog() != true)
                 return;
             bool isResult = dialog.FilterIndex == 2;
@@ -389,6 +412,8 @@ namespace TELLEVIK
                 return;
             closePreview();
             m_previewDocument = WordHelper.openReportXps(App.CSystemSetData.PrintSetData);
+            if (m_previewDocument == null)
+                return;
             previewViewer.Document = m_previewDocument.GetFixedDocumentSequence();
             showView(ViewType.PreViewView);
         }
@@ -434,15 +459,7 @@ namespace TELLEVIK
                 tabelView.modifyCurveColor(strColor);
                 analysisView.modifyCurveColor(strColor);
             };
-            wnd.actionModifyDisplay = (isCurrentWave, isT, isA, isReverse) =>
-            {
-                segView.setDisplay(isCurrentWave, isT, isA, isReverse);
-                foreach (CCurveBase curve in new CCurveBase[] { tabelView.s0CSingleAxisCurve, tabelView.s1CSingleAxisCurve })
-                {
-                    curve.IsDisplayTLine = isT;
-                    curve.WaveReverse = isReverse ? -1 : 1;
-                }
-            };
+            wnd.actionModifyDisplay = setDisplay;
             wnd.actionModifyPosition = (fAddHeight, isRefresh) =>
             {
                 if (!App.CAppFile.IsOpen || App.CAppFile.LstCCklSection.Count < 2)
@@ -455,6 +472,19 @@ namespace TELLEVIK
             };
             wnd.actionModifySegCurve = segView.setSegCurve;
             wnd.ShowDialog();
+        }
+
+        /// <summary>
+        /// 单道波形、首波声时线、波幅的显示及波形反向; 表格视图的波形跟随声时线和反向
+        /// </summary>
+        private void setDisplay(bool isCurrentWave, bool isT, bool isA, bool isReverse)
+        {
+            segView.setDisplay(isCurrentWave, isT, isA, isReverse);
+            foreach (CCurveBase curve in new CCurveBase[] { tabelView.s0CSingleAxisCurve, tabelView.s1CSingleAxisCurve })
+            {
+                curve.IsDisplayTLine = isT;
+                curve.WaveReverse = isReverse ? -1 : 1;
+            }
         }
 
         private void DetectParamStatus_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -635,6 +665,7 @@ namespace TELLEVIK
         {
             string strLanguage = e.Parameter as string ?? "zh-CN";
             App.Language = strLanguage;
+            refreshTitle();
             App.CSystemSetData.SLanguage = strLanguage;
             App.CSystemSetData.writeConfigFile(App.CSystemSetData);
         }

@@ -82,7 +82,7 @@ namespace TELLEVIK
             CCklTestPoint testPoint = section.TestPointList[curve.SelectedIndex];
             float fT = testPoint.FirstSoundTime;
             float fF = testPoint.Frequence;
-            if (curve.IsWaveType)
+            if (isCurveType)
                 fT = curve.MouseXToTimeIndex(point) * section.SamplingFrequency + section.ChannelDelay;
             else
                 fF = curve.MouseXToFrequenceIndex(point) * CTopDividingRule.fdFre;

@@ -189,7 +189,8 @@ namespace TELLEVIK
         /// <param name="nIndex"></param>
         public void ScroToView(int nIndex)
         {
-            dataTable.scroToSelectIndex(nIndex);
+            // The table lists the points Head..End, so the point's row is its index less Head.
+            dataTable.scroToSelectIndex(Math.Max(0, Math.Min(nIndex - App.CAppFile.LstCCklSection[0].Head, dataTable.DataInfos.Count - 1)));
         }
 
         private void CurveSpeedDepthDataTable_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

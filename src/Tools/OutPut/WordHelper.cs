@@ -24,7 +24,12 @@ namespace TELLEVIK.Tools.OutPut
         {
             // The path depends on the working directory, and each export overwrites the last.
             string inputFile = Directory.GetCurrentDirectory() + "\\temp.xps";
-            ExportReport(inputFile, cPrintSet, MainWindow.getTableItemSource(App.CAppFile.LstCCklSection), OutPutType.XPS);
+            // A failed export leaves no report to open: the caller gets null.
+            if (!ExportReport(inputFile, cPrintSet, MainWindow.getTableItemSource(App.CAppFile.LstCCklSection), OutPutType.XPS))
+            {
+                System.Windows.MessageBox.Show("成果报告生成失败");
+                return null;
+            }
             return new System.Windows.Xps.Packaging.XpsDocument(inputFile, FileAccess.ReadWrite);
         }
 
@@ -35,6 +40,8 @@ namespace TELLEVIK.Tools.OutPut
         {
             using (System.Windows.Xps.Packaging.XpsDocument doc = openReportXps(cPrintSet))
             {
+                if (doc == null)
+                    return;
                 var fixedDocSequence = doc.GetFixedDocumentSequence();
                 pdlg.PrintDocument(fixedDocSequence.DocumentPaginator, "结果文档");
             }
@@ -179,6 +186,7 @@ namespace TELLEVIK.Tools.OutPut
                 Filter = "(*.bmp)|*.bmp",
                 FileName = filename,
                 InitialDirectory = directory,
+                RestoreDirectory = true,
                 CheckPathExists = true
             };
             if (pDiag.ShowDialog() == true)
