@@ -43,8 +43,7 @@ namespace TELLEVIK
 			//UI界面更新
 			initCaculateTag();
 
-			// This runs before the combo selections below are restored. If the lock state changes,
-			// saveProject fires and stores the indices the combos hold at this moment.
+			// saveProject answers only the user's click, so showing the saved state writes nothing.
 			chkLock.IsChecked = cProjectController.IsLock;
 			// FindIndex gives -1 when the stored ruler is not in lstRulers. That clears the
 			// selection, and CmbRuler_SelectionChanged then returns without changing Ruler.
@@ -293,7 +292,7 @@ namespace TELLEVIK
 					}
 					else if(m_cCklAnalysisParams.CaculateWay==1)
 					{
-						m_lstCCklRightLayer[nSelectedIndex].ParamPoissonRatio = (int)float.Parse(this.txtDBSB2.Text);
+						m_lstCCklRightLayer[nSelectedIndex].ParamPoissonRatio = float.Parse(this.txtDBSB2.Text);
                         m_lstCCklRightLayer[nSelectedIndex].Density = float.Parse(this.txtXYMD2.Text);
                         m_lstCCklRightLayer[nSelectedIndex].RockWaveSpeed = (int)float.Parse(this.txtYKBS2.Text);
                     }

@@ -1080,9 +1080,7 @@ namespace TELLEVIK
                             if (strTitle.Contains("u"))
                             {
                                 cCklRightLayer.PoissonRatio = getFloatValue(strValue);
-                                // ParamPoissonRatio keeps only the integer part of the ratio read
-                                // from the file.
-                                cCklRightLayer.ParamPoissonRatio = (int)cCklRightLayer.PoissonRatio;
+                                cCklRightLayer.ParamPoissonRatio = cCklRightLayer.PoissonRatio;
                             }
                             if (strTitle.Contains("movefilm"))
                             {
@@ -1540,14 +1538,14 @@ namespace TELLEVIK
             {
                 // csv数据信息
                 //读原始文件并获取文件内容的长度
-                fscdp = new FileStream(Directory.GetParent(m_StrFilePath).FullName + "\\" + Path.GetFileName(m_StrFilePath).Split('.')[0] + ".CHD", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                fscdp = new FileStream(Directory.GetParent(m_StrFilePath).FullName + "\\" + Path.GetFileNameWithoutExtension(m_StrFilePath) + ".CHD", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 cdpLength = fscdp.Length;
                 fscdp.Dispose();
             }
            
-            // The companion file name is the part of the name before its first dot plus ".CHD", so
-            // a dotted base name is cut short.
-            fscdp = new FileStream(Directory.GetParent(strResultFilePath).FullName + "\\" + Path.GetFileName(strResultFilePath).Split('.')[0] + ".CHD", FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
+            // The companion file is the name without its extension plus ".CHD", as the reader
+            // finds it.
+            fscdp = new FileStream(Directory.GetParent(strResultFilePath).FullName + "\\" + Path.GetFileNameWithoutExtension(strResultFilePath) + ".CHD", FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
             BinaryWriter bw = new BinaryWriter(fscdp);
             byte[] bytesNewContent = new byte[cdpLength];
             for (int i = 0; i < m_lstCCklSection.Count; i++)
@@ -1991,7 +1989,8 @@ namespace TELLEVIK
             for (int i = 0; i < m_cCklLeftLayers.Count(); i++)
             {
                 strValue = strValue + "depth" + i + ":" + m_cCklLeftLayers[i].LayerBottomDepth + "\r\n";
-                strValue = strValue + "describe" + i + ":" + m_cCklLeftLayers[i].GeotechnicalProperties + "\r\n";
+                // The reader takes three lines a left layer, so the description is kept on one.
+                strValue = strValue + "describe" + i + ":" + (m_cCklLeftLayers[i].GeotechnicalProperties ?? "").Replace("\r", "").Replace("\n", "") + "\r\n";
                 if(string.IsNullOrEmpty(m_cCklLeftLayers[i].ImgPath))
                 {
                     strValue = strValue + "picName" + i + ":" + "\r\n";
@@ -2232,13 +2231,13 @@ namespace TELLEVIK
         private OpenFileType GetFileType(string filePath)
         {
             OpenFileType nOpenFileType = OpenFileType.Error;
-            // The type is chosen by a substring anywhere in the path, so a folder whose name
-            // contains "CHA" marks any file in it as CHA.
-            if (filePath.Contains("CHA"))
+            // The type is chosen by the extension, in either case.
+            string strExtension = Path.GetExtension(filePath);
+            if (string.Equals(strExtension, ".CHA", StringComparison.OrdinalIgnoreCase))
             {
                 nOpenFileType = OpenFileType.CHA;
             }
-            else if (filePath.Contains("CHT"))
+            else if (string.Equals(strExtension, ".CHT", StringComparison.OrdinalIgnoreCase))
             {
                 nOpenFileType = OpenFileType.CHT;
             }

@@ -203,8 +203,7 @@ namespace TELLEVIK
         }
 
         /// <summary>
-        /// The reader tells the file types apart by an upper-case "CHA" or "CHT" in the path, so
-        /// the extension is written in upper case.
+        /// The extension is written in upper case, as the program names its files.
         /// </summary>
         private static string chooseSaveFile(string strFilter, string strExtension, string strFileName)
         {

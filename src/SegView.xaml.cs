@@ -196,7 +196,8 @@ namespace TELLEVIK
             CCklSection section = App.CAppFile.LstCCklSection[singleCurve.CurveNumber];
             CCklTestPoint testPoint = section.TestPointList[singleCurve.SelectedIndex];
             // The curve has stored the clicked sample as TimeIndex; the first arrival follows it.
-            if (!testPoint.IsValid)
+            // A click on the spectrum picks nothing.
+            if (!testPoint.IsValid || !singleCurve.IsWaveType)
                 return;
             testPoint.FirstSoundTime = testPoint.TimeIndex * section.SamplingFrequency + section.ChannelDelay;
             SegCurves[singleCurve.CurveNumber].ReDraw(_nSelectDepthIndex);

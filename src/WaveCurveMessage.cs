@@ -201,8 +201,8 @@ namespace TELLEVIK
         private void RefreshStaff()
         {
             this._bsampleStatusDirty = false;
-            // Item order is the drawing order used by DrawWaveMsg. Curve mode draws items 0 to 5;
-            // the other mode draws items 0 to 3.
+            // Item order is the drawing order used by DrawWaveMsg. Curve mode draws items 0 to 5,
+            // and the dB item 6 with IsHasDB; the other mode draws items 0 to 3.
             List<string> strCurveMessageList = new List<string>()
             {
                 m_strSectionName,
@@ -284,6 +284,8 @@ namespace TELLEVIK
                         graphics.DrawString(strCurveMessageList[3], font, sb, (float)(this.LeftMargin + _nActualWidth * 0.47), fTop);
                         graphics.DrawString(strCurveMessageList[4], font, sb, (float)(this.LeftMargin + _nActualWidth * 0.6), fTop);
                         graphics.DrawString(strCurveMessageList[5], font, sb, (float)(this.LeftMargin + _nActualWidth * 0.74), fTop);
+                        if (strCurveMessageList.Count > 6)
+                            graphics.DrawString(strCurveMessageList[6], font, sb, (float)(this.LeftMargin + _nActualWidth * 0.87), fTop);
                     }
                     else
                     {

@@ -123,11 +123,7 @@ namespace TELLEVIK.Tools
         /// <returns></returns>  
         public static int JieCheng(int inputNum)
         {
-            // Zero gives 0 here, not 1; negative input skips the loop and gives 1.
-            if (inputNum==0)
-            {
-                return 0;
-            }
+            // Zero and negative input skip the loop and give 1, so 0! is 1.
             int currentJieCheng = 1;
             for (int i = 1; i <= inputNum; i++)
             {

@@ -120,6 +120,10 @@ namespace Aspose.Words
                 {
                     result.Append(new W.SimpleField(new W.Run(RunProperties(inline.Font), new W.Text("1"))) { Instruction = " " + inline.FieldCode + " " });
                 }
+                else if (inline.IsPageBreak)
+                {
+                    result.Append(new W.Run(new W.Break { Type = W.BreakValues.Page }));
+                }
                 else if (inline.Png != null)
                 {
                     result.Append(new W.Run(PictureXml(inline, part)));

@@ -16,6 +16,7 @@ namespace Aspose.Words
     public enum SaveFormat { Docx, Xps, Bmp }
     public enum NodeType { Paragraph, Table }
     public enum BorderType { Top, Bottom, Left, Right }
+    public enum BreakType { PageBreak }
 
     public abstract class Node
     {
@@ -110,6 +111,7 @@ namespace Aspose.Words
     {
         internal string Text;
         internal string FieldCode;
+        internal bool IsPageBreak;
         internal byte[] Png;
         internal double Width;
         internal double Height;
@@ -327,6 +329,13 @@ namespace Aspose.Words
             next.ParagraphFormat.CopyFrom(_paragraph.ParagraphFormat);
             _container.Insert(_container.IndexOf(_paragraph) + 1, next);
             _paragraph = next;
+        }
+
+        /// <summary>A page break at the cursor; the cursor goes on in a new paragraph after it.</summary>
+        public void InsertBreak(BreakType breakType)
+        {
+            _paragraph.Inlines.Add(new Inline { IsPageBreak = true, Font = Font.Clone() });
+            Writeln();
         }
 
         public void InsertField(string fieldCode, string fieldValue)

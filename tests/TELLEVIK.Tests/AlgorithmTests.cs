@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TELLEVIK.Algorithms;
 using TELLEVIK.Models.FileFormat;
+using TELLEVIK.Tools;
 using Xunit;
 
 namespace TELLEVIK.Tests
@@ -24,6 +25,14 @@ namespace TELLEVIK.Tests
             section.Head = 0;
             section.End = section.TestPointList.Count - 1;
             return section;
+        }
+
+        [Fact]
+        public void TubePairsCountedForTheMerge()
+        {
+            // n!/(2!·(n−2)!): two tubes make one pair, four make six.
+            Assert.Equal(1, MyMath.JieCheng(2) / MyMath.JieCheng(2) / MyMath.JieCheng(0));
+            Assert.Equal(6, MyMath.JieCheng(4) / MyMath.JieCheng(2) / MyMath.JieCheng(2));
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using TELLEVIK.Algorithms;
@@ -39,6 +41,13 @@ namespace TELLEVIK.Tests
             return bytes;
         }
 
+        /// <summary>A written block, split as OpenFile splits a file, becomes the file's blocks.</summary>
+        private static void Parse(CAppFileController file, byte[] block)
+        {
+            typeof(CAppFileController).GetField("m_dicPara", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(file, Call(file, "getDicParaBytes", block));
+        }
+
         [Fact]
         public void CurveSettingsReadBackAsWritten()
         {
@@ -49,14 +58,55 @@ namespace TELLEVIK.Tests
 
             CAppFileController read = new CAppFileController();
             read.CCklFileData.VSet.Manual = true;
-            typeof(CAppFileController).GetField("m_dicPara", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(read, Call(read, "getDicParaBytes", block));
+            Parse(read, block);
             Call(read, "readAnalysisSetInfo");
 
             Assert.False(read.CCklFileData.VSet.Manual);
             Assert.True(read.CCklFileData.TSet.Manual);
             // The default 50000 is written 9 bytes wide.
             Assert.Equal(50000, read.CCklFileData.PsdSet.Max);
+        }
+
+        [Fact]
+        public void LayersReadBackAsWritten()
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            CAppFileController written = new CAppFileController();
+            written.LstCklLeftLayers.Add(new CCklLeftLayer { LayerBottomDepth = 5, GeotechnicalProperties = "粉砂\r\n夹粘土" });
+            written.LstCklRightLayers.Add(new CCklRightLayer { Depth = 5, PoissonRatio = 0.25f });
+            byte[] block = Write(written, "writem_rulerInfo");
+
+            CAppFileController read = new CAppFileController();
+            Parse(read, block);
+            Call(read, "readAnalysisParams");
+
+            // A description typed over two lines is saved on one; the ratio keeps its fraction.
+            Assert.Equal("粉砂夹粘土", read.LstCklLeftLayers.Single().GeotechnicalProperties);
+            Assert.Equal(0.25f, read.LstCklRightLayers.Single().ParamPoissonRatio, 5);
+        }
+
+        [Fact]
+        public void FileTypeIsTheExtensionInEitherCase()
+        {
+            CAppFileController file = new CAppFileController();
+            Assert.Equal(OpenFileType.CHT, Call(file, "GetFileType", "D:\\data\\p1.cht"));
+            Assert.Equal(OpenFileType.CHT, Call(file, "GetFileType", "D:\\CHARTS\\p1.CHT"));
+            Assert.Equal(OpenFileType.CHA, Call(file, "GetFileType", "p1.Cha"));
+            Assert.Equal(OpenFileType.Error, Call(file, "GetFileType", "p1.CHD"));
+        }
+
+        [Fact]
+        public void WaveDataFileIsNamedWithoutTheExtensionOnly()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+
+            Call(new CAppFileController(), "WriteCHDFile", Path.Combine(folder, "ZK1.5.CHT"));
+
+            // The writer joins the folder and the name with a backslash, as on Windows.
+            string written = folder + "\\ZK1.5.CHD";
+            Assert.True(File.Exists(written));
+            File.Delete(written);
+            Directory.Delete(folder);
         }
 
         [Fact]

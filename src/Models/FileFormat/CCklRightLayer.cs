@@ -24,10 +24,7 @@ namespace TELLEVIK.Models.FileFormat
         private int m_fAverageTransverseSpeed { get; set; }
         private float m_fDensity { get; set; }
         private int m_fRockWave { get; set; }
-        /// <summary>
-        /// This is int, while PoissonRatio below is float.
-        /// </summary>
-        private int m_fParamPoissonRatio { get; set; }
+        private float m_fParamPoissonRatio { get; set; }
         public int AverageTransverseSpeed  //平均横波 
         { 
             get 
@@ -76,7 +73,7 @@ namespace TELLEVIK.Models.FileFormat
                 } 
             } 
         } 
-        public int ParamPoissonRatio  //现场力学泊松比 
+        public float ParamPoissonRatio  //现场力学泊松比 
         { 
             get 
             { 

@@ -277,12 +277,12 @@ namespace TELLEVIK.Tools.OutPut
             Paragraph p = builder.CurrentParagraph;
             //设置段落对齐
             ParagraphAlignment alignment = getAlignment(cPrintSet.NumberPosition);
-            p.ParagraphFormat.Alignment = alignment;
             // With no footer text, the PAGE field goes into the current footer paragraph with its
-            // own top rule. Otherwise it goes on a new paragraph appended after the footer text,
-            // which already has the rule.
+            // own top rule and alignment. Otherwise it goes on a new paragraph appended after the
+            // footer text, which keeps its own alignment and already has the rule.
             if (!cPrintSet.FooterIsPrint || string.IsNullOrEmpty(cPrintSet.FooterContent))
             {
+                p.ParagraphFormat.Alignment = alignment;
                 builder.InsertField("PAGE", "");
                 Border BorderTop = p.ParagraphFormat.Borders.Top;
                 BorderTop.Shadow = false;
@@ -661,7 +661,7 @@ namespace TELLEVIK.Tools.OutPut
         /// </summary>
         /// <param name="rowCount">行数</param>
         /// <param name="columnCount">列数</param>
-        /// <param name="ln">true时表示ln换行，false时分页</param>
+        /// <param name="ln">true时表示ln换行，false时分页(第一个表格前不分页)</param>
         /// <param name="alignment">表格在页面中的位置，默认左对齐</param>
         private static void CreateTable(int rowCount, int columnCount, bool ln, ParagraphAlignment alignment = ParagraphAlignment.Left)
         {
@@ -669,6 +669,10 @@ namespace TELLEVIK.Tools.OutPut
             if (ln)
             {
                 m_builder.Writeln();
+            }
+            else if (m_wordDoc.GetChild(NodeType.Table, 0, true) != null)
+            {
+                m_builder.InsertBreak(BreakType.PageBreak);
             }
             m_builder.ParagraphFormat.Alignment = alignment;
 

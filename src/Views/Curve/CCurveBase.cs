@@ -372,8 +372,8 @@ namespace TELLEVIK.Views.Curve
             {
                 Point currentPn = new Point();
                 // This reads the application's section list directly, so SelectedIndex must be 0
-                // or more; its default is -1.
-                currentPn.X = ToPoint(App.CAppFile.LstCCklSection[CurveNumber].TestPointList[SelectedIndex].TimeIndex + _delayX);
+                // or more; its default is -1. ToPoint takes a time, TimeIndex * dT + delay.
+                currentPn.X = ToPoint(App.CAppFile.LstCCklSection[CurveNumber].TestPointList[SelectedIndex].TimeIndex * App.CAppFile.LstCCklSection[CurveNumber].SamplingFrequency + _delayX);
                 currentPn.Y = _borderThickness + _topMarginPixel;
                 // The event's old value carries the raw mouse point and the new value the point
                 // where the line should be drawn.

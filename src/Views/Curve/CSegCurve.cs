@@ -1228,8 +1228,9 @@ namespace TELLEVIK.Views.Curve
             //获取当前张波形显示的起始Y坐标
             float startY = _topMarginPixel + App.CAppFile.LstCCklSection[CurveNumber].TestPointList[0].SourDepth / (_listCCklSection[CurveNumber].Move / 1000.0f) * _pixelRatioY;
 
-            // Convert.ToInt32 rounds to nearest, with ties going to even, rather than truncating.
-            int ptIndex = Convert.ToInt32(((point.Y - startY) / _pixelRatioY));
+            // Trace n is drawn from startY + n * h down to startY + (n + 1) * h, so the index is
+            // truncated.
+            int ptIndex = (int)((point.Y - startY) / _pixelRatioY);
             if (ptIndex > 0)
             {
                 // The result is clamped to Count, one past the last index, and callers clamp it

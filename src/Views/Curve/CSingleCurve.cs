@@ -164,7 +164,9 @@ namespace TELLEVIK.Views.Curve
             _currentPt.Y = pt.Y;
 
             //小波缺陷显示
-            _listCCklTestPoint[SelectedIndex].TimeIndex = MouseXToTimeIndex(pt);
+            // On the spectrum X is a frequency bin, so only a click on the wave picks the sample.
+            if (IsWaveType)
+                _listCCklTestPoint[SelectedIndex].TimeIndex = MouseXToTimeIndex(pt);
             _isDisplayMouseLine = false;
             InvalidateVisual();
         }

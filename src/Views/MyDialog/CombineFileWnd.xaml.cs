@@ -284,10 +284,9 @@ namespace TELLEVIK.Views.MyDialog
                     for (int j = 1; j < i; j++)
                     {
                         // Same triangular slot as in OnCombineFile, with i as the destination tube
-                        // and j as the source tube, both 1-based. Each slot's index and tube pair
-                        // are rewritten from its position before saving.
+                        // and j as the source tube, both 1-based. Each slot's tube pair is
+                        // rewritten from its position before saving.
                         int index = (i-1)*(i-2) / 2 + j - 1;
-                        m_writeSectionList[index].SectionIndex = index;
 
                         m_writeSectionList[index].SourPipe = j - 1;
                         m_writeSectionList[index].DestPipe = i - 1;
@@ -334,12 +333,13 @@ namespace TELLEVIK.Views.MyDialog
                     }
                 }
                 // Only valid slots are written, in slot order, so unfilled pairs leave no gap in
-                // the saved list.
+                // the saved list. The reader takes SI as the position in that list.
                 List<CCklSection> tempList = new List<CCklSection>();
                 for (int i = 0; i < m_writeSectionList.Count; i++)
                 {
                     if (m_writeSectionList[i].IsValid)
                     {
+                        m_writeSectionList[i].SectionIndex = tempList.Count;
                         tempList.Add(m_writeSectionList[i]);
                     }
                 }
@@ -393,23 +393,24 @@ namespace TELLEVIK.Views.MyDialog
                 return false;
             }
 
-            // From the second file on, its first section must match output slot 0 in sample
-            // length, sampling rate and step. The hole depth keeps the larger of the two.
+            // From the second file on, its first section must match the first filled output slot
+            // in sample length, sampling rate and step. The hole depth keeps the larger of the two.
             if (m_isCombine)
             {
-                if (fc.LstCCklSection[0].DatLen != m_writeSectionList[0].DatLen)
+                CCklSection firstSection = m_writeSectionList.Find(p => p.IsValid) ?? m_writeSectionList[0];
+                if (fc.LstCCklSection[0].DatLen != firstSection.DatLen)
                 {
                     MessageBox.Show("请选择采样长度一致的文件！");
                     return false;
                 }
 
-                if (fc.LstCCklSection[0].SamplingFrequency != m_writeSectionList[0].SamplingFrequency)
+                if (fc.LstCCklSection[0].SamplingFrequency != firstSection.SamplingFrequency)
                 {
                     MessageBox.Show("请选择采样频率一致的文件！");
                     return false;
                 }
 
-                if (fc.LstCCklSection[0].Move != m_writeSectionList[0].Move)
+                if (fc.LstCCklSection[0].Move != firstSection.Move)
                 {
                     MessageBox.Show("请选择移距一致的文件！");
                     return false;

@@ -135,7 +135,7 @@ namespace TELLEVIK.Views.MyDialog
                 // before the preview is reapplied.
                 App.CSystemSetData.DisplaySetData.ProcessCurveData = (ProcessCurve) this.DataContext;
                 App.CSystemSetData.writeConfigFile(App.CSystemSetData);
-                ActionDataFilter?.Invoke(1, (bool)chkLow.IsChecked, float.Parse(txtLF.Text),
+                ActionDataFilter?.Invoke(rdChannel0.IsChecked.Value ? 0 : 1, (bool)chkLow.IsChecked, float.Parse(txtLF.Text),
                 (bool)chkHigh.IsChecked, float.Parse(txtHF.Text), false);
             }
             else

@@ -51,6 +51,11 @@ namespace TELLEVIK.Views.MyDialog
 
         private int m_nOldScroValue = 1;
 
+        /// <summary>
+        /// 本窗口是否改变了截取位置; 只有改变了, 取消时才恢复原位置
+        /// </summary>
+        private bool m_isPositionChanged = false;
+
         public DisplaySetWnd(CDisplaySet cDisplaySet)
         {
             InitializeComponent();
@@ -59,6 +64,8 @@ namespace TELLEVIK.Views.MyDialog
             // The Checked and SelectionChanged events raised while setting the controls therefore
             // reach only null actions and change no live display.
             init(cDisplaySet);
+            // The radio button that init checks is the saved position, not a change.
+            m_isPositionChanged = false;
         }
 
         /// <summary>
@@ -317,6 +324,7 @@ namespace TELLEVIK.Views.MyDialog
         private void modifyPosition(object sender, RoutedEventArgs e)
         {
             RadioButton radioButton = sender as RadioButton;
+            m_isPositionChanged = true;
             switch (radioButton.Name)
             {
                 case "rdFASHE":
@@ -447,13 +455,13 @@ namespace TELLEVIK.Views.MyDialog
                 actionModifyColor?.Invoke(1, cOldSetData.ColorCurveSpeed);
             }
 
-            // The display flags, the position and the segment curve are always sent back, changed
-            // or not.
+            // The display flags and the segment curve are always sent back, changed or not.
             actionModifyDisplay?.Invoke(cOldSetData.IsDisplayCurrentWave, cOldSetData.IsDisplayCurveT, cOldSetData.IsDisplayCurveA, cOldSetData.IsWaveReverse);
 
             // Index 0 of the pile style combo is the "transmit on top" entry, and it picks the
-            // sign of the offset.
-            actionModifyPosition?.Invoke(getAddHeight(cOldSetData.Position, cOldSetData.PileStyle == 0 ? true : false), false);
+            // sign of the offset. The position is sent back only when this dialog changed it.
+            if (m_isPositionChanged)
+                actionModifyPosition?.Invoke(getAddHeight(cOldSetData.Position, cOldSetData.PileStyle == 0 ? true : false), false);
 
             actionModifySegCurve?.Invoke(
         cOldSetData.NumberZoom,
@@ -538,7 +546,8 @@ namespace TELLEVIK.Views.MyDialog
 
                 actionModifyDisplay?.Invoke(cOldSetData.IsDisplayCurrentWave, cOldSetData.IsDisplayCurveT, cOldSetData.IsDisplayCurveA, cOldSetData.IsWaveReverse);
 
-                actionModifyPosition?.Invoke(getAddHeight(cOldSetData.Position, cOldSetData.PileStyle == 0 ? true : false), false);
+                if (m_isPositionChanged)
+                    actionModifyPosition?.Invoke(getAddHeight(cOldSetData.Position, cOldSetData.PileStyle == 0 ? true : false), false);
 
                 actionModifySegCurve?.Invoke(
                     cOldSetData.NumberZoom,

@@ -141,9 +141,12 @@ namespace TELLEVIK.Views.MyDialog.ProcessWave
             if (sb == null)
                 return;
 
-            // The end value is sb.Value times step, so the scrollbar's default of 10 gives back
-            // the saved range width, e.g. 10 × 500 = 5000.
-            txtSpeedEnd.Text = (sb.Value * step).ToString("F3");
+            // The end is the start plus sb.Value steps, so the scrollbar's default of 10 gives
+            // back the saved end, e.g. 2 + 10 × 0.6 = 8.
+            float fStart;
+            if (!float.TryParse(txtSpeedStart.Text, out fStart))
+                return;
+            txtSpeedEnd.Text = (fStart + sb.Value * step).ToString("F3");
         }
 
         /// <summary>
