@@ -422,13 +422,13 @@ namespace TELLEVIK
         /// <param name="pileLen"></param>
         private void deletePoint(List<CCklTestPoint> testpoints, float pileLen)
         {
-            // Deepest points beyond the pile length are removed one at a time; this relies on the
-            // list's last element being the deepest, and an empty list throws in Max.
+            // Deepest points beyond the pile length are removed one at a time, whatever the list's
+            // order; an empty list throws in Max.
             if (testpoints.Max(p => p.SourDepth).LessThanEqual(pileLen))
             {
                 return;
             }
-            testpoints.RemoveAt(testpoints.Count - 1);
+            testpoints.Remove(testpoints.OrderBy(p => p.SourDepth).Last());
             deletePoint(testpoints, pileLen);
         }
         private void findpilenheight(ref float pilen, float move)
@@ -1800,10 +1800,7 @@ namespace TELLEVIK
         {
             if (!isSingleSave)
             {
-                // With one section or fewer this block is skipped, and so are writeResult and
-                // writeRayParaInfo, while readSectionInfo and readTestPointInfo look these
-                // sections up with First and would throw on the file this produces.
-                if (this.m_lstCCklSection.Count <= 1)
+                if (this.m_lstCCklSection.Count <= 0)
                 {
                     return;
                 }
@@ -1921,7 +1918,7 @@ namespace TELLEVIK
         /// <param name="fs"></param>
         private void writeResult(FileStream fs)
         {
-            if (this.m_lstCCklSection.Count <= 1)
+            if (this.m_lstCCklSection.Count <= 0)
             {
                 return;
             }
@@ -2038,7 +2035,7 @@ namespace TELLEVIK
         /// <param name="isRefreahSeek">是否刷新seek值</param>
         private void writeRayParaInfo(FileStream fs,bool isContainsResultInfo,bool isRefreahSeek)
         {
-            if (this.m_lstCCklSection.Count <= 1)
+            if (this.m_lstCCklSection.Count <= 0)
             {
                 return;
             }

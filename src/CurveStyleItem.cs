@@ -7,8 +7,7 @@ using System.Windows.Media;
 namespace TELLEVIK
 {
     /// <summary>
-    /// Only the four fields are serialized; PropertyChanged subscribers are delegates held in the
-    /// event field and travel with it unless excluded.
+    /// Only the four fields are serialized; the PropertyChanged subscribers are left out.
     /// </summary>
     [Serializable]
     public class CurveStyleItem : INotifyPropertyChanged
@@ -31,15 +30,14 @@ namespace TELLEVIK
         }
 
         /// <summary>
-        /// Writes the backing fields directly, so bound views get no PropertyChanged and will not
-        /// refresh after a copy.
+        /// Copies through the properties, so bound views refresh after a copy.
         /// </summary>
         public void Copy(CurveStyleItem other)
         {
-            _sLabelContent = other.sLabelContent;
-            _clr       = other.clrValue;
-            _styleIndex = other.lineStyleIndex;
-            _widthIndex = other.lineWidthIndex;
+            sLabelContent = other.sLabelContent;
+            clrValue       = other.clrValue;
+            lineStyleIndex = other.lineStyleIndex;
+            lineWidthIndex = other.lineWidthIndex;
         }
 
         public string sLabelContent 
@@ -97,6 +95,7 @@ namespace TELLEVIK
         }
 
 
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
         private void OnPropertyChanged(string PropertyName)
         {

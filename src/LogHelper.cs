@@ -86,7 +86,7 @@ namespace TELLEVIK
                 DateTime nowDate = DateTime.Now;
 
                 
-                if (File.GetAttributes(fileDirect) == FileAttributes.Directory)
+                if (File.GetAttributes(fileDirect).HasFlag(FileAttributes.Directory))
                 {
                     // Only files one level down in subfolders are examined; files directly in
                     // fileDirect and deeper levels are kept.

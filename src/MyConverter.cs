@@ -127,9 +127,7 @@ namespace TELLEVIK
     {
         public bool Equals(int x, int y)
         {
-            // Equal keys return false and different keys return true, the reverse of a normal
-            // equality test, so a dictionary using this comparer will not match a key with itself.
-            return x == y ? false : true;
+            return x == y;
         }
 
         public int GetHashCode(int obj)

@@ -227,20 +227,20 @@ namespace TELLEVIK
             }
             if (string.IsNullOrEmpty(__str))
             {
-                // Empty text is written as two NUL characters, so the length prefix is 2.
+                // Empty text is written as two NUL characters, so the length prefix is 4.
                 __str = "\0\0";
             }
-            // Len counts characters, but the later Write emits only Len bytes, which covers half
-            // of the UTF-16 text. For "ab", 4 bytes are encoded but 2 are written.
+            // Len counts characters; the prefix and the write count the Len * 2 bytes of UTF-16
+            // text, as ReadString reads them.
             int Len = __str.Length;
             int nLen = (Len + 1) * 2;
             // The buffer is at least 4 bytes so it can hold the length prefix.
             nLen = nLen < 4 ? 4 : nLen;
             byte[] bWrite = new byte[nLen];
-            MyBitConvert.Int32InBytes(Len, bWrite, 0);
+            MyBitConvert.Int32InBytes(Len * 2, bWrite, 0);
             fs.Write(bWrite, 0, 4);
             Encoding.Unicode.GetBytes(__str, 0, Len, bWrite, 0);
-            fs.Write(bWrite, 0, Len);
+            fs.Write(bWrite, 0, Len * 2);
         }
         /// <summary>
         /// 根据修正后的计算时用的混凝土标号，转换为数据索引号
@@ -575,8 +575,8 @@ namespace TELLEVIK
             float hspacetext = g.MeasureString(content, font).Width;
             float vspacetext = g.MeasureString(content, font).Height;
 
-            //当字的高度或宽度大于空间序列的宽高时
-            while (hspacetext > rectangle.Width || vspacetext > rectangle.Height)
+            //当字的高度或宽度大于空间序列的宽高时，字号不小于一个步长
+            while ((hspacetext > rectangle.Width || vspacetext > rectangle.Height) && SuitableFontSize > FONT_SIZE_STEP)
             {
                 //进一步缩小字号
                 font.Dispose();
@@ -585,6 +585,7 @@ namespace TELLEVIK
                 hspacetext = g.MeasureString(content, font).Width;
                 vspacetext = g.MeasureString(content, font).Height;
             }
+            font.Dispose();
             //不能大于指定的字体
             if (SuitableFontSize > fMaxFontSize)
             {
@@ -635,9 +636,8 @@ namespace TELLEVIK
                     int endB = j;
                     while (endA < str1.Length && char.IsDigit(str1[endA])) ++endA;
                     while (endB < str2.Length && char.IsDigit(str2[endB])) ++endB;
-                    // A run of digits too long for Int32 throws an OverflowException.
-                    var numstr1 = Int32.Parse(str1.Substring(lenStra, endA - lenStra));
-                    var numstr2 = Int32.Parse(str2.Substring(lenStrb, endB - lenStrb));
+                    var numstr1 = System.Numerics.BigInteger.Parse(str1.Substring(lenStra, endA - lenStra));
+                    var numstr2 = System.Numerics.BigInteger.Parse(str2.Substring(lenStrb, endB - lenStrb));
                     if (numstr1 > numstr2)
                         return true;
                     else if (numstr1 < numstr2)

@@ -354,9 +354,8 @@ namespace TELLEVIK.Algorithms
 			// gives 500000, which GetFFTDat receives as its HzWide.
 			lptim = (float)(256000000d / (fftnum * 512 * tp * pT));
 			int lastdat = (int)(datnum - 1);
-			// HzWide is passed here as the interval in seconds, although pT appears to be in
-			// microseconds elsewhere.
-			LowPassFilter(dat, dat, (int)datnum, HzWide, fLPF);
+			// The filter takes the interval in seconds; HzWide is in microseconds.
+			LowPassFilter(dat, dat, (int)datnum, HzWide / 1000000.0f, fLPF);
 			int lAvg = 0;
 			d = 0;
 			// Sums to lastdat exclusive but divides by datnum, so the mean is slightly low. The
@@ -585,9 +584,9 @@ namespace TELLEVIK.Algorithms
 
 		/// <summary>
 		/// Compacts tArray in place to the selected points. With l &gt; 0 it takes every (l+1)-th
-		/// point; otherwise it keeps only points that have wave data.
+		/// point; otherwise it keeps only points that have wave data. len becomes the kept count.
 		/// </summary>
-		protected void Samlistpro(float[] tArray, int len, CCklSection section, int l = 0)
+		protected void Samlistpro(float[] tArray, ref int len, CCklSection section, int l = 0)
 		{
 			float[] num = new float[len];
 			int i = 0;
@@ -608,8 +607,7 @@ namespace TELLEVIK.Algorithms
 
 					}
 					// When the section runs to the last point and that point has data, the final
-					// kept entry is dropped from the count. len is a value parameter, so this
-					// count only bounds the copy-back.
+					// kept entry is dropped from the count.
 					if (end == point - 1 && i == end + l + 1 && section.TestPointList[end].WaveData != null)
 					{
 							len = j - 1;
@@ -663,17 +661,20 @@ namespace TELLEVIK.Algorithms
 			double sum = 0;
 			int i;
 			float[] array = new float[nLen];
+			// The points' validity, compacted alongside the values so that the two line up.
+			float[] valid = new float[nLen];
 			for (i = 0; i < nLen; i++)
 			{
 					array[i] = tArray[i];
+					valid[i] = cCklSection.TestPointList[i].IsValid ? 1 : 0;
 			}
-			Samlistpro(array, nLen, cCklSection, l);
+			int nValidLen = nLen;
+			Samlistpro(valid, ref nValidLen, cCklSection, l);
+			Samlistpro(array, ref nLen, cCklSection, l);
 			int number = 0;
 			for (i = 0; i < nLen; i++)
 			{
-					// Validity is checked by original index i, but the array has already been
-					// compacted, so values and flags line up only when nothing was skipped.
-					if (cCklSection.TestPointList[i].IsValid)//非波形起点
+					if (valid[i] == 1)//非波形起点
 					{
 							sum += array[i];
 							number++;
@@ -700,9 +701,7 @@ namespace TELLEVIK.Algorithms
 		protected float GetAvg(float[] tArray, int len)
 		{
 			double sum = 0;
-			// Sums the whole array but divides by len, so len must match the array length for a
-			// true mean.
-			for (int i = 0; i < tArray.Length; i++)
+			for (int i = 0; i < len; i++)
 			{
 					sum += tArray[i];
 			}
@@ -737,15 +736,14 @@ namespace TELLEVIK.Algorithms
 			{
 					array[i] = tArray[i];
 			}
-			Samlistpro(array, len, cCklSection, l);
+			Samlistpro(array, ref len, cCklSection, l);
 			float avg = GetAvg(array, len);
 			float num = 0;
 			if (len > 1)
 			{
 					for (i = 0; i < len; i++)
 					{
-							// Sample standard deviation with divisor len-1, over all len entries,
-							// including those zeroed beyond the compacted range.
+							// Sample standard deviation with divisor len-1, over the kept entries.
 							num += (array[i] - avg) * (array[i] - avg) / (len - 1);
 					}
 					return (float)Math.Sqrt(num);
@@ -801,7 +799,7 @@ namespace TELLEVIK.Algorithms
 			}
 			if (len > 0)
 			{
-					Samlistpro(array, len, cCklSection, l);
+					Samlistpro(array, ref len, cCklSection, l);
 					avg = GetAvg(array, len);
 					stdVal = GetStandardDeviation(array, len);
 

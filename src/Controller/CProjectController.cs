@@ -13,7 +13,7 @@ namespace TELLEVIK.Controller
     /// 属性::程序设置记录文档
     /// </summary>
     [XmlRoot(ElementName = "ProjectRecord")]
-    public class CProjectController
+    public class CProjectController : INotifyPropertyChanged
     {
         #region 对象、变量
 

@@ -8,7 +8,7 @@ namespace TELLEVIK.Models
     /// and units are the caller's job. Comparison is by string content, so "1.0" and "1.00" count
     /// as a change.
     /// </summary>
-    public class CCurvePara
+    public class CCurvePara : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         private void OnPropertyChanged(string propertyName)

@@ -228,10 +228,6 @@ namespace TELLEVIK.Models
         /// 声速差
         /// </summary>
         private float m_fWaveVelocity { get; set; }
-        /// <summary>
-        /// The notification raised by this setter uses the name "WaveVelocity", not the property
-        /// name. Anything listening for a name must match that string.
-        /// </summary>
         public float WaveVelocityDifference
         {
             get
@@ -243,7 +239,7 @@ namespace TELLEVIK.Models
                 if (value != m_fWaveVelocity)
                 {
                     m_fWaveVelocity = value;
-                    OnPropertyChanged("WaveVelocity");
+                    OnPropertyChanged("WaveVelocityDifference");
                 }
             }
         }

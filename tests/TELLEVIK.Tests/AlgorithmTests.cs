@@ -49,14 +49,18 @@ namespace TELLEVIK.Tests
         [Fact]
         public void SectionStatisticsOfTheSpeeds()
         {
+            // Filler points, with no wave, above and below the three measured ones are left out.
             CCklSection section = Section(150, 140, 160);
+            section.TestPointList.Insert(0, new CCklTestPoint());
+            section.TestPointList.Add(new CCklTestPoint());
+            section.End = 4;
             float[] speeds = _algorithm.CalVArry(section);
 
             // 3.75, 4.0 and 3.5294: mean 3.7598, sample deviation 0.23545, variation 0.062622.
-            Assert.Equal(3.7598, _algorithm.GetAvg(speeds, 3, section), 4);
-            Assert.Equal(0.23545, _algorithm.GetStandardDeviation(speeds, 3, section, 0), 4);
-            Assert.Equal(0.062622, _algorithm.GetVariation(speeds, 3, section), 4);
-            Assert.Equal(3.5294, _algorithm.GetMin(speeds, 3), 4);
+            Assert.Equal(3.7598, _algorithm.GetAvg(speeds, 5, section), 4);
+            Assert.Equal(0.23545, _algorithm.GetStandardDeviation(speeds, 5, section, 0), 4);
+            Assert.Equal(0.062622, _algorithm.GetVariation(speeds, 5, section), 4);
+            Assert.Equal(3.5294, _algorithm.GetMin(_algorithm.CalVArry(Section(150, 140, 160)), 3), 4);
         }
 
         [Fact]
@@ -95,6 +99,23 @@ namespace TELLEVIK.Tests
 
             Assert.InRange(frequence, 50 - 1000f / 255, 50 + 1000f / 255);
             Assert.Equal(512, spectrum.Length);
+        }
+
+        [Fact]
+        public void SpectrumIsLowPassedAtFourTenthsOfTheSamplingRate()
+        {
+            // A 480 kHz tone sampled every 1 µs lies over the 400 kHz cut-off; the 50 kHz tone
+            // beside it, though weaker, must be the main frequency.
+            short[] wave = new short[512];
+            for (int i = 0; i < wave.Length; i++)
+            {
+                wave[i] = (short)(2048 + 300 * Math.Sin(2 * Math.PI * 50e3 * i * 1e-6) + 1000 * Math.Sin(2 * Math.PI * 480e3 * i * 1e-6));
+            }
+            float frequence = 0;
+
+            _algorithm.calculateFFT(wave, wave.Length, 1, ref frequence);
+
+            Assert.InRange(frequence, 50 - 1000f / 255, 50 + 1000f / 255);
         }
 
         [Fact]

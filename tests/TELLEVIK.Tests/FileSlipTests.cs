@@ -129,6 +129,21 @@ namespace TELLEVIK.Tests
         }
 
         [Fact]
+        public void OneSectionFileKeepsItsRayBlock()
+        {
+            // The section parameter block, skipped likewise, reaches App.SECMAX.
+            CAppFileController file = new CAppFileController();
+            CCklSection section = new CCklSection { IsValid = true, CrossD = 600, DatLen = 4 };
+            section.TestPointList.Add(new CCklTestPoint { SourDepth = 1, WaveData = new short[4], IsValid = true });
+            file.LstCCklSection.Add(section);
+
+            string rayPara = Encoding.ASCII.GetString(Write(file, "writeRayParaInfo", false, false));
+
+            Assert.StartsWith("WHRSM_CrsHlDat_RayPara:", rayPara);
+            Assert.Equal(4, rayPara.Split("\r\n").Length);
+        }
+
+        [Fact]
         public void ReadingAnotherFileClearsTheLayers()
         {
             CAppFileController file = new CAppFileController();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using TELLEVIK.Models.FileFormat;
 using Xunit;
 
@@ -24,6 +25,18 @@ namespace TELLEVIK.Tests
                 Assert.Equal(1, p.SectionInedex);
                 Assert.Equal(10, p.Delay);
             });
+        }
+
+        [Fact]
+        public void OnlyPointsBelowThePileLengthAreCut()
+        {
+            List<CCklTestPoint> points = new[] { 2.0f, 1.0f, 1.5f }
+                .Select(d => new CCklTestPoint { SourDepth = d, IsValid = true }).ToList();
+
+            typeof(CAppFileController).GetMethod("deletePoint", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new CAppFileController(), new object[] { points, 1.6f });
+
+            Assert.Equal(new[] { 1.0f, 1.5f }, points.Select(p => p.SourDepth));
         }
 
         [Fact]

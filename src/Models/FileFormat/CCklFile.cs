@@ -7,7 +7,7 @@ namespace TELLEVIK.Models.FileFormat
     /// Properties with a change check raise PropertyChanged only on a real change. The AnalysisSet
     /// properties and ReportMaxDepth raise none.
     /// </summary>
-    public class CCklFile 
+    public class CCklFile : INotifyPropertyChanged
     { 
         #region 私有变量 
         //基本参数信息

@@ -7,7 +7,7 @@ namespace TELLEVIK.Models.FileFormat
     /// Holds one layer's bottom depth, description and image for the left-hand layer table. Change
     /// notification works the same way as in the other layer class.
     /// </summary>
-    public class CCklLeftLayer 
+    public class CCklLeftLayer : INotifyPropertyChanged
     { 
         #region 属性 
         /// <summary> 

@@ -8,7 +8,7 @@ namespace TELLEVIK.Models.FileFormat
     /// table. Each setter raises PropertyChanged only when the new value differs from the stored
     /// one, so writing the same value again causes no refresh.
     /// </summary>
-    public class CCklRightLayer 
+    public class CCklRightLayer : INotifyPropertyChanged
     { 
         #region 属性 
         private float m_fDepth { get; set; }

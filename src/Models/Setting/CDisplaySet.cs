@@ -1254,11 +1254,11 @@ namespace TELLEVIK.Models.Setting
         }
 
         /// <summary>
-        /// Uses the factor 71/96: 96 pixels give 71.
+        /// 72 points an inch over 96 pixels an inch.
         /// </summary>
         public static double PixelsToPt(double dPixels)
         {
-            return dPixels * 71 / 96;
+            return dPixels * 72 / 96;
         }
 
         /// <summary>
