@@ -59,11 +59,12 @@ namespace TELLEVIK
 				cmbUnit.SelectedIndex = cProjectController.UnitIndex;
 				cmbPerson.SelectedIndex = cProjectController.PersonIndex;
 
-				// This copies only when all three lists are non-empty. The saved indices are used
-				// directly, so each must be within its list.
+				// This copies only when all three lists are non-empty and no saved index is -1, as
+				// one is when the lock was set with a combo unselected.
 				if (cProjectController.LstSite.Count > 0 &&
 						cProjectController.LstUnit.Count > 0 &&
-						cProjectController.LstPerson.Count > 0)
+						cProjectController.LstPerson.Count > 0 &&
+						cProjectController.SiteIndex >= 0 && cProjectController.UnitIndex >= 0 && cProjectController.PersonIndex >= 0)
 				{
 					cAppFileController.CCklFileData.Site = cProjectController.LstSite[cProjectController.SiteIndex];
 					cAppFileController.CCklFileData.Unit = cProjectController.LstUnit[cProjectController.UnitIndex];

@@ -1317,7 +1317,7 @@ namespace TELLEVIK
             {
                 // The number of decimal places in Move sets a scale so stepping is done in
                 // integers; for example Move 0.25 gives nBase 100 and a step of 25.
-                int nLen = fMove.ToString().Split('.').Length == 1 ? 1 : fMove.ToString().Split('.')[1].Length;
+                int nLen = fMove.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.').Length == 1 ? 1 : fMove.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[1].Length;
                 nBase = (int)Math.Pow(10, nLen);
             }
 

@@ -59,15 +59,15 @@ namespace TELLEVIK
             int nEndIndex = App.CAppFile.LstCCklSection[0].End;
             // selectedIndex is an absolute NumberIndex. Subtracting Head gives the row position,
             // which is clamped to 0..Count-1. For example, Head 100 and index 103 give row 3. The
-            // clamp uses the row count from before any reload.
+            // clamp uses the row count after any reload.
             int nSelectedIndex = selectedIndex - nStartIndex < 0 ? 0 : selectedIndex - nStartIndex;
-            nSelectedIndex = nSelectedIndex >= DataInfos.Count ? DataInfos.Count - 1 : nSelectedIndex;
 
             if (isFreshAllSource)
             {
                 DataInfos = new ObservableCollection<CDataTableInfo>(dataTableInfos.Where(p => p.NumberIndex >= nStartIndex && p.NumberIndex < nEndIndex + 1));
             }
-            else 
+            nSelectedIndex = nSelectedIndex >= DataInfos.Count ? DataInfos.Count - 1 : nSelectedIndex;
+            if (!isFreshAllSource)
             {
                 // dataTableInfos is indexed by the absolute index, while DataInfos is indexed by
                 // row position.
@@ -98,8 +98,8 @@ namespace TELLEVIK
 
         public void scroToSelectIndex(int nIndex)
         {
-            // If the row is already selected, nothing is scrolled.
-            if (gDagaGrid.SelectedIndex == nIndex)
+            // If the row is already selected, or there are no rows, nothing is scrolled.
+            if (gDagaGrid.SelectedIndex == nIndex || gDagaGrid.Items.Count == 0)
             {
                 return;
             }

@@ -53,7 +53,7 @@ namespace TELLEVIK
                 // height. For example, value 20 on a 150-pixel curve gives 150, and value 40 gives
                 // 300.
                 s0CSingleAxisCurve.WaveHeight = 0.05 * slider.Value * (int)s0CSingleAxisCurve.ActualHeight;
-                s1CSingleAxisCurve.WaveHeight = 0.05 * slider.Value * (int)s0CSingleAxisCurve.ActualHeight;
+                s1CSingleAxisCurve.WaveHeight = 0.05 * sliderS1SingleAxisCurve.Value * (int)s0CSingleAxisCurve.ActualHeight;
             }
         }
 
@@ -176,8 +176,10 @@ namespace TELLEVIK
             // The caller's list is held by reference, not copied.
             m_lstDataTableInfos = cDataTableInfos;
             dataTable.refreshTableData(cDataTableInfos, _nSelectDepthIndex, true);
-            //上下两个波形绘制
-            changeSelectedIndex(_nSelectDepthIndex, true);
+            //上下两个波形绘制; changeSelectedIndex passes over the index it holds, so that is cleared first
+            _nSelectDepthIndex = -1;
+            changeSelectedIndex(nDepthIndex, true);
+            _nSelectDepthIndex = nDepthIndex;
             s0CSingleAxisCurve.ReDraw(_nSelectDepthIndex);
             s1CSingleAxisCurve.ReDraw(_nSelectDepthIndex);
             dataTable.initIndex(m_lstDataTableInfos);
@@ -214,8 +216,7 @@ namespace TELLEVIK
             // sections are loaded.
             if (App.CAppFile.LstCCklSection.Count<CCklSection>() <= 1)
                 return;
-            // Index 0 is always re-applied even when unchanged, so init with index 0 still draws
-            // the curves.
+            // Index 0 is always re-applied even when unchanged.
             if (_nSelectDepthIndex == nSelectDepthIndex && nSelectDepthIndex != 0)
             {
                 return;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using TELLEVIK.Models.FileFormat;
@@ -25,6 +26,19 @@ namespace TELLEVIK.Tests
                 Assert.Equal(1, p.SectionInedex);
                 Assert.Equal(10, p.Delay);
             });
+        }
+
+        [Fact]
+        public void FillersKeepTheirStepWhereTheDecimalSeparatorIsAComma()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            List<CCklTestPoint> points = new List<CCklTestPoint> { new CCklTestPoint { SourDepth = 0.5f, IsValid = true } };
+
+            List<CCklTestPoint> result = CAppFileController.completionRayInfo(points, 0.5f, 1.0f, 256, 0.25f, 10, 2, 0);
+
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(new[] { 0f, 0.25f, 0.5f, 0.75f, 1.0f }, result.Select(p => p.SourDepth).OrderBy(d => d));
         }
 
         [Fact]

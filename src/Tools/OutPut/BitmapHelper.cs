@@ -721,7 +721,7 @@ namespace TELLEVIK.Tools.OutPut
             if (move < 1)
             {
                 int countBDot = 1;
-                string[] bDotStr = move.ToString().Split('.');
+                string[] bDotStr = move.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
                 if (bDotStr.Length > 1)
                 {
                     countBDot = bDotStr[1].Length;

@@ -242,6 +242,7 @@ namespace TELLEVIK.Views.Controls
                             height - heightH, (int) (_fColumnWidth - 2 * _borderThickness), (int) heightH);
                         // Disposed right after the fill so the file loaded by FromFile is
                         // released.
+                        imgBrush.Dispose();
                         img.Dispose();
                     }
 
@@ -419,7 +420,7 @@ namespace TELLEVIK.Views.Controls
             // in hundredths of a metre.
             if (fMinMoveAt < 1) //考虑最小摆放为小数
             {
-                var dotIndex = fMinMoveAt.ToString().Split('.');
+                var dotIndex = fMinMoveAt.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
                 nStep = (int) Math.Pow(10, dotIndex[1].Length);
                 //计算相应步长
             }

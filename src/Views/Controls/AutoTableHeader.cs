@@ -32,13 +32,12 @@ namespace TELLEVIK.Views.Controls
 
 
         /// <summary>
-        /// The header keeps 10 px above the table. The base size computed just before this still
-        /// uses the previous top margin.
+        /// The header keeps 10 px above the table; the base size is computed with it.
         /// </summary>
         protected override void prepareDraw()
         {
-            base.prepareDraw();
             _fTopMargin = 10;
+            base.prepareDraw();
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace TELLEVIK.Views.Controls
                 LoadingControl ctrl = sender as LoadingControl;
                 if (ctrl != null)
                 {
-                    ctrl.message.Content = e.NewValue.ToString();
+                    ctrl.message.Content = e.NewValue;
                 }
             }));
 

@@ -487,13 +487,12 @@ namespace TELLEVIK.Views.Curve
             if (!App.CAppFile.IsOpen)
                 return;
 
-            // At least two sections must exist before a curve is read. Otherwise _minX, _maxX and
+            // The curve's own section must exist before it is read. Otherwise _minX, _maxX and
             // the test-point list keep their earlier values.
-            if (_listCCklSection.Count() <= 1)
+            if (_listCCklSection.Count() <= CurveNumber)
                 return;
 
-            // CurveNumber must be a valid section index. The list is shared with App.CAppFile, not
-            // copied.
+            // The list is shared with App.CAppFile, not copied.
             _listCCklTestPoint = _listCCklSection[CurveNumber].TestPointList;
 
 

@@ -227,13 +227,13 @@ namespace TELLEVIK.Views.Curve
         ///</summary>
         private void HighLightSelect(DrawingContext drawingContext)
         {
-            // Both lists must be non-empty, because the selected entry and TestPointList[0] are
-            // indexed below.
+            // Both lists must be non-empty and the selection inside the points, because the
+            // selected entry and TestPointList[0] are indexed below.
             if (_listCCklSection.Count <= 0)
             {
                 return;
             }
-            if (_listCCklTestPoint.Count <= 0)
+            if (_listCCklTestPoint.Count <= 0 || SelectedIndex < 0 || SelectedIndex >= _listCCklTestPoint.Count)
             {
                 return;
             }
@@ -513,7 +513,7 @@ namespace TELLEVIK.Views.Curve
             if (fTmpStartIndex < 1)
             {
                 int nPointNum = 1;
-                strDatLen = fTmpStartIndex.ToString().Split('.');
+                strDatLen = fTmpStartIndex.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
                 if (strDatLen.Length > 1)
                 {
                     nPointNum = (int)strDatLen[1].Length;
@@ -668,6 +668,7 @@ namespace TELLEVIK.Views.Curve
             System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(0, 0, 0), 1.0f);
             if (nColoFlag != 0)
             {
+                pen.Dispose();
                 pen = new System.Drawing.Pen((nColoFlag == 1) ? System.Drawing.Color.FromArgb(255, 0, 0) : System.Drawing.Color.FromArgb(255, 255, 255), 1.0f);
             }
             float fRecData = 0;
@@ -683,7 +684,7 @@ namespace TELLEVIK.Views.Curve
 
                     // Clipping: when the zoomed amplitude exceeds the limit, the point is pinned
                     // to the limit on the side given by the sign of the value and by waveReverse.
-                    if (fRecData * numberZoom * fTempratio * zoneZoom > fTempNum)
+                    if (Math.Abs(fRecData * numberZoom * fTempratio * zoneZoom) > fTempNum)
                     {
                         if (fRecData > 0)
                         {
@@ -778,6 +779,7 @@ namespace TELLEVIK.Views.Curve
                         {
                             lineColor = System.Drawing.Color.FromArgb(lineR, lineR, lineR);
                         }
+                        pen.Dispose();
                         pen = new System.Drawing.Pen(lineColor, _borderThickness);
                         backBufferGraphics.DrawLine(pen, p1, p2);
                         p1 = p2;
@@ -819,6 +821,7 @@ namespace TELLEVIK.Views.Curve
                         // above GrayMax, are clamped to a valid colour byte.
                         grayData = (grayData < 0) ? 0 : grayData;
                         grayData = (grayData > 255) ? 255 : grayData;
+                        pen.Dispose();
                         pen = new System.Drawing.Pen((nColoFlag == 2) ? System.Drawing.Color.FromArgb(255, 255, 255) : System.Drawing.Color.FromArgb(grayData, grayData, grayData), _borderThickness);
                         backBufferGraphics.DrawLine(pen, p1, p2);
                     }
@@ -869,7 +872,7 @@ namespace TELLEVIK.Views.Curve
 
                     fRecData = (App.MAXWAVE / 2 - arrWaveData[i]) * _listCCklSection[nSecIndex].AverageGain / cCklTestPoint.Gain;
 
-                    if (fRecData * numberZoom * fTempratio * zoneZoom > fTempNum)
+                    if (Math.Abs(fRecData * numberZoom * fTempratio * zoneZoom) > fTempNum)
                     {
                         if (fRecData > 0)
                         {
@@ -1121,7 +1124,7 @@ namespace TELLEVIK.Views.Curve
         /// </summary>
         protected override void DrawAcousticTimeline(DrawingContext drawingContext)
         {
-            base.DrawMousePonitLines(drawingContext);
+            base.DrawAcousticTimeline(drawingContext);
             if (_listCCklSection.Count() <= 0)
             {
                 return;

@@ -127,7 +127,7 @@ namespace TELLEVIK.Views.Curve
             base.OnMouseLeftButtonDown(e);
             // Without an open file or a selected point there is no test point to write the time
             // index into.
-            if (SelectedIndex < 0 || !App.CAppFile.IsOpen)
+            if (SelectedIndex < 0 || !App.CAppFile.IsOpen || SelectedIndex >= _listCCklTestPoint.Count)
             {
                 return;
             }
@@ -191,7 +191,7 @@ namespace TELLEVIK.Views.Curve
             }
             else
             {
-                _pixelRatioY = (float)(WaveHeight - 2f * _topMarginPixel) / (nMaxValue * 2 * 10 / 8);
+                _pixelRatioY = (float)(WaveHeight - 2f * _topMarginPixel) / (nMaxValue * 2 * 10 / 8f);
             }
         }
 

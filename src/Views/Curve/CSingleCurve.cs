@@ -190,9 +190,8 @@ namespace TELLEVIK.Views.Curve
             _leftMarginPixel = 40;
             _topMarginPixel = 0;
             _listCCklSection = App.CAppFile.LstCCklSection;
-            // Stops when there is at most one section, not zero, so a single-section file never
-            // gets its test points, depth text or scale ratios set here.
-            if (_listCCklSection.Count() <= 1) return;
+            // Stops when the file has no section for this curve.
+            if (_listCCklSection.Count() <= CurveNumber) return;
 
             _listCCklTestPoint = _listCCklSection[CurveNumber].TestPointList;
             if (_listCCklTestPoint.Count() <= 0) return;

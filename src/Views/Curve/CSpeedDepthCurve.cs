@@ -306,7 +306,7 @@ namespace TELLEVIK.Views.Curve
                 // decimal places, so it is multiplied by 100 and becomes nMove = 25.
                 if (fMove < 1)
                 {
-                    var nDecimalPointDigits = fMove.ToString().Split('.')[1].Length;
+                    var nDecimalPointDigits = fMove.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[1].Length;
                     nPowOf10 = (int)Math.Pow(10, nDecimalPointDigits);
                 }
                 var nMove = (int)(fMove * nPowOf10);
@@ -494,9 +494,12 @@ namespace TELLEVIK.Views.Curve
                     this.startY += this._pixelRatioY;
                 }
             }
+            linePen.Dispose();
             linePen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(255, 0, 0), 1);//红色
             if (SelectedIndex == -1)
             {
+                linePen.Dispose();
+                selectedPen.Dispose();
                 return;
             }
             linePen.Dispose();

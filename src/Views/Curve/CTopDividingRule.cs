@@ -91,9 +91,9 @@ namespace TELLEVIK.Views.Curve
             _leftMarginPixel = 20;
             _topMarginPixel = nRuleHeightPx * 3 + 10;
             _listCCklSection = App.CAppFile.LstCCklSection;
-            // Returns with one section or fewer, so CurveNumber is only used to index when at
-            // least two sections exist; earlier fields keep their previous values.
-            if (_listCCklSection.Count() <= 1)
+            // Returns when the file has no section for this curve; earlier fields keep their
+            // previous values.
+            if (_listCCklSection.Count() <= CurveNumber)
             {
                 return;
             }
@@ -134,7 +134,8 @@ namespace TELLEVIK.Views.Curve
             {
                 return;
             }
-            _pixelRatioX = (float)((ActualWidth - _borderThickness - _leftMarginPixel - _rightMarginPixel) / _dataLen);
+            // Pixels per sample for a wave, per axis unit (kHz) for a spectrum.
+            _pixelRatioX = (float)((ActualWidth - _borderThickness - _leftMarginPixel - _rightMarginPixel) / (IsWaveType ? _dataLen : _maxX - _minX));
         }
 
         /// <summary>
