@@ -171,7 +171,7 @@ namespace TELLEVIK.Tools
             insertTableHeader(builder, minCellWidth, dataFormatIfo);
 
             insertCell(builder, "1-2 跨距：" + cCklSectionList[0].CrossD,5);
-            insertCell(builder, "1-3 跨距：" + cCklSectionList[1].CrossD, 5);
+            insertCell(builder, "1-3 跨距：" + (cCklSectionList.Count > 1 ? cCklSectionList[1].CrossD.ToString() : ""), 5);
             builder.EndRow();
 
             builder.InsertCell();
@@ -218,7 +218,8 @@ namespace TELLEVIK.Tools
             }
 
             // The row count comes from the first profile, and the second profile is read at the
-            // same index i.
+            // same index i; where it has no such point, or there is no second profile, its cells
+            // stay empty.
             for (int i = 0; i < cCklSectionList[0].TestPointList.Count; ++i)
             {
                 insertDataTableRow(builder, i, cCklSectionList, 0);
@@ -343,6 +344,14 @@ namespace TELLEVIK.Tools
 
         private static void insertDataTableRow(DocumentBuilder builder, int i, System.Collections.Generic.List<CCklSection> cCklSectionList,int sectionIndex)
         {
+            if (sectionIndex >= cCklSectionList.Count || i >= cCklSectionList[sectionIndex].TestPointList.Count)
+            {
+                for (int j = 0; j < 5; j++)
+                {
+                    builder.InsertCell();
+                }
+                return;
+            }
             builder.InsertCell();
             builder.Write((i + 1).ToString());
             builder.InsertCell();

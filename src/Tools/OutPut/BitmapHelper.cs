@@ -1192,10 +1192,13 @@ namespace TELLEVIK.Tools.OutPut
             // A layer belongs to this page when its bottom depth falls in [fStartDepth,
             // fEndDepth). A layer whose bottom lies below the page is handled after the loop.
             List<CCklLeftLayer> cCklLeftLayer = allLeftLayerLst.FindAll(p => p.LayerBottomDepth >= fStartDepth && p.LayerBottomDepth < fEndDepth);
+            // The layer that goes on below the page: from the last boundary, or from the top of a
+            // page with none.
+            CCklLeftLayer nextLayer = allLeftLayerLst.Where(p => p.LayerBottomDepth >= fEndDepth).OrderBy(p => p.LayerBottomDepth).FirstOrDefault();
+            float vertical = topMargin;
             if (cCklLeftLayer.Count > 0)
             {
                 //绘制图片和文字
-                float vertical = 0;
                 float drawheight = 0;
                 float lastheight = 0;
                 for (int i = 0; i < cCklLeftLayer.Count; i++)
@@ -1207,9 +1210,7 @@ namespace TELLEVIK.Tools.OutPut
                     drawheight = vertical - topMargin - borderThickness;
                     if (i > 0)
                     {
-                        // The previous layer's position is measured from depth 0 rather than from
-                        // fStartDepth.
-                        lastheight = MyMath.ConvertFloatTo2(cCklLeftLayer[i - 1].LayerBottomDepth / move) * fpixelRatioY + topMargin;
+                        lastheight = MyMath.ConvertFloatTo2((cCklLeftLayer[i - 1].LayerBottomDepth - fStartDepth) / move) * fpixelRatioY + topMargin;
                         drawheight = vertical - lastheight - 2 * borderThickness;
                     }
                     // A band never reaches above the top of the table.
@@ -1247,27 +1248,25 @@ namespace TELLEVIK.Tools.OutPut
 
                     backBufferGraphics.DrawLine(penBorder, leftMargin, vertical, fLeftTableWidth + leftMargin, vertical);
                 }
+            }
 
-
-
-                // On pages before the last one, the first layer that continues past the page is
-                // filled from the last boundary down to the frame bottom.
-                if (fEndDepth < App.CAppFile.CCklFileData.ReportMaxDepth && cCklLeftLayer.Count < allLeftLayerLst.Count)
+            // On pages before the last one, the first layer that continues past the page is
+            // filled from the last boundary down to the frame bottom.
+            if (fEndDepth < App.CAppFile.CCklFileData.ReportMaxDepth && nextLayer != null)
+            {
+                if (!string.IsNullOrEmpty(nextLayer.ImgPath))
                 {
-                    if (!string.IsNullOrEmpty(App.CAppFile.LstCklLeftLayers[cCklLeftLayer.Count].ImgPath))
-                    {
-                        Image bitmap2 = Image.FromFile(allLeftLayerLst[cCklLeftLayer.Count].ImgPath);
-                        bitmap2 = DrawImageTool.resizeImage(bitmap2, new System.Windows.Size() { Width = fcolmnWidth, Height = bitmap2.Height });
-                        TextureBrush texture = new TextureBrush(bitmap2);
-                        backBufferGraphics.FillRectangle(texture, leftMargin + 2 * fcolmnWidth + borderThickness,
-                                                    vertical, (int)(fcolmnWidth - 2 * borderThickness), (int)(imageHeight - bottomMargin - vertical));
-                        texture.Dispose();
-                        bitmap2.Dispose();
-                    }
-                    drawString(2 * fcolmnWidth - 2 * borderThickness - 10, (int)(imageHeight - bottomMargin - vertical), allLeftLayerLst[cCklLeftLayer.Count].GeotechnicalProperties,
-                                     leftMargin + 10, vertical,
-                             backBufferGraphics, blackBrush, fontRule);
+                    Image bitmap2 = Image.FromFile(nextLayer.ImgPath);
+                    bitmap2 = DrawImageTool.resizeImage(bitmap2, new System.Windows.Size() { Width = fcolmnWidth, Height = bitmap2.Height });
+                    TextureBrush texture = new TextureBrush(bitmap2);
+                    backBufferGraphics.FillRectangle(texture, leftMargin + 2 * fcolmnWidth + borderThickness,
+                                                vertical, (int)(fcolmnWidth - 2 * borderThickness), (int)(imageHeight - bottomMargin - vertical));
+                    texture.Dispose();
+                    bitmap2.Dispose();
                 }
+                drawString(2 * fcolmnWidth - 2 * borderThickness - 10, (int)(imageHeight - bottomMargin - vertical), nextLayer.GeotechnicalProperties,
+                                 leftMargin + 10, vertical,
+                         backBufferGraphics, blackBrush, fontRule);
             }
 
             blackBrush.Dispose();
@@ -1358,7 +1357,8 @@ namespace TELLEVIK.Tools.OutPut
             //绘制地层信息
             if (cCklRightLayer.Count > 0)
             {
-                float vertical = 0;
+                // With no boundary on the page, the layer going on below it starts at the top.
+                float vertical = topMargin;
                 float lastheight = 0;
                 float drawheight = 0;
                 //获取当前页数据
@@ -1373,7 +1373,7 @@ namespace TELLEVIK.Tools.OutPut
                     drawheight = vertical - topMargin - borderThickness;
                     if (i > 0)
                     {
-                        lastheight = (float)(currentPageLayer[i - 1].Depth / move * fpixelRatioY + topMargin);
+                        lastheight = (float)((currentPageLayer[i - 1].Depth - fStartDepth) / move * fpixelRatioY + topMargin);
                         drawheight = vertical - lastheight - 2 * borderThickness;
                     }
 
@@ -1436,11 +1436,12 @@ namespace TELLEVIK.Tools.OutPut
                     }
                 }
 
-                //绘制孔底
-                if (fEndDepth < App.CAppFile.CCklFileData.ReportMaxDepth && currentPageLayer.Count < cCklRightLayer.Count)
+                //绘制孔底: the layer that goes on below the page
+                CCklRightLayer nextLayer = cCklRightLayer.Where(p => p.Depth >= fEndDepth).OrderBy(p => p.Depth).FirstOrDefault();
+                if (fEndDepth < App.CAppFile.CCklFileData.ReportMaxDepth && nextLayer != null)
                 {
                     drawString(4 * fcolmnWidth - 2 * borderThickness - 10, (int)(imageHeight - bottomMargin - vertical),
-                                     cCklRightLayer[currentPageLayer.Count].AcousticInterpretation,
+                                     nextLayer.AcousticInterpretation,
                                                                   nextsmallCellX + 7 * fcolmnWidth + 10, vertical,
                                                           backBufferGraphics, blackBrush, fontRule);
                 }

@@ -370,10 +370,13 @@ namespace TELLEVIK.Tools.OutPut
                     // On every page but the last, the image end snaps to the first sample at or
                     // below the nominal end. This relies on lstSpeedDepthInfos being in ascending
                     // depth order. If no sample lies that deep, the loop stops and no more pages
-                    // are made.
+                    // are made; the table already made for this page still counts.
                     lstSpeeds = lstSpeedDepthInfos.Where(p => p.Depth >= fEndDepth).ToList();
                     if (lstSpeeds.Count == 0)
+                    {
+                        tabelIndex++;
                         break;
+                    }
                     fDepth = lstSpeeds[0].Depth;
                 }
                 else
