@@ -136,6 +136,11 @@ namespace TELLEVIK.Views.MyDialog
         /// </summary>
         private void OnCombineFile(object sender, RoutedEventArgs e)
         {
+            if (string.IsNullOrEmpty(this.txtPileLen.Text) || !ShareElement.IsNumber(this.txtPileLen.Text, true, true))
+            {
+                MessageBox.Show("请输入正确的孔深！");
+                return;
+            }
             float curDepth = float.Parse(this.txtPileLen.Text);
             // The hole depth must be at least the Move of output slot 0 divided by 1000; e.g. a
             // Move of 250 needs 0.25 or more.
@@ -573,8 +578,8 @@ namespace TELLEVIK.Views.MyDialog
                         }
                     }
                     ViewSectionList[i].LstTipString.Add("不并入");
-                    // Row i starts on its i-th entry.
-                    ViewSectionList[i].SelectIndex = i;
+                    // Row i starts on its i-th entry, or on the last ("不并入") where it has fewer.
+                    ViewSectionList[i].SelectIndex = Math.Min(i, ViewSectionList[i].LstTipString.Count - 1);
                     ViewSectionList[i].IsComboboxEnabled = true;
 
                     int newSecNum = 0;

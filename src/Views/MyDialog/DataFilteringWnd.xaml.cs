@@ -122,6 +122,10 @@ namespace TELLEVIK.Views.MyDialog
 
         private void chooseFilter(object sender, RoutedEventArgs e)
         {
+            if (!isInputValid())
+            {
+                return;
+            }
             ActionDataFilter?.Invoke(rdChannel0.IsChecked.Value ? 0 : 1, (bool)chkLow.IsChecked, float.Parse(txtLF.Text),
                 (bool)chkHigh.IsChecked, float.Parse(txtHF.Text), false);
         }
@@ -132,10 +136,12 @@ namespace TELLEVIK.Views.MyDialog
             {
                 updateValue();
                 // The bound object becomes the stored setting and is written to the config file
-                // before the preview is reapplied.
+                // before it is applied to both channels, as cancel applies the stored one.
                 App.CSystemSetData.DisplaySetData.ProcessCurveData = (ProcessCurve) this.DataContext;
                 App.CSystemSetData.writeConfigFile(App.CSystemSetData);
-                ActionDataFilter?.Invoke(rdChannel0.IsChecked.Value ? 0 : 1, (bool)chkLow.IsChecked, float.Parse(txtLF.Text),
+                ActionDataFilter?.Invoke(0, (bool)chkLow.IsChecked, float.Parse(txtLF.Text),
+                (bool)chkHigh.IsChecked, float.Parse(txtHF.Text), false);
+                ActionDataFilter?.Invoke(1, (bool)chkLow.IsChecked, float.Parse(txtLF.Text),
                 (bool)chkHigh.IsChecked, float.Parse(txtHF.Text), false);
             }
             else

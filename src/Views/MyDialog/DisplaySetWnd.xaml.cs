@@ -136,9 +136,10 @@ namespace TELLEVIK.Views.MyDialog
                 case "scroNumberZoom":
                     {
                         txtNumberZoom.Text = ((int)scrollBar.Value).ToString();
-                        // Empty grey limits stop the update, so a half-typed range is not sent.
+                        // Empty or non-numeric grey limits stop the update, so a half-typed range
+                        // is not sent.
                         // The slider text is still updated first.
-                        if (String.IsNullOrEmpty(txtGrayMax.Text) || String.IsNullOrEmpty(txtGrayMin.Text))
+                        if (!ShareElement.IsNumber(txtGrayMax.Text, false, false) || !ShareElement.IsNumber(txtGrayMin.Text, false, false))
                             return;
                         // The arguments go in the order node count, node zoom, threshold, grey
                         // max, grey min, mode. Only the slider being moved is read from the
@@ -155,7 +156,7 @@ namespace TELLEVIK.Views.MyDialog
                 case "scroZoneZoom":
                     {
                         txtZoneZoom.Text = ((int)scrollBar.Value).ToString();
-                        if (String.IsNullOrEmpty(txtGrayMax.Text) || String.IsNullOrEmpty(txtGrayMin.Text))
+                        if (!ShareElement.IsNumber(txtGrayMax.Text, false, false) || !ShareElement.IsNumber(txtGrayMin.Text, false, false))
                             return;
                         actionModifySegCurve?.Invoke((int)scroNumberZoom.Value,
                         (int)scrollBar.Value, (int)scroPValue.Value, int.Parse(txtGrayMax.Text),
@@ -166,7 +167,7 @@ namespace TELLEVIK.Views.MyDialog
                 case "scroPValue":
                     {
                         txtPValue.Text = ((int)scrollBar.Value).ToString();
-                        if (String.IsNullOrEmpty(txtGrayMax.Text) || String.IsNullOrEmpty(txtGrayMin.Text))
+                        if (!ShareElement.IsNumber(txtGrayMax.Text, false, false) || !ShareElement.IsNumber(txtGrayMin.Text, false, false))
                             return;
                         actionModifySegCurve?.Invoke((int)scroNumberZoom.Value, (int)scroZoneZoom.Value,
                         (int)scrollBar.Value, int.Parse(txtGrayMax.Text), int.Parse(txtGrayMin.Text),
@@ -259,9 +260,9 @@ namespace TELLEVIK.Views.MyDialog
             ScrollBar scrollBar = sender as ScrollBar;
             if (scrollBar == null)
                 return;
-            // This handler sends the raw slider value, while the Scroll handler shows the rounded
-            // power of two.
-            int nIndex = (int)scrollBar.Value;
+            // The slider value is rounded to the power of two that the Scroll handler shows and
+            // saves; this runs first, while m_nOldScroValue still holds the previous value.
+            int nIndex = getSpectrumNum((int)scrollBar.Value);
             txtSpectrumNum.Text = nIndex.ToString();
             actionModifySpectrumNum?.Invoke(nIndex);
         }
@@ -351,9 +352,9 @@ namespace TELLEVIK.Views.MyDialog
         /// <param name="e"></param>
         private void modifyWaveModel(object sender, SelectionChangedEventArgs e)
         {
-            // A mode change with an empty grey limit is dropped without a message, unlike
-            // modifyGray.
-            if (String.IsNullOrEmpty(txtGrayMax.Text) || String.IsNullOrEmpty(txtGrayMin.Text))
+            // A mode change with an empty or non-numeric grey limit is dropped without a message,
+            // unlike modifyGray.
+            if (!ShareElement.IsNumber(txtGrayMax.Text, false, false) || !ShareElement.IsNumber(txtGrayMin.Text, false, false))
                 return;
             actionModifySegCurve?.Invoke((int)scroNumberZoom.Value, (int)scroZoneZoom.Value, (int)scroPValue.Value,
             int.Parse(txtGrayMax.Text), int.Parse(txtGrayMin.Text), (SegCurveMode)Enum.Parse(typeof(SegCurveMode), cmbWaveModel.SelectedIndex.ToString()));

@@ -133,9 +133,10 @@ namespace TELLEVIK.Views.MyDialog
                 return;
             }
             // Removes the selected layer but the last label, since labels only number rows by
-            // position.
+            // position. The row left at the selection now holds the next layer, so it is shown.
             m_cCklLeftLayers.Remove(m_cCklLeftLayers[lstLayer.SelectedIndex]);
             m_lstLayerName.Remove(m_lstLayerName[m_lstLayerName.Count - 1]);
+            chooseLayer(lstLayer, null);
         }
 
         private void modifySource(object sender, RoutedEventArgs e)
@@ -203,10 +204,10 @@ namespace TELLEVIK.Views.MyDialog
             //显示层深
             if (chooseBox.SelectedIndex == 0)
             {
-                // The first layer starts at the first valid test point depth of section 0;
-                // FirstOrDefault gives null when no point is valid.
-                txtStart.Text = App.CAppFile.LstCCklSection[0].TestPointList
-                                .Where(p => p.IsValid).FirstOrDefault().SourDepth.ToString("F2");
+                // The first layer starts at the first valid test point depth of section 0, or at
+                // 0 when no point is valid.
+                txtStart.Text = (App.CAppFile.LstCCklSection[0].TestPointList
+                                .Where(p => p.IsValid).FirstOrDefault()?.SourDepth ?? 0).ToString("F2");
             }
             else
             {
@@ -220,7 +221,7 @@ namespace TELLEVIK.Views.MyDialog
             //显示图片
             if (!string.IsNullOrEmpty(m_cCklLeftLayers[chooseBox.SelectedIndex].ImgPath))
             {
-                cmbImg.SelectedItem = imgDescrptions.Where(p => m_cCklLeftLayers[chooseBox.SelectedIndex].ImgPath.Contains(p)).FirstOrDefault();
+                cmbImg.SelectedItem = imgDescrptions.Where(p => Path.GetFileNameWithoutExtension(m_cCklLeftLayers[chooseBox.SelectedIndex].ImgPath) == p).FirstOrDefault();
             }
             else
             {
@@ -228,10 +229,14 @@ namespace TELLEVIK.Views.MyDialog
             }
         }
         /// <summary>
-        /// Runs also while chooseLayer fills the box; it assumes a row is selected.
+        /// Runs also while chooseLayer fills the box.
         /// </summary>
         private void descriptionChanged(object sender, TextChangedEventArgs e)
         {
+            if (lstLayer.SelectedIndex < 0)
+            {
+                return;
+            }
             m_cCklLeftLayers[lstLayer.SelectedIndex].GeotechnicalProperties = txtDescrption.Text;
         }
 

@@ -156,7 +156,9 @@ namespace TELLEVIK.Views.MyDialog
         private void XCTK_UP_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             // The header height may not exceed the top margin; e.g. a top margin of 20 caps the
-            // header height at 20.
+            // header height at 20. A cleared margin leaves the cap as it was.
+            if (e.NewValue == null)
+                return;
             int max = (int)e.NewValue;
             integerHeaderHeight.Maximum = max;
         }
@@ -165,6 +167,8 @@ namespace TELLEVIK.Views.MyDialog
         {
             // The footer height is capped by the bottom margin the same way the header is capped
             // by the top margin.
+            if (e.NewValue == null)
+                return;
             int max = (int)e.NewValue;
             integerFooterHeight.Maximum = max;
         }
@@ -176,6 +180,14 @@ namespace TELLEVIK.Views.MyDialog
         /// <param name="e"></param>
         private void PrintMachineSet(object sender, RoutedEventArgs e)
         {
+            // Every number the report takes must be filled in, the borders as whole numbers.
+            if (!XCTK_Down.Value.HasValue || !XCTK_UP.Value.HasValue || !XCTK_Left.Value.HasValue || !XCTK_Right.Value.HasValue
+                || !integerHeaderHeight.Value.HasValue || !integerFooterHeight.Value.HasValue || !XCTK_QSYM.Value.HasValue
+                || !ShareElement.IsNumber(txtWBK.Text, false, false) || !ShareElement.IsNumber(txtNBK.Text, false, false))
+            {
+                MessageBox.Show("请输入有效数字");
+                return;
+            }
             System.Windows.Controls.PrintDialog pdlg = new System.Windows.Controls.PrintDialog();
             if (true == pdlg.ShowDialog())
             {

@@ -154,14 +154,14 @@ namespace TELLEVIK.Views.MyDialog
             setEnable(true);
             ListBox lb = (sender as ListBox);
             if (lb.SelectedIndex == -1) return;
-            // The first layer starts at the depth of the first valid test point of section 0;
-            // every other layer starts where the previous one ends.
+            // The first layer starts at the depth of the first valid test point of section 0, or
+            // at 0 when there is none; every other layer starts where the previous one ends.
             if (lb.SelectedIndex == 0)
             {
-                txtStart.Text = App.CAppFile.LstCCklSection[0].TestPointList
+                txtStart.Text = (App.CAppFile.LstCCklSection[0].TestPointList
                     .Where(p => p.IsValid == true)
-                    .FirstOrDefault()
-                    .SourDepth.ToString("F2");
+                    .FirstOrDefault()?
+                    .SourDepth ?? 0).ToString("F2");
             }
             else
             {

@@ -54,6 +54,12 @@ namespace TELLEVIK.Views.MyDialog.ProcessWave
                 MessageBox.Show("请输入有效数字");
                 return;
             }
+            // An inverted range is refused, as the previews refuse it.
+            if (MyMath.GreaterThan(float.Parse(txtSpeedStart.Text), float.Parse(txtSpeedEnd.Text)))
+            {
+                MessageBox.Show("起始值不能大于终止值");
+                return;
+            }
 
             isConfirm = true;
             this.Close();
@@ -78,7 +84,8 @@ namespace TELLEVIK.Views.MyDialog.ProcessWave
         private void OnDisplayCurve(object sender, RoutedEventArgs e)
         {
             CheckBox chk= sender as CheckBox;
-            if(!chk.IsChecked.HasValue ||string.IsNullOrEmpty(txtSpeedStart.Text) || string.IsNullOrEmpty(txtSpeedEnd.Text))
+            if(!chk.IsChecked.HasValue ||string.IsNullOrEmpty(txtSpeedStart.Text) || string.IsNullOrEmpty(txtSpeedEnd.Text)
+                || !ShareElement.IsNumber(txtSpeedStart.Text, false, true) || !ShareElement.IsNumber(txtSpeedEnd.Text, false, true))
             {
                 return;
             }
