@@ -3,6 +3,7 @@ using System.ComponentModel;
 using TELLEVIK.Controller;
 using TELLEVIK.Models;
 using TELLEVIK.Models.FileFormat;
+using TELLEVIK.Models.Setting;
 using Xunit;
 
 namespace TELLEVIK.Tests
@@ -21,7 +22,8 @@ namespace TELLEVIK.Tests
             CCklLeftLayer left = new CCklLeftLayer();
             CCklRightLayer right = new CCklRightLayer();
             CProjectController project = new CProjectController();
-            foreach (object model in new object[] { curve, file, left, right, project })
+            CPrintSet print = new CPrintSet();
+            foreach (object model in new object[] { curve, file, left, right, project, print })
             {
                 ((INotifyPropertyChanged)model).PropertyChanged += (sender, e) => heard.Add(e.PropertyName);
             }
@@ -31,8 +33,9 @@ namespace TELLEVIK.Tests
             left.LayerBottomDepth = 5;
             right.Density = 2;
             project.IsLock = true;
+            print.LeftMargin = 30;
 
-            Assert.Equal(new[] { "Depth", "Site", "LayerBottomDepth", "Density", "IsLock" }, heard);
+            Assert.Equal(new[] { "Depth", "Site", "LayerBottomDepth", "Density", "IsLock", "LeftMargin" }, heard);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace TELLEVIK.Models.Setting
     /// missing.
     /// </summary>
     [XmlRoot(ElementName="CDisplaySet")]
-    public class CDisplaySet
+    public class CDisplaySet : INotifyPropertyChanged
     {
         [XmlElement("ProcessCurveData")]
         public ProcessCurve ProcessCurveData { get; set; } = new ProcessCurve();
@@ -422,7 +422,7 @@ namespace TELLEVIK.Models.Setting
     /// persisted with it.
     /// </summary>
     [XmlRoot(ElementName = "ProcessCurve")]
-    public class ProcessCurve
+    public class ProcessCurve : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         private void OnPropertyChanged(string propertyName)
@@ -615,7 +615,7 @@ namespace TELLEVIK.Models.Setting
     /// pass through unchecked.
     /// </summary>
     [XmlRoot(ElementName = "CPrintSet")]
-    public class CPrintSet
+    public class CPrintSet : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         private void OnPropertyChanged(string propertyName)
