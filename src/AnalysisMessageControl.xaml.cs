@@ -41,7 +41,7 @@ namespace TELLEVIK
 			this.groupBoxStyle1.DataContext = m_cCklAnalysisParams;
 			this.groupBoxStyle2.DataContext = m_cCklAnalysisParams;
 			//UI界面更新
-			initCaculateTag();
+			initCalculateTag();
 
 			// saveProject answers only the user's click, so showing the saved state writes nothing.
 			chkLock.IsChecked = cProjectController.IsLock;
@@ -105,13 +105,13 @@ namespace TELLEVIK
 			if (m_cCklAnalysisParams.Style1 == 1)//方式1
 			{
                 //0平均横波速度和1纵横波速度比和2平均横波速度&纵横波速度比
-                if (m_cCklAnalysisParams.CaculateWay==0)
+                if (m_cCklAnalysisParams.CalculateWay==0)
 				{
 					this.txtPJHS.Text = m_lstCCklRightLayer[index].AverageTransverseSpeed.ToString();
                     this.txtXYMD.Text = m_lstCCklRightLayer[index].Density.ToString();
                     this.txtYKBS.Text = m_lstCCklRightLayer[index].RockWaveSpeed.ToString();
 				}
-				else if(m_cCklAnalysisParams.CaculateWay==1)
+				else if(m_cCklAnalysisParams.CalculateWay==1)
 				{
 					this.txtDBSB2.Text = m_lstCCklRightLayer[index].ParamPoissonRatio.ToString();
                     this.txtXYMD2.Text = m_lstCCklRightLayer[index].Density.ToString();
@@ -283,7 +283,7 @@ namespace TELLEVIK
 				if (m_cCklAnalysisParams.Style1 == 1)//方式1
 				{
                     //0平均横波速度和1纵横波速度比和2平均横波速度&纵横波速度比
-                    if (m_cCklAnalysisParams.CaculateWay==0)
+                    if (m_cCklAnalysisParams.CalculateWay==0)
 					{
 						// The value is parsed as a float and then truncated toward zero, for
 						// example "1520.7" becomes 1520. Density keeps its fractional part.
@@ -291,7 +291,7 @@ namespace TELLEVIK
                         m_lstCCklRightLayer[nSelectedIndex].Density = float.Parse(this.txtXYMD.Text);
                         m_lstCCklRightLayer[nSelectedIndex].RockWaveSpeed = (int)float.Parse(this.txtYKBS.Text);
 					}
-					else if(m_cCklAnalysisParams.CaculateWay==1)
+					else if(m_cCklAnalysisParams.CalculateWay==1)
 					{
 						m_lstCCklRightLayer[nSelectedIndex].ParamPoissonRatio = float.Parse(this.txtDBSB2.Text);
                         m_lstCCklRightLayer[nSelectedIndex].Density = float.Parse(this.txtXYMD2.Text);
@@ -327,13 +327,13 @@ namespace TELLEVIK
 			{
 				// Only the three fields of the current calculation way are checked. float.Parse
 				// follows the current culture's number format.
-				if(m_cCklAnalysisParams.CaculateWay==0)
+				if(m_cCklAnalysisParams.CalculateWay==0)
 				{
 					float.Parse(this.txtPJHS.Text);
 					float.Parse(this.txtXYMD.Text);
 					float.Parse(this.txtYKBS.Text);
 				}
-				else if (m_cCklAnalysisParams.CaculateWay == 1)
+				else if (m_cCklAnalysisParams.CalculateWay == 1)
 				{
 					float.Parse(this.txtDBSB2.Text);
 					float.Parse(this.txtXYMD2.Text);
@@ -362,16 +362,16 @@ namespace TELLEVIK
 		{
 			// Each tab has its own checkboxes, so the tags are reloaded from the newly visible
 			// tab.
-			m_cCklAnalysisParams.CaculateWay = this.tabControl.SelectedIndex;
+			m_cCklAnalysisParams.CalculateWay = this.tabControl.SelectedIndex;
 
 			//更新计算参数
-			if (m_cCklAnalysisParams.CaculateWay == 0)
+			if (m_cCklAnalysisParams.CalculateWay == 0)
 			{
 				m_cCklAnalysisParams.Tag1 = this.chkDBSB.IsChecked.Value ? 1 : 0;
 				m_cCklAnalysisParams.Tag2 = this.chkXYMD.IsChecked.Value ? 1 : 0;
 				m_cCklAnalysisParams.Tag3 = this.chkYKBS.IsChecked.Value ? 1 : 0;
 			}
-			else if (m_cCklAnalysisParams.CaculateWay == 1)
+			else if (m_cCklAnalysisParams.CalculateWay == 1)
 			{
 				m_cCklAnalysisParams.Tag1 = this.chkDBSB2.IsChecked.Value ? 1 : 0;
 				m_cCklAnalysisParams.Tag2 = this.chkXYMD2.IsChecked.Value ? 1 : 0;
@@ -528,7 +528,7 @@ namespace TELLEVIK
 
 		}
 
-		private void initCaculateTag()
+		private void initCalculateTag()
 		{
 
 
@@ -552,7 +552,7 @@ namespace TELLEVIK
 			txtYKBS3.Text = "0";
 			txtSBJS.Text = "";
 
-			switch (m_cCklAnalysisParams.CaculateWay)
+			switch (m_cCklAnalysisParams.CalculateWay)
 			{
 				case 0:
 					if (m_cCklAnalysisParams.Tag1 == 1)
@@ -604,7 +604,7 @@ namespace TELLEVIK
 			// the checkboxes. So the checkboxes must be set above before this line, or the tags
 			// would be reset. If the index does not change, no event fires and the host is not
 			// notified from here.
-			tabControl.SelectedIndex = m_cCklAnalysisParams.CaculateWay;
+			tabControl.SelectedIndex = m_cCklAnalysisParams.CalculateWay;
 		}
 
 

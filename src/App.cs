@@ -26,7 +26,7 @@ namespace TELLEVIK
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern int ShowWindow(IntPtr hwnd, int nCmdShow);
         private static string language;
-        public static String DefaultOutoutPath = "";
+        public static String DefaultOutputPath = "";
         /// <summary>
         /// 命令行给出的文件, 主窗口启动后打开
         /// </summary>
@@ -91,13 +91,13 @@ namespace TELLEVIK
             if (!string.IsNullOrEmpty(CSystemSetData.SLanguage))
             {
                 //切换语言
-                TELLEVIK.App.Language = CSystemSetData.SLanguage;
+                Language = CSystemSetData.SLanguage;
             }
             else
             {
                 // On first start the field is null, so Chinese is used when the settings hold no
                 // language.
-                TELLEVIK.App.Language = string.IsNullOrEmpty(TELLEVIK.App.Language) ? "zh-CN" : TELLEVIK.App.Language;
+                Language = string.IsNullOrEmpty(Language) ? "zh-CN" : Language;
             }
             #endregion
 
@@ -109,7 +109,7 @@ namespace TELLEVIK
             {
                 LogHelper.DeleteLogs(path, LogSaveDay);
             }
-            LogHelper.WriteLog(string.Format("系统初始化成功"));
+            LogHelper.WriteLog("系统初始化成功");
             #endregion 
 
         }

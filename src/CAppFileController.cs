@@ -35,7 +35,7 @@ namespace TELLEVIK
             Ruler=100,
             Style1= 1,
             Style2 = 0,
-            CaculateWay = 0,
+            CalculateWay = 0,
             Tag1 = 1,
             Tag2 = 1,
             Tag3 = 1
@@ -215,7 +215,6 @@ namespace TELLEVIK
                 }
                 catch (Exception exception)
                 {
-                    string strMsgCaption = string.Empty;//消息提示框标题
                     string strPrompt = "打开文件异常！";
 
                     //写入日志
@@ -246,12 +245,12 @@ namespace TELLEVIK
         /// </summary>
         /// <param name="savefilePath">要保存的文件路径</param>
         /// <param name="isContainsResultInfo">是否包括分析结果信息段</param>
-        /// <param name="isRefreahSeek">是否刷新seek值</param>
+        /// <param name="isRefreshSeek">是否刷新seek值</param>
         /// <returns></returns>
-        public bool SaveFile(string savefilePath, bool isContainsResultInfo,bool isRefreahSeek)
+        public bool SaveFile(string savefilePath, bool isContainsResultInfo,bool isRefreshSeek)
         {
             //保存成CKL文件
-            WriteFileData(savefilePath, isContainsResultInfo, isRefreahSeek);
+            WriteFileData(savefilePath, isContainsResultInfo, isRefreshSeek);
             //保存CKT文件
             WriteCHDFile(savefilePath);
             return true;
@@ -276,7 +275,7 @@ namespace TELLEVIK
         /// <summary>
         /// 计算右侧分层信息参数（包含平均速度  波阻抗  动弹性模量 泊松比 完整性指标）
         /// </summary>
-        public void caculateRightLayerData(List<CDataTableInfo> lstSpeedDepthInfos)
+        public void calculateRightLayerData(List<CDataTableInfo> lstSpeedDepthInfos)
         {
             if (m_cCklRightLayers.Count <= 0)
             {
@@ -300,22 +299,22 @@ namespace TELLEVIK
                 // otherwise the values read from the file are kept.
                 if (m_cCklAnalysisParams.Style1 == 1)
                 {
-                    if (m_cCklAnalysisParams.CaculateWay == 0)
+                    if (m_cCklAnalysisParams.CalculateWay == 0)
                     {
                         m_cCklRightLayers[i].PoissonRatio = m_algorithm.CalculateRate(m_cCklRightLayers[i].AverageTransverseSpeed, m_cCklRightLayers[i].AverageSpeed);
-                        m_cCklRightLayers[i].DynamicElasticDie = m_algorithm.CalculateMoveFilm(true, m_cCklRightLayers[i].ParamPoissonRatio, m_cCklRightLayers[i].Density, m_cCklRightLayers[i].AverageSpeed, m_cCklRightLayers[i].AverageTransverseSpeed);
+                        m_cCklRightLayers[i].DynamicElasticModulus = m_algorithm.CalculateMoveFilm(true, m_cCklRightLayers[i].ParamPoissonRatio, m_cCklRightLayers[i].Density, m_cCklRightLayers[i].AverageSpeed, m_cCklRightLayers[i].AverageTransverseSpeed);
                     }
                     //泊松比参数干预
-                    else if (m_cCklAnalysisParams.CaculateWay == 1)
+                    else if (m_cCklAnalysisParams.CalculateWay == 1)
                     {
                         m_cCklRightLayers[i].PoissonRatio = m_cCklRightLayers[i].ParamPoissonRatio;
-                        m_cCklRightLayers[i].DynamicElasticDie = m_algorithm.CalculateMoveFilm(false, m_cCklRightLayers[i].ParamPoissonRatio, m_cCklRightLayers[i].Density, m_cCklRightLayers[i].AverageSpeed, m_cCklRightLayers[i].AverageTransverseSpeed);
+                        m_cCklRightLayers[i].DynamicElasticModulus = m_algorithm.CalculateMoveFilm(false, m_cCklRightLayers[i].ParamPoissonRatio, m_cCklRightLayers[i].Density, m_cCklRightLayers[i].AverageSpeed, m_cCklRightLayers[i].AverageTransverseSpeed);
                     }
                     //新方法
                     else
                     {
                         m_cCklRightLayers[i].PoissonRatio = m_algorithm.CalculateRate(m_cCklRightLayers[i].AverageTransverseSpeed, m_cCklRightLayers[i].AverageSpeed);
-                        m_cCklRightLayers[i].DynamicElasticDie = m_algorithm.CalculateMoveFilmNew(m_cCklRightLayers[i].Density, m_cCklRightLayers[i].AverageSpeed, m_cCklRightLayers[i].AverageTransverseSpeed);
+                        m_cCklRightLayers[i].DynamicElasticModulus = m_algorithm.CalculateMoveFilmNew(m_cCklRightLayers[i].Density, m_cCklRightLayers[i].AverageSpeed, m_cCklRightLayers[i].AverageTransverseSpeed);
                     }
                     m_cCklRightLayers[i].IntegrityIndex = m_algorithm.CalculateIndex(m_cCklRightLayers[i].RockWaveSpeed, m_cCklRightLayers[i].AverageSpeed);
                 }
@@ -913,20 +912,20 @@ namespace TELLEVIK
                         break;
                     }
                     CCklSection cCklSection = new CCklSection();
-                    cCklSection.SectionIndex = getIntValue(getValueFromDictinoary("SI", m_dicSectionFieldName, byRowSection, m_nTagSILength));
-                    cCklSection.CrossD = getFloatValue(getValueFromDictinoary("CrossD", m_dicSectionFieldName, byRowSection, 8)) * 1000;//mm
-                    cCklSection.Move = getFloatValue(getValueFromDictinoary("Move", m_dicSectionFieldName, byRowSection, 8)) * 1000;//mm
-                    cCklSection.ChannelGain = getFloatValue(getValueFromDictinoary("Gain", m_dicSectionFieldName, byRowSection, 8));
-                    cCklSection.ZeroCalibration = getFloatValue(getValueFromDictinoary("T0(us)", m_dicSectionFieldName, byRowSection, 8));
-                    cCklSection.SamplingFrequency = getFloatValue(getValueFromDictinoary("dT(us)", m_dicSectionFieldName, byRowSection, 8));
-                    cCklSection.ChannelDelay = getFloatValue(getValueFromDictinoary("Delay", m_dicSectionFieldName, byRowSection, 8));
+                    cCklSection.SectionIndex = getIntValue(getValueFromDictionary("SI", m_dicSectionFieldName, byRowSection, m_nTagSILength));
+                    cCklSection.CrossD = getFloatValue(getValueFromDictionary("CrossD", m_dicSectionFieldName, byRowSection, 8)) * 1000;//mm
+                    cCklSection.Move = getFloatValue(getValueFromDictionary("Move", m_dicSectionFieldName, byRowSection, 8)) * 1000;//mm
+                    cCklSection.ChannelGain = getFloatValue(getValueFromDictionary("Gain", m_dicSectionFieldName, byRowSection, 8));
+                    cCklSection.ZeroCalibration = getFloatValue(getValueFromDictionary("T0(us)", m_dicSectionFieldName, byRowSection, 8));
+                    cCklSection.SamplingFrequency = getFloatValue(getValueFromDictionary("dT(us)", m_dicSectionFieldName, byRowSection, 8));
+                    cCklSection.ChannelDelay = getFloatValue(getValueFromDictionary("Delay", m_dicSectionFieldName, byRowSection, 8));
                     int nDatLen = 0;
-                    int.TryParse(this.getValueFromDictinoary("DatLen", m_dicSectionFieldName, byRowSection, 8), out nDatLen);
+                    int.TryParse(this.getValueFromDictionary("DatLen", m_dicSectionFieldName, byRowSection, 8), out nDatLen);
                     // DatLen 5120 is read as 512; the saved file then stores 512.
                     cCklSection.DatLen = nDatLen == 5120 ? 512 : nDatLen;
-                    cCklSection.FiltL = getFloatValue(getValueFromDictinoary("FiltL", m_dicSectionFieldName, byRowSection, 8));
-                    cCklSection.FiltH = getFloatValue(getValueFromDictinoary("FiltH", m_dicSectionFieldName, byRowSection, 8));
-                    cCklSection.AltitudeIntercept = getFloatValue(getValueFromDictinoary("Sen_dH", m_dicSectionFieldName, byRowSection, 8));
+                    cCklSection.FiltL = getFloatValue(getValueFromDictionary("FiltL", m_dicSectionFieldName, byRowSection, 8));
+                    cCklSection.FiltH = getFloatValue(getValueFromDictionary("FiltH", m_dicSectionFieldName, byRowSection, 8));
+                    cCklSection.AltitudeIntercept = getFloatValue(getValueFromDictionary("Sen_dH", m_dicSectionFieldName, byRowSection, 8));
                     cCklSection.SectionPileLen = CCklFileData.PileLen;
                     cCklSection.IsValid = true;//将剖面是否有效赋值为true
 
@@ -999,7 +998,7 @@ namespace TELLEVIK
                             // m_way is stored on disk as 1-based, and a stored 0 maps to way 1;
                             // writem_rulerInfo adds 1 back, so values round-trip except 0.
                             int nCirtory = getIntValue(strValue) - 1;
-                            m_cCklAnalysisParams.CaculateWay = nCirtory == -1 ? 1 : nCirtory;
+                            m_cCklAnalysisParams.CalculateWay = nCirtory == -1 ? 1 : nCirtory;
                             continue;
                         case "m_tag1":
                             m_cCklAnalysisParams.Tag1 = getIntValue(strValue);
@@ -1084,7 +1083,7 @@ namespace TELLEVIK
                             }
                             if (strTitle.Contains("movefilm"))
                             {
-                                cCklRightLayer.DynamicElasticDie = getFloatValue(strValue);
+                                cCklRightLayer.DynamicElasticModulus = getFloatValue(strValue);
                             }
                             if (strTitle.Contains("index"))
                             {
@@ -1148,34 +1147,34 @@ namespace TELLEVIK
                     {
                         CCklTestPoint cCklTestPointData = new CCklTestPoint();
                         byte[] bytesRow = arryByte[i];
-                        cCklTestPointData.SectionInedex = getIntValue(this.getValueFromDictinoary("SI", m_dicTestPointFieldName, bytesRow, 2));
-                        cCklTestPointData.SourDepth = getFloatValue(this.getValueFromDictinoary("SourL", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.DestDepth = getFloatValue(this.getValueFromDictinoary("DestL", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.SectionIndex = getIntValue(this.getValueFromDictionary("SI", m_dicTestPointFieldName, bytesRow, 2));
+                        cCklTestPointData.SourDepth = getFloatValue(this.getValueFromDictionary("SourL", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.DestDepth = getFloatValue(this.getValueFromDictionary("DestL", m_dicTestPointFieldName, bytesRow, 8));
                         cCklTestPointData.DepthCopy = cCklTestPointData.SourDepth;
-                        cCklTestPointData.FirstSoundTime = getFloatValue(getValueFromDictinoary("T(us)", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.AmplitudeTime = getFloatValue(getValueFromDictinoary("Ta(us)", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.AmplitudeValue = getValueFromDictinoary("A(dB)", m_dicTestPointFieldName, bytesRow, 8).Replace(" ", "")=="-inf"?0:getFloatValue(getValueFromDictinoary("A(dB)", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.Tf1 = getFloatValue(getValueFromDictinoary("Tf1(us)", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.Tf2 = getFloatValue(getValueFromDictinoary("Tf2(us)", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.AbsMax = getFloatValue(getValueFromDictinoary("AbsMax", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.Del = getFloatValue(getValueFromDictinoary("Del", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.Seek = getIntValue(getValueFromDictinoary("Seek", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.Gain = getFloatValue(getValueFromDictinoary("Gain", m_dicTestPointFieldName, bytesRow, 8));
-                        cCklTestPointData.Delay = getFloatValue(getValueFromDictinoary("Delay", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.FirstSoundTime = getFloatValue(getValueFromDictionary("T(us)", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.AmplitudeTime = getFloatValue(getValueFromDictionary("Ta(us)", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.AmplitudeValue = getValueFromDictionary("A(dB)", m_dicTestPointFieldName, bytesRow, 8).Replace(" ", "")=="-inf"?0:getFloatValue(getValueFromDictionary("A(dB)", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.Tf1 = getFloatValue(getValueFromDictionary("Tf1(us)", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.Tf2 = getFloatValue(getValueFromDictionary("Tf2(us)", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.AbsMax = getFloatValue(getValueFromDictionary("AbsMax", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.Del = getFloatValue(getValueFromDictionary("Del", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.Seek = getIntValue(getValueFromDictionary("Seek", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.Gain = getFloatValue(getValueFromDictionary("Gain", m_dicTestPointFieldName, bytesRow, 8));
+                        cCklTestPointData.Delay = getFloatValue(getValueFromDictionary("Delay", m_dicTestPointFieldName, bytesRow, 8));
                         cCklTestPointData.IsValid =true;
                         // The time index is the first-arrival time minus the point delay, divided
                         // by the section's sample interval; for example T 120.0us, Delay 20.0us
-                        // and dT 0.4us give index 250. SectionInedex is used directly as a
+                        // and dT 0.4us give index 250. SectionIndex is used directly as a
                         // position in m_lstCCklSection, so SI values must match list order.
-                        int nInputFirstIndex = (int)((cCklTestPointData.FirstSoundTime - cCklTestPointData.Delay) / m_lstCCklSection[cCklTestPointData.SectionInedex].SamplingFrequency);//计算声速读数在声速波形图上对应的时间索引
+                        int nInputFirstIndex = (int)((cCklTestPointData.FirstSoundTime - cCklTestPointData.Delay) / m_lstCCklSection[cCklTestPointData.SectionIndex].SamplingFrequency);//计算声速读数在声速波形图上对应的时间索引
                         nInputFirstIndex = nInputFirstIndex < 0 ? 0 : nInputFirstIndex;//做个判断大于边界直接指到最边界上
                         // The index is clamped into 0..DatLen-1 so the later lookup bytes[AIndex]
                         // can never go out of range.
-                        nInputFirstIndex = nInputFirstIndex >= m_lstCCklSection[cCklTestPointData.SectionInedex].DatLen ? m_lstCCklSection[cCklTestPointData.SectionInedex].DatLen - 1 : nInputFirstIndex;
+                        nInputFirstIndex = nInputFirstIndex >= m_lstCCklSection[cCklTestPointData.SectionIndex].DatLen ? m_lstCCklSection[cCklTestPointData.SectionIndex].DatLen - 1 : nInputFirstIndex;
                         cCklTestPointData.TimeIndex = nInputFirstIndex;//设置声速标签索引
-                        int nInputMaxIndex = (int)((cCklTestPointData.AmplitudeTime - cCklTestPointData.Delay) / m_lstCCklSection[cCklTestPointData.SectionInedex].SamplingFrequency);//计算波幅读数在波形图上对应的时间索引
+                        int nInputMaxIndex = (int)((cCklTestPointData.AmplitudeTime - cCklTestPointData.Delay) / m_lstCCklSection[cCklTestPointData.SectionIndex].SamplingFrequency);//计算波幅读数在波形图上对应的时间索引
                         nInputMaxIndex = nInputMaxIndex < 0 ? 0 : nInputMaxIndex;//做个判断大于边界直接指到最边界上
-                        nInputMaxIndex = nInputMaxIndex >= m_lstCCklSection[cCklTestPointData.SectionInedex].DatLen ? m_lstCCklSection[cCklTestPointData.SectionInedex].DatLen - 1 : nInputMaxIndex;
+                        nInputMaxIndex = nInputMaxIndex >= m_lstCCklSection[cCklTestPointData.SectionIndex].DatLen ? m_lstCCklSection[cCklTestPointData.SectionIndex].DatLen - 1 : nInputMaxIndex;
                         cCklTestPointData.AIndex = nInputMaxIndex;//设置波幅标签索引
                         short[] bytes = new short[nSampleLength];
                         int nSeekLocate = cCklTestPointData.Seek-1;
@@ -1192,12 +1191,12 @@ namespace TELLEVIK
                         // The amplitude read from the text row is replaced here by one recomputed
                         // from the shifted sample at AIndex and the point gain, so the file's
                         // A(dB) column only matters before this line.
-                        setWaveData(m_lstCCklSection[cCklTestPointData.SectionInedex], cCklTestPointData, bytes);
+                        setWaveData(m_lstCCklSection[cCklTestPointData.SectionIndex], cCklTestPointData, bytes);
                         cCklTestPointData.WaveDataCopy = bytes;
                         cCklTestPointData.ArryADataCopy = cCklTestPointData.ArryAData;
-                        if (m_lstCCklSection.Where(p => p.SectionIndex == cCklTestPointData.SectionInedex).Count() > 0)
+                        if (m_lstCCklSection.Where(p => p.SectionIndex == cCklTestPointData.SectionIndex).Count() > 0)
                         {
-                            var item = m_lstCCklSection.Where(p => p.SectionIndex == cCklTestPointData.SectionInedex).First();
+                            var item = m_lstCCklSection.Where(p => p.SectionIndex == cCklTestPointData.SectionIndex).First();
                             // A second point at the same source depth in the same section is
                             // dropped, so the first row in the file wins for that depth.
                             if (item.TestPointList.Where(p => p.SourDepth.Equal(cCklTestPointData.SourDepth)).Count() <= 0)
@@ -1284,7 +1283,7 @@ namespace TELLEVIK
         /// <param name="bytesArry">某声测线或某声测点的byte数组</param>
         /// <param name="nLength">字段值的字节长度</param>
         /// <returns>字段值</returns>
-        private string getValueFromDictinoary(string fieldName, Dictionary<int, string> dicFieldIndex, byte[] bytesArry, int nLength)
+        private string getValueFromDictionary(string fieldName, Dictionary<int, string> dicFieldIndex, byte[] bytesArry, int nLength)
         {
             // First throws when the header lacks the field, so a missing column rejects the whole
             // file.
@@ -1297,15 +1296,15 @@ namespace TELLEVIK
         /// <param name="listIncompleteRayParaInfo">不完全声线参数集合</param>
         /// <param name="maxMeasuringDepth">最大测深</param>
         /// <param name="fPileLen">桩长</param>
-        /// <param name="nSampleLenth">采样长度</param>
+        /// <param name="nSampleLength">采样长度</param>
         /// <param name="fMove">测距间隔</param>
         /// <param name="fDelay">延时</param>
         /// <param name="fGain">增益</param>
         /// <param name="nSectionIndex">剖面索引</param>
         /// <returns></returns>
-        public static List<CCklTestPoint> completionRayInfo(List<CCklTestPoint> listIncompleteRayParaInfo, float maxMeasuringDepth, float fPileLen, int nSampleLenth, float fMove, float fDelay, float fGain, int nSectionIndex)
+        public static List<CCklTestPoint> completionRayInfo(List<CCklTestPoint> listIncompleteRayParaInfo, float maxMeasuringDepth, float fPileLen, int nSampleLength, float fMove, float fDelay, float fGain, int nSectionIndex)
         {
-            float[] floatData = new float[nSampleLenth];
+            float[] floatData = new float[nSampleLength];
             float fMinDepth = listIncompleteRayParaInfo.Min(p => p.SourDepth);
 
             if (fMove == 0)
@@ -1351,7 +1350,7 @@ namespace TELLEVIK
                     AbsMax = 0,
                     Delay = fDelay,
                     Gain = fGain,
-                    SectionInedex = nSectionIndex,
+                    SectionIndex = nSectionIndex,
                     ArryAData = floatData,
                     ArryADataCopy = floatData,
                     IsValid = false
@@ -1375,7 +1374,7 @@ namespace TELLEVIK
                     AbsMax = 0,
                     Delay = fDelay,
                     Gain = fGain,
-                    SectionInedex = nSectionIndex,
+                    SectionIndex = nSectionIndex,
                     ArryAData = floatData,
                     ArryADataCopy = floatData,
                     IsValid = false
@@ -1414,7 +1413,7 @@ namespace TELLEVIK
         private int getIntValue(string strSource)
         {
             int n;
-            bool isNumeric = int.TryParse(strSource, out n);
+            int.TryParse(strSource, out n);
             return n;
         }
         /// <summary>
@@ -1425,7 +1424,7 @@ namespace TELLEVIK
         private float getFloatValue(string strSource)
         {
             float n;
-            bool isNumeric = float.TryParse(strSource, out n);
+            float.TryParse(strSource, out n);
             return n;
         }
 
@@ -1435,7 +1434,7 @@ namespace TELLEVIK
         /// </summary>
         /// <param name="savefilePath"></param>
         /// <param name="isContainsResultInfo">文件中是否所括分析计算结果信息段</param>
-        private void WriteFileData(string savefilePath, bool isContainsResultInfo, bool isRefreahSeek)
+        private void WriteFileData(string savefilePath, bool isContainsResultInfo, bool isRefreshSeek)
         {
             using (FileStream fileStream = new FileStream(savefilePath, FileMode.Create, System.IO.FileAccess.ReadWrite))
             {
@@ -1450,7 +1449,7 @@ namespace TELLEVIK
                     writeResult(fileStream);
                     writem_rulerInfo(fileStream);
                 }
-                writeRayParaInfo(fileStream, isContainsResultInfo, isRefreahSeek);
+                writeRayParaInfo(fileStream, isContainsResultInfo, isRefreshSeek);
                 fileStream.Flush();
                 fileStream.Close();
             }
@@ -1486,8 +1485,8 @@ namespace TELLEVIK
         /// </summary>
         /// <param name="strResultCHDFilePath">CHD文件路径</param>
         /// <param name="nSecIndex">剖面索引</param>
-        /// <param name="nSelectDepthIdnex">声测点索引</param>
-        private void WriteSingleCHDFile(string strResultCHDFilePath,int nSecIndex,int nSelectDepthIdnex)
+        /// <param name="nSelectDepthIndex">声测点索引</param>
+        private void WriteSingleCHDFile(string strResultCHDFilePath,int nSecIndex,int nSelectDepthIndex)
         {
             // csv数据信息
             //读原始文件并获取文件内容的长度
@@ -1496,7 +1495,7 @@ namespace TELLEVIK
             BinaryWriter bw = new BinaryWriter(fscdp);
             byte[] bytesNewContent = new byte[cdpLength];
             int nDepthDataLen = m_lstCCklSection[nSecIndex].DatLen*2;
-            short[] shortDataArry = m_lstCCklSection[nSecIndex].TestPointList[nSelectDepthIdnex].WaveData;
+            short[] shortDataArry = m_lstCCklSection[nSecIndex].TestPointList[nSelectDepthIndex].WaveData;
             short[] shortContents = new short[shortDataArry.Length];
             //还原
             for (int j = 0; j < shortDataArry.Length; j++)
@@ -1731,7 +1730,6 @@ namespace TELLEVIK
         {
             string ln = "";
             byte[] bytes = new byte[0];
-                bytes =BitConverterHelper.WriteBytes("\r\n", 0, 2);
             ln = m_arryStrParaTitle[3] + ":\r\n";          
             ln += "SI     Num Defect0 Defect1 Defect2 Defect3 Defect4 Defect5 Defect6 Defect7 Defect8 Defect9    Temp    Temp    Temp    Temp\r\n";
             if (!isSingleSave)
@@ -1976,7 +1974,7 @@ namespace TELLEVIK
             strValue = "m_ruler :" + m_cCklAnalysisParams.Ruler + "\r\n";
             strValue = strValue + "m_style1 :" + m_cCklAnalysisParams.Style1 + "\r\n";
             strValue = strValue + "m_style2 :" + m_cCklAnalysisParams.Style2 + "\r\n";
-            strValue = strValue + "m_way :" + (m_cCklAnalysisParams.CaculateWay+1) + "\r\n";
+            strValue = strValue + "m_way :" + (m_cCklAnalysisParams.CalculateWay+1) + "\r\n";
             strValue = strValue + "m_tag1 :" + m_cCklAnalysisParams.Tag1 + "\r\n";
             strValue = strValue + "m_tag2 :" + m_cCklAnalysisParams.Tag2 + "\r\n";
             strValue = strValue + "m_tag3 :" + m_cCklAnalysisParams.Tag3 + "\r\n";
@@ -2006,7 +2004,7 @@ namespace TELLEVIK
                 strValue = strValue + "vp" + i + ":" + m_cCklRightLayers[i].AverageSpeed + "\r\n";//首波声速平均速度
                 strValue = strValue + "capacity" + i + ":" + m_cCklRightLayers[i].ConvertedCapacity + "\r\n";//波阻抗值
                 strValue = strValue + "u" + i + ":" + m_cCklRightLayers[i].PoissonRatio + "\r\n";//泊松比
-                strValue = strValue + "movefilm" + i + ":" + m_cCklRightLayers[i].DynamicElasticDie + "\r\n";//动弹性模量
+                strValue = strValue + "movefilm" + i + ":" + m_cCklRightLayers[i].DynamicElasticModulus + "\r\n";//动弹性模量
                 strValue = strValue + "index" + i + ":" + m_cCklRightLayers[i].IntegrityIndex + "\r\n";//完整性判定指标指标
                 strValue = strValue + "explain" + i + ":" + m_cCklRightLayers[i].AcousticInterpretation + "\r\n";//声场特征描述
                 strValue = strValue + "twave" + i + ":" + m_cCklRightLayers[i].AverageTransverseSpeed + "\r\n";//横波速度
@@ -2024,7 +2022,6 @@ namespace TELLEVIK
                 strValue += "\r\n";
             }
             byte[] bytes = BitConverterHelper.WriteBytes(strValue, 0, strValue.Length);
-            string strx = BitConverterHelper.GetString(bytes, 0, bytes.Length);
             fs.Write(bytes, 0, bytes.Length);
         }
         /// <summary>
@@ -2032,8 +2029,8 @@ namespace TELLEVIK
         /// </summary>
         /// <param name="fs"></param>
         /// <param name="isContainsResultInfo">是否包括分析结果信息段</param>
-        /// <param name="isRefreahSeek">是否刷新seek值</param>
-        private void writeRayParaInfo(FileStream fs,bool isContainsResultInfo,bool isRefreahSeek)
+        /// <param name="isRefreshSeek">是否刷新seek值</param>
+        private void writeRayParaInfo(FileStream fs,bool isContainsResultInfo,bool isRefreshSeek)
         {
             if (this.m_lstCCklSection.Count <= 0)
             {
@@ -2054,7 +2051,7 @@ namespace TELLEVIK
             {
                 if (m_lstCCklSection[i].IsValid)
                 {
-                    ln += getRayInfoSI(i, nStartSeek, isContainsResultInfo, isRefreahSeek);
+                    ln += getRayInfoSI(i, nStartSeek, isContainsResultInfo, isRefreshSeek);
                     int nNum = 0;
                     for (int j = 0; j < m_lstCCklSection[i].TestPointList.Count; j++)
                     {
@@ -2078,8 +2075,8 @@ namespace TELLEVIK
         /// </summary>
         /// <param name="fs"></param>
         /// <param name="nSecIndex">保存的剖面索引</param>
-        /// <param name="nSelecDepthIndex">选择的声测线索引</param>
-        private void writeSingleRayParaInfo(FileStream fs,int nSecIndex,int nSelecDepthIndex)
+        /// <param name="nSelectDepthIndex">选择的声测线索引</param>
+        private void writeSingleRayParaInfo(FileStream fs,int nSecIndex,int nSelectDepthIndex)
         {
             string ln = "";
             ln = m_arryStrParaTitle[8] + ":\r\n";
@@ -2089,19 +2086,19 @@ namespace TELLEVIK
             String strCurDepthData = "";
             // The reader takes SI as the position of the section in the file, where it is the only one.
             strCurDepthData += getString("0", 2, false);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].SourDepth.ToString("F2"), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].DestDepth.ToString("F2"), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].FirstSoundTime.ToString("F1"), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].AmplitudeTime.ToString("F1"), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].AmplitudeValue.ToString("F1"), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].Tf1.ToString("F1"), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].Tf2.ToString("F1"), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].AbsMax.ToString("F1"), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].Del.ToString(), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].SourDepth.ToString("F2"), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].DestDepth.ToString("F2"), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].FirstSoundTime.ToString("F1"), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].AmplitudeTime.ToString("F1"), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].AmplitudeValue.ToString("F1"), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].Tf1.ToString("F1"), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].Tf2.ToString("F1"), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].AbsMax.ToString("F1"), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].Del.ToString(), 8, true);
             //这个1
             strCurDepthData += getString("1", 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].Gain.ToString(), 8, true);
-            strCurDepthData += getString(cCklSection.TestPointList[nSelecDepthIndex].Delay.ToString(), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].Gain.ToString(), 8, true);
+            strCurDepthData += getString(cCklSection.TestPointList[nSelectDepthIndex].Delay.ToString(), 8, true);
             strCurDepthData += getString((cCklSection.CrossD / 1000).ToString("F3"), 8, true);
             strCurDepthData += getString("TEMP", 8, true);
             strCurDepthData += getString("TEMP", 8, true);
@@ -2117,7 +2114,7 @@ namespace TELLEVIK
         /// <param name="nSecIndex"></param>
         /// <param name="nStartSeek"></param>
         /// <returns></returns>
-        private string getRayInfoSI(int nSecIndex, int nStartSeek,bool isContainsResultInfo,bool isRefreahSeek)
+        private string getRayInfoSI(int nSecIndex, int nStartSeek,bool isContainsResultInfo,bool isRefreshSeek)
         {
             CCklSection cCklSection = m_lstCCklSection[nSecIndex];
             String strCurSecData = "";
@@ -2125,7 +2122,7 @@ namespace TELLEVIK
             {
                 if (cCklSection.TestPointList[i].IsValid)
                 {
-                    strCurSecData += getRayInfoSIRow(cCklSection, i, nStartSeek, isContainsResultInfo, isRefreahSeek);
+                    strCurSecData += getRayInfoSIRow(cCklSection, i, nStartSeek, isContainsResultInfo, isRefreshSeek);
                     // Only valid points advance the seek, so filler points added by
                     // completionRayInfo take up no space in the CHD file.
                     nStartSeek = nStartSeek + cCklSection.DatLen * 2;
@@ -2141,9 +2138,9 @@ namespace TELLEVIK
        /// <param name="nIndex"></param>
        /// <param name="nStartSeek"></param>
        /// <param name="isContainsSpan"></param>
-       /// <param name="isRefreahSeek"></param>
+       /// <param name="isRefreshSeek"></param>
        /// <returns></returns>
-        private string getRayInfoSIRow(CCklSection cCklSection, int nIndex, int nStartSeek, bool isContainsSpan,bool isRefreahSeek)
+        private string getRayInfoSIRow(CCklSection cCklSection, int nIndex, int nStartSeek, bool isContainsSpan,bool isRefreshSeek)
         {
             String strCurDepthData = "";
             strCurDepthData += getString(cCklSection.SectionIndex.ToString(), 2, false);
@@ -2162,7 +2159,7 @@ namespace TELLEVIK
             short ns = MyMath.GreaterThan(System.Math.Abs(nsMax), System.Math.Abs(nsMin)) ? System.Math.Abs(nsMax) : System.Math.Abs(nsMin) ;
             strCurDepthData += getString(ns.ToString("F1"), 8, true);
             strCurDepthData += getString(cCklSection.TestPointList[nIndex].Del.ToString(), 8, true);
-            if (isRefreahSeek)
+            if (isRefreshSeek)
             {
                 strCurDepthData += getString(nStartSeek.ToString(), 8, true);
                 // When seeks are refreshed the new value is written back to the point, so
@@ -2194,9 +2191,9 @@ namespace TELLEVIK
         /// </summary>
         /// <param name="content">内容</param>
         /// <param name="nCount">字节数</param>
-        /// <param name="isFrontWhitePace">是否是前置空格</param>
+        /// <param name="isFrontWhiteSpace">是否是前置空格</param>
         /// <returns></returns>
-        private string getString(string content, int nCount, bool isFrontWhitePace)
+        private string getString(string content, int nCount, bool isFrontWhiteSpace)
         {
             // The byte buffer is sized by character count, so Chinese text that needs more bytes
             // than characters overflows it.
@@ -2206,7 +2203,7 @@ namespace TELLEVIK
                 Encoding.GetEncoding("GB2312").GetBytes(content, 0, content.Length, bConent, 0);
             }
             byte[] bArray = Enumerable.Repeat<byte>(32, nCount).ToArray();
-            if (isFrontWhitePace)
+            if (isFrontWhiteSpace)
             {
                 // Content longer than nCount makes BlockCopy fail, so every value written must fit
                 // its column; bytes are counted in GB2312, where a Chinese character takes two

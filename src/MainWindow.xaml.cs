@@ -80,7 +80,7 @@ namespace TELLEVIK
             bindCommand(CustomCommands.AutomaticInterpretationCommand, AutomaticInterpretation_Executed);
             bindCommand(CustomCommands.AboutCommand, (s, e) => new AboutWnd(MyAppVersionInfo.AppVersion) { Owner = this }.ShowDialog());
             // The folder chosen for one BMP export is proposed for the next.
-            WordHelper.actionModifyOutputPath = strPath => App.DefaultOutoutPath = strPath;
+            WordHelper.actionModifyOutputPath = strPath => App.DefaultOutputPath = strPath;
 
             tabelView.ActionChangeMessageControl = changeMessageControl;
             tabelView.ActionChangeTableIndex = (list, index, isRefresh, isRuler) => segView.refresh(index);
@@ -333,7 +333,7 @@ namespace TELLEVIK
             string strPath = chooseSaveFile("声波成果文件(*.CHA)|*.CHA", ".CHA", Path.GetFileNameWithoutExtension(App.CAppFile.StrFilePath));
             if (strPath == null)
                 return;
-            App.CAppFile.caculateRightLayerData(m_lstDataTableInfos);
+            App.CAppFile.calculateRightLayerData(m_lstDataTableInfos);
             App.CAppFile.SaveFile(strPath, true, false);
             setStatus("已保存: " + strPath);
         }
@@ -616,7 +616,7 @@ namespace TELLEVIK
             if (!checkFileOpen())
                 return;
             // Each page asks for its file, starting in the folder of the last export.
-            string strFolder = string.IsNullOrEmpty(App.DefaultOutoutPath) ? Path.GetDirectoryName(App.CAppFile.StrFilePath) : App.DefaultOutoutPath;
+            string strFolder = string.IsNullOrEmpty(App.DefaultOutputPath) ? Path.GetDirectoryName(App.CAppFile.StrFilePath) : App.DefaultOutputPath;
             WordHelper.ExportReport(Path.Combine(strFolder, App.CAppFile.CCklFileData.Pileid + ".bmp"), App.CSystemSetData.PrintSetData, m_lstDataTableInfos, OutPutType.BMP);
         }
 

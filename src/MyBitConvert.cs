@@ -29,7 +29,6 @@ namespace TELLEVIK
                 return 0;
             }
             int nLen = 4;
-            byte[] arrybyte = new byte[nLen];
             // BitConverter uses the machine's byte order, so on little-endian hosts 1 is written
             // as 01 00 00 00.
             byte[] bConvert = BitConverter.GetBytes(value);
@@ -52,7 +51,6 @@ namespace TELLEVIK
                 return 0;
             }
             int nLen = 4;
-            byte[] arrybyte = new byte[nLen];
             byte[] bConvert = BitConverter.GetBytes(value);
             bConvert.CopyTo(bytes, startIndex);
 
@@ -72,7 +70,6 @@ namespace TELLEVIK
                 return 0;
             }
             int nLen = 8;
-            byte[] arrybyte = new byte[nLen];
             byte[] bConvert = BitConverter.GetBytes(value);
             bConvert.CopyTo(bytes, startIndex);
 
@@ -92,7 +89,6 @@ namespace TELLEVIK
                 return 0;
             }
             int nLen = 8;
-            byte[] arrybyte = new byte[nLen];
             byte[] bConvert = BitConverter.GetBytes(value);
             bConvert.CopyTo(bytes, startIndex);
 
@@ -112,7 +108,6 @@ namespace TELLEVIK
                 return 0;
             }
             int nLen = 1;
-            byte[] arrybyte = new byte[nLen];
             byte[] bConvert = BitConverter.GetBytes(value);
             bConvert.CopyTo(bytes, startIndex);
 
@@ -154,7 +149,7 @@ namespace TELLEVIK
         /// </summary>
         /// <param name="writeableBitmap"></param>
         /// <returns></returns>
-        static public Bitmap WriteableBitmapToBytes(WriteableBitmap writeableBitmap)
+        static public Bitmap WriteableBitmapToBitmap(WriteableBitmap writeableBitmap)
         {
             // The WPF frame is encoded as BMP in memory so that System.Drawing can read it back.
             BmpBitmapEncoder bbe = new BmpBitmapEncoder();

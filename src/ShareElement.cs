@@ -82,10 +82,8 @@ namespace TELLEVIK
         /// <returns></returns>
         public static DateTime StrToDateTime(string sDate)
         {
-            CultureInfo[] info = new CultureInfo[] { new CultureInfo("en-US"), new CultureInfo("zh-CN") };
             DateTime outDate;
-            // Parses with the current culture; the culture array is unused. Unparseable text gives
-            // DateTime.MinValue.
+            // Parses with the current culture. Unparseable text gives DateTime.MinValue.
             bool boolValue = DateTime.TryParse(sDate, out outDate);
             if (!boolValue)
             {
@@ -102,7 +100,6 @@ namespace TELLEVIK
         /// <returns></returns>
         public static string DateTimeToStr(DateTime _date, int iType = (int)ETimeConstants.TimeTypeMS)
         {
-            CultureInfo[] info = new CultureInfo[] { new CultureInfo("en-US"), new CultureInfo("zh-CN") };
             if (iType == (int)ETimeConstants.TimeTypeYMD)
             {
                 return _date.ToString("yyyy-MM-dd");
@@ -261,7 +258,7 @@ namespace TELLEVIK
         /// </summary>
         /// <param name="nIndex"></param>
         /// <returns></returns>
-        public static int IndexToConreteGrade(int nIndex)
+        public static int IndexToConcreteGrade(int nIndex)
         {
             return nIndex * 5 + 15;
         }
@@ -602,7 +599,7 @@ namespace TELLEVIK
         /// <param name="str1"></param>
         /// <param name="str2"></param>
         /// <returns></returns>
-        public static Boolean CarmpareString(string str1, string str2)
+        public static Boolean CompareString(string str1, string str2)
         {
             int len1 = str1.Length;
             int len2 = str2.Length;

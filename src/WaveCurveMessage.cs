@@ -83,14 +83,14 @@ namespace TELLEVIK
             m_isCurveData = isCurveType;
             if (!testPointInfo.IsValid)
             {
-                // The sample interval always comes from the first section, whatever SectionInedex
+                // The sample interval always comes from the first section, whatever SectionIndex
                 // the point has.
                 curveData = getCurveparaMessage(fT, fF, testPointInfo,crossd, delay, app.CAppFile.LstCCklSection[0].SamplingFrequency);
-                SetWaveMsgValue(curveData, testPointInfo.SectionInedex);
+                SetWaveMsgValue(curveData, testPointInfo.SectionIndex);
                 return curveData;
             }
             curveData = getCurveparaMessage(fT, fF, testPointInfo,crossd, delay, app.CAppFile.LstCCklSection[0].SamplingFrequency);
-            SetWaveMsgValue(curveData, testPointInfo.SectionInedex);
+            SetWaveMsgValue(curveData, testPointInfo.SectionIndex);
             return curveData;
         }
         private CCurvePara getCurveparaMessage(float acousticTime, float frequency, CCklTestPoint cCklTestPoint,float crossd,float delay,float interval)

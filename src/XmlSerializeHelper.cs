@@ -19,7 +19,6 @@ namespace TELLEVIK
         {
             using (StringWriter sw = new StringWriter())
             {
-                Type type = obj.GetType();
                 // Uses the runtime type, so a derived object serializes with its own members.
                 XmlSerializer xz = new XmlSerializer(obj.GetType());
                 xz.Serialize(sw, obj);

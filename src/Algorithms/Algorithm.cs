@@ -139,7 +139,7 @@ namespace TELLEVIK.Algorithms
 			sxy = 0;
 			// Fits sour[L0..L1] against the index i by least squares and returns the slope. n is
 			// the number of points, e.g. L0=0, L1=19 gives 20.
-			float n = (float)(L1 - L0 + 1);
+			float n = L1 - L0 + 1;
 			for (i = L0; i <= L1; i++)
 			{
 					sx = sx + i;
@@ -225,7 +225,7 @@ namespace TELLEVIK.Algorithms
 					// Each output depends on the two previous outputs and on the current and two
 					// previous inputs. Inputs are read from d2 before it is overwritten, which is
 					// why in-place use (d1 == d2) works.
-					dA[i] = (float)(-dA3 * dA[i - 2] + dA2 * dA[i - 1] + dA4 * (dA1 + 2 * dA5 + b1));
+					dA[i] = -dA3 * dA[i - 2] + dA2 * dA[i - 1] + dA4 * (dA1 + 2 * dA5 + b1);
 					dA1 = dA5;
 					dA5 = b1;
 					// Output is rounded to whole counts while dA keeps full precision for the
@@ -330,7 +330,7 @@ namespace TELLEVIK.Algorithms
 			float[] dat = new float[len];
 			float[] demodat = new float[512];
 			float HzWide;
-			long datnum = (int)len;
+			long datnum = len;
 			float lptim;
 			int fftnum;
 			float fLPF;
@@ -462,7 +462,7 @@ namespace TELLEVIK.Algorithms
 					// stays at 0 because Dvalp was forced to 1.
 					FFTDat[i] = Fmax * FFTDatTmp[i] / Dvalp;
 			}
-			TmpF = (int)index;
+			TmpF = index;
 			if (l != -1)
 			{
 					// A caller-chosen bin l overrides the detected peak frequency.
@@ -601,7 +601,6 @@ namespace TELLEVIK.Algorithms
 					i = 0;
 					for (i = 0; i <= end - head; i = i + l + 1)
 					{
-							CCklTestPoint tmp = section.TestPointList[i];
 							num[j] = tArray[i];
 							j++;
 

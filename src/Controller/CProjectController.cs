@@ -242,7 +242,7 @@ namespace TELLEVIK.Controller
         /// <returns>返回写入是否成功, true: 成功, false: 失败</returns>
         public static bool writeConfigFile(CProjectController cProjectController)
         {
-            bool uploadSuccess = false;
+            bool isSuccess = false;
             try
             {
                 String sXmlConfigString = XmlSerializeHelper.XmlSerialize<CProjectController>(cProjectController);
@@ -252,14 +252,14 @@ namespace TELLEVIK.Controller
                 optionConfig.Close();
                 // Errors are logged and reported as false, never thrown, so callers must check the
                 // result to learn the save failed.
-                uploadSuccess = true;
+                isSuccess = true;
             }
             catch (Exception e)
             {
                 LogHelper.WriteLog("保存WriteOptionConfig时异常", e);
-                uploadSuccess = false;
+                isSuccess = false;
             }
-            return uploadSuccess;
+            return isSuccess;
         }
 
         /// <summary>

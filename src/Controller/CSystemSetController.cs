@@ -140,7 +140,7 @@ namespace TELLEVIK.Controller
         /// <returns>返回写入是否成功, true: 成功, false: 失败</returns>
         public bool writeConfigFile(CSystemSetController cSystemSetData)
         {
-            bool uploadSuccess = false;
+            bool isSuccess = false;
             try
             {
                 String sXmlConfigString = XmlSerializeHelper.XmlSerialize<CSystemSetController>(cSystemSetData) ;
@@ -149,14 +149,14 @@ namespace TELLEVIK.Controller
                 StreamWriter optionConfig = new StreamWriter(Environment.CurrentDirectory + sXmlOptionConfigFilePath, false);
                 optionConfig.Write(sXmlConfigString);
                 optionConfig.Close();
-                uploadSuccess = true;
+                isSuccess = true;
             }
             catch (Exception e)
             {
                 LogHelper.WriteLog("WriteOptionConfig时异常", e);
-                uploadSuccess = false;
+                isSuccess = false;
             }
-            return uploadSuccess;
+            return isSuccess;
 
         }
         #endregion

@@ -23,7 +23,7 @@ namespace TELLEVIK.Tests
             {
                 Assert.Null(p.WaveData);
                 Assert.Equal(256, p.ArryAData.Length);
-                Assert.Equal(1, p.SectionInedex);
+                Assert.Equal(1, p.SectionIndex);
                 Assert.Equal(10, p.Delay);
             });
         }

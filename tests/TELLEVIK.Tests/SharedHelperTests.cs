@@ -25,9 +25,9 @@ namespace TELLEVIK.Tests
         [Fact]
         public void MixedSortComparesDigitRunsByValueWhateverTheirLength()
         {
-            Assert.True(ShareElement.CarmpareString("a10", "a9"));
-            Assert.False(ShareElement.CarmpareString("P20261214093000", "P20261214093001"));
-            Assert.True(ShareElement.CarmpareString("P20261214093001", "P20261214093000"));
+            Assert.True(ShareElement.CompareString("a10", "a9"));
+            Assert.False(ShareElement.CompareString("P20261214093000", "P20261214093001"));
+            Assert.True(ShareElement.CompareString("P20261214093001", "P20261214093000"));
         }
 
         [Fact]

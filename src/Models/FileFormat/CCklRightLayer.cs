@@ -19,7 +19,7 @@ namespace TELLEVIK.Models.FileFormat
         private int m_fAverageSpeed { get; set; }
         private float m_fConvertedCapacity { get; set; }
         private float m_fPoissonRatio { get; set; }
-        private float m_fDynamicElasticDie { get; set; }
+        private float m_fDynamicElasticModulus { get; set; }
         private float m_fIntegrityIndex { get; set; }
         private int m_fAverageTransverseSpeed { get; set; }
         private float m_fDensity { get; set; }
@@ -148,18 +148,18 @@ namespace TELLEVIK.Models.FileFormat
                 } 
             } 
         } 
-        public float DynamicElasticDie //现场动弹性模量 
+        public float DynamicElasticModulus //现场动弹性模量 
         { 
             get 
             { 
-                return m_fDynamicElasticDie; 
+                return m_fDynamicElasticModulus; 
             } 
             set 
             { 
-                if (value != m_fDynamicElasticDie) 
+                if (value != m_fDynamicElasticModulus) 
                 { 
-                    m_fDynamicElasticDie = value; 
-                    this.OnPropertyChanged("DynamicElasticDie"); 
+                    m_fDynamicElasticModulus = value; 
+                    this.OnPropertyChanged("DynamicElasticModulus"); 
                 } 
             } 
         } 

@@ -12,7 +12,7 @@ namespace TELLEVIK.Models.FileFormat
         /// <summary> 
         /// 断面索引 
         /// </summary> 
-        private int m_nSectionInedex { get; set; } 
+        private int m_nSectionIndex { get; set; } 
         /// <summary> 
         /// 声源位置 
         /// </summary> 
@@ -110,15 +110,15 @@ namespace TELLEVIK.Models.FileFormat
 
         #region 属性set And Get 
 
-        public int SectionInedex 
+        public int SectionIndex 
         { 
             get 
             { 
-                return m_nSectionInedex; 
+                return m_nSectionIndex; 
             } 
             set 
             { 
-                m_nSectionInedex = value; 
+                m_nSectionIndex = value; 
             } 
         } 
         /// <summary> 

@@ -1420,7 +1420,7 @@ namespace TELLEVIK.Tools.OutPut
                             }
                             if (cCklAnalysisParams.Tag1 == 1 && cCklAnalysisParams.Tag2 == 1)
                             {
-                                backBufferGraphics.DrawString(currentPageLayer[i].DynamicElasticDie.ToString("F1"), fontRule, blackBrush,
+                                backBufferGraphics.DrawString(currentPageLayer[i].DynamicElasticModulus.ToString("F1"), fontRule, blackBrush,
                                                              nextsmallCellX + nByColumns * fcolmnWidth + 10,
                                                              vertical - 20);
                                 nByColumns += 1;

@@ -269,7 +269,7 @@ namespace TELLEVIK.Views.Controls
             var font = new Font(SFONTFAMILY, FFONTSIZE); //获取当前文本字体大小
             // Derived layer values are recalculated from the speed/depth data on every draw,
             // before they are printed.
-            App.CAppFile.caculateRightLayerData(m_lstSpeedDepthInfos);
+            App.CAppFile.calculateRightLayerData(m_lstSpeedDepthInfos);
             float leftTableWidth = _fleftTableWidth;
             bool isFullStyle = true;
             if (m_cCklAnalysisParams.Style2 == 1)
@@ -359,7 +359,7 @@ namespace TELLEVIK.Views.Controls
                         // are enabled.
                         if (m_cCklAnalysisParams.Tag1 == 1 && m_cCklAnalysisParams.Tag2 == 1)
                         {
-                            backBufferGraphics.DrawString(lstCklRight[i].DynamicElasticDie.ToString("F1"), font,
+                            backBufferGraphics.DrawString(lstCklRight[i].DynamicElasticModulus.ToString("F1"), font,
                                 brushFontColor,
                                 leftTableWidth + k * _fColumnWidth + 10, height - 20);
                             k++;

@@ -211,7 +211,7 @@ namespace TELLEVIK.Views.MyDialog
                         m_cCklRightLayers[i].AverageTransverseSpeed = c.AverageTransverseSpeed;
                         m_cCklRightLayers[i].ConvertedCapacity = c.ConvertedCapacity;
                         m_cCklRightLayers[i].Density = c.Density;
-                        m_cCklRightLayers[i].DynamicElasticDie = c.DynamicElasticDie;
+                        m_cCklRightLayers[i].DynamicElasticModulus = c.DynamicElasticModulus;
                         m_cCklRightLayers[i].IntegrityIndex = c.IntegrityIndex;
                         m_cCklRightLayers[i].ParamPoissonRatio = c.ParamPoissonRatio;
                         m_cCklRightLayers[i].PoissonRatio = c.PoissonRatio;

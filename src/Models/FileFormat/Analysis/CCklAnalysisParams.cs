@@ -21,7 +21,7 @@ namespace TELLEVIK.Models.FileFormat.Analysis
         /// <summary>
         /// 记录计算声速的类型
         /// </summary>
-        private int m_nCaculateWay { get; set; }
+        private int m_nCalculateWay { get; set; }
         /// <summary>
         /// 记录判断异常点的类型 
         /// </summary>
@@ -63,10 +63,10 @@ namespace TELLEVIK.Models.FileFormat.Analysis
         /// <summary>
         /// 记录计算声速的类型
         /// </summary>
-        public int CaculateWay
+        public int CalculateWay
         {
-            get { return this.m_nCaculateWay; }
-            set { this.m_nCaculateWay = value; }
+            get { return this.m_nCalculateWay; }
+            set { this.m_nCalculateWay = value; }
         }
         /// <summary>
         /// 记录判断异常点的类型 

@@ -6,14 +6,14 @@ namespace TELLEVIK.Models.FileFormat
     /// Holds the header record layouts of a borehole data file; each record is a fixed sequence of
     /// text lines ending in CRLF.
     /// </summary>
-    public class FileStrucrture
+    public class FileStructure
     {
         /// <summary>
         /// Every header line is closed with CRLF, including the last one, so concatenated records
         /// need no extra separator.
         /// </summary>
         public const string endstr = "\r\n";
-        public FileStrucrture()
+        public FileStructure()
         {
         }
         /// <summary>
