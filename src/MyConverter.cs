@@ -65,7 +65,7 @@ namespace TELLEVIK
     /// ddd.ToString("F1");
     /// 图像与数量单位组合转换格式
     /// </summary>
-    public class FloatToStringConverter2 : IMultiValueConverter
+    public class FloatWithUnitToStringConverter : IMultiValueConverter
     {
    
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -15,9 +15,9 @@ namespace TELLEVIK.Tests
     /// Reading and writing blocks of the data files. OpenFile and SaveFile reach WPF types, so
     /// the block readers and writers they call are driven directly.
     /// </summary>
-    public class FileSlipTests
+    public class FileBlockTests
     {
-        static FileSlipTests()
+        static FileBlockTests()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         }
