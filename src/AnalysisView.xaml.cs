@@ -13,15 +13,15 @@ namespace TELLEVIK
     /// </summary>
     public partial class AnalysisView : UserControl
     {
-        public System.Action<int> ActionModefyMessageControl;
-        public System.Action<bool> ActionsetCalaulateWayEnable;
+        public System.Action<int> ActionModifyMessageControl;
+        public System.Action<bool> ActionSetCalculateWayEnable;
         public AnalysisView()
         {
             InitializeComponent();
             // The table's callbacks are routed through this view to its owner. If no owner is
             // attached, nothing happens.
             table.ActionModifyMessageControl = new Action<int>(modifyMessageControl);
-            table.ActionsetCalaulateWayEnable = new Action<bool>(setCalaulateWayEnable);
+            table.ActionSetCalculateWayEnable = new Action<bool>(setCalculateWayEnable);
         }
 
         public void reDraw(float startSpeed, float endSpeed, CCklAnalysisParams cCklAnalysisParams, List<CCklLeftLayer> cCklLeftLayer, List<CCklRightLayer> cCklRightLayer, List<CDataTableInfo> lstSpeedDepthInfos)
@@ -36,12 +36,12 @@ namespace TELLEVIK
 
         public void modifyMessageControl(int indexLayer) 
         {
-            ActionModefyMessageControl?.Invoke(indexLayer);
+            ActionModifyMessageControl?.Invoke(indexLayer);
         }
 
-        public void setCalaulateWayEnable(bool isEnable) 
+        public void setCalculateWayEnable(bool isEnable) 
         {
-            ActionsetCalaulateWayEnable?.Invoke(isEnable);
+            ActionSetCalculateWayEnable?.Invoke(isEnable);
         }
 
         public void modifyCurveColor(string strcolor) 

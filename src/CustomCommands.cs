@@ -24,14 +24,14 @@ namespace TELLEVIK
         private static RoutedUICommand _printPreviewCommand;
 
 
-        private static RoutedUICommand _saveFileCommandFileCommand;
+        private static RoutedUICommand _saveFileCommand;
         private static RoutedUICommand _saveResultFileCommand;
         private static RoutedUICommand _saveAsCommand;
         private static RoutedUICommand _exportSingleWaveCommand;
         private static RoutedUICommand _exitCommand;
         private static RoutedUICommand _mergeFileCommand;
 
-        private static RoutedUICommand _languageComamnd;
+        private static RoutedUICommand _languageCommand;
         private static RoutedUICommand _displaySetCommand;
         private static RoutedUICommand _detectParamStatusCommand;
         private static RoutedUICommand _chooseStandardCommand;
@@ -97,7 +97,7 @@ namespace TELLEVIK
             _openSingleWaveCommand.InputGestures.Add(new KeyGesture(Key.None, ModifierKeys.None,""));
 
             //自定义保存文件命令
-            _saveFileCommandFileCommand = new RoutedUICommand(
+            _saveFileCommand = new RoutedUICommand(
                 "SaveFileCommand",
                 "SaveFile",
                 typeof(CustomCommands)
@@ -105,7 +105,7 @@ namespace TELLEVIK
             // Ctrl+S belongs to SaveFile alone; SaveResultFile, SaveSingleWave and SaveAs get no
             // key. A new shortcut added in this constructor must not reuse a key already given to
             // another command, or one of the two would not receive it.
-            _saveFileCommandFileCommand.InputGestures.Add(new KeyGesture(Key.S, ModifierKeys.Control, "Ctrl+S"));
+            _saveFileCommand.InputGestures.Add(new KeyGesture(Key.S, ModifierKeys.Control, "Ctrl+S"));
 
             _saveResultFileCommand = new RoutedUICommand(
                 "SaveResultFileCommand",
@@ -178,12 +178,12 @@ namespace TELLEVIK
 
             // Outside this class the private field is reachable only through LanguageCommand, so
             // bindings use that property name rather than the field spelling.
-            _languageComamnd = new RoutedUICommand(
+            _languageCommand = new RoutedUICommand(
                 "language",
                 "language",
                 typeof(CustomCommands)
                 );
-            _languageComamnd.InputGestures.Add(new KeyGesture(Key.None, ModifierKeys.None,""));
+            _languageCommand.InputGestures.Add(new KeyGesture(Key.None, ModifierKeys.None,""));
 
             _displaySetCommand = new RoutedUICommand(
                 "DisplaySetCommand",
@@ -415,7 +415,7 @@ namespace TELLEVIK
             get
             {
                 // SaveFileCommand is backed by this field; the command's own name is "SaveFile".
-                return _saveFileCommandFileCommand;
+                return _saveFileCommand;
             }
         }
 
@@ -491,7 +491,7 @@ namespace TELLEVIK
         {
             get
             {
-                return _languageComamnd;
+                return _languageCommand;
             }
         }
 

@@ -46,7 +46,7 @@ namespace TELLEVIK
             // Shows only the rows of the first section whose NumberIndex lies in Head..End, both
             // ends included.
             DataInfos = new ObservableCollection<CDataTableInfo>(dataTableInfos.Where(p => p.NumberIndex >= nStartIndex && p.NumberIndex < nEndIndex + 1));
-            scroToSelectIndex(0);
+            scrollToSelectIndex(0);
         }
 
         public void refreshTableData(List<CDataTableInfo> dataTableInfos,int selectedIndex,bool isFreshAllSource)
@@ -73,7 +73,7 @@ namespace TELLEVIK
                 // row position.
                 refreshOneRow(dataTableInfos[selectedIndex], nSelectedIndex);
             }
-            gDagaGrid.SelectedIndex = nSelectedIndex;
+            gDataGrid.SelectedIndex = nSelectedIndex;
         }
 
         public void refreshOneRow(CDataTableInfo info,int nIndex) 
@@ -96,19 +96,19 @@ namespace TELLEVIK
             };
         }
 
-        public void scroToSelectIndex(int nIndex)
+        public void scrollToSelectIndex(int nIndex)
         {
             // If the row is already selected, or there are no rows, nothing is scrolled.
-            if (gDagaGrid.SelectedIndex == nIndex || gDagaGrid.Items.Count == 0)
+            if (gDataGrid.SelectedIndex == nIndex || gDataGrid.Items.Count == 0)
             {
                 return;
             }
-            gDagaGrid.SelectedIndex = nIndex;
-            object o = gDagaGrid.SelectedItem;
+            gDataGrid.SelectedIndex = nIndex;
+            object o = gDataGrid.SelectedItem;
             // Scrolling to the last row and then back brings the selected row in from below, so it
             // ends up near the top of the view.
-            gDagaGrid.ScrollIntoView(gDagaGrid.Items[gDagaGrid.Items.Count - 1]);
-            gDagaGrid.ScrollIntoView(o);
+            gDataGrid.ScrollIntoView(gDataGrid.Items[gDataGrid.Items.Count - 1]);
+            gDataGrid.ScrollIntoView(o);
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace TELLEVIK
         /// <param name="e"></param>
         private void UpdateCurrentSelectItem(object sender, SelectedCellsChangedEventArgs e)
         {
-            CDataTableInfo selectedItem= (CDataTableInfo)gDagaGrid.SelectedItem;
+            CDataTableInfo selectedItem= (CDataTableInfo)gDataGrid.SelectedItem;
             if (selectedItem == null)
                 return;
 

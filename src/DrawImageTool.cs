@@ -164,7 +164,7 @@ namespace TELLEVIK
         /// The frame of the speed-depth plot: from the depth axis (left margin plus two rule
         /// margins) to the right margin, from the top margin to the bottom margin.
         /// </summary>
-        public static void DrawSpeedTableBoder(Graphics g, int imageWidth, int imageHeight, int left, int top, int bottom, int right, Pen pen, int ruleMargin)
+        public static void DrawSpeedTableBorder(Graphics g, int imageWidth, int imageHeight, int left, int top, int bottom, int right, Pen pen, int ruleMargin)
         {
             float x = left + 2 * ruleMargin;
             g.DrawRectangle(pen, x, top, imageWidth - right - x, imageHeight - bottom - top);

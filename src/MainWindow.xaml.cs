@@ -87,12 +87,12 @@ namespace TELLEVIK
             segView.ActionChangeSelectedIndex = index =>
             {
                 tabelView.changeSelectedIndex(index, false);
-                tabelView.ScroToView(index);
+                tabelView.ScrollToView(index);
             };
             segView.ActionChangeFirstSoundTime = index => tabelView.redrawCurve(segView.FocusSection);
             segView.ActionChangeHeadEnd = () => tabelView.init(segView.SelectedIndex, m_lstDataTableInfos);
-            analysisView.ActionModefyMessageControl = analysisMessageControl.setParam;
-            analysisView.ActionsetCalaulateWayEnable = analysisMessageControl.setStyleEnable;
+            analysisView.ActionModifyMessageControl = analysisMessageControl.setParam;
+            analysisView.ActionSetCalculateWayEnable = analysisMessageControl.setStyleEnable;
             analysisMessageControl.actionChangeAnalysisTable = (analysisParams, rightLayers) =>
                 analysisView.reDraw(App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveStart, App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveEnd,
                     analysisParams, App.CAppFile.LstCklLeftLayers, App.CAppFile.LstCklRightLayers, m_lstDataTableInfos);

@@ -38,7 +38,7 @@ namespace TELLEVIK
         public void refreshSpeedDepthCurveMessage(CDataTableInfo cDataTableInfo)
         {
             txtDepth.Text = cDataTableInfo.Depth.ToString("F2")+"m";
-            txtTimeDifferencde.Text = cDataTableInfo.TimeDifference.ToString("F1")+ "us";
+            txtTimeDifference.Text = cDataTableInfo.TimeDifference.ToString("F1")+ "us";
             txtSpanDifference.Text = cDataTableInfo.SpanDifference.ToString()+ "mm";
             txtWaveVelocityDifference.Text = cDataTableInfo.WaveVelocityDifference.ToString("F3")+"km/s";
         }

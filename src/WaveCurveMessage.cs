@@ -11,7 +11,6 @@ namespace TELLEVIK
     using System.Windows;
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
-    using app = TELLEVIK.App;
 
     /// <summary>
     /// Draws the readout strip for the selected wave point into a cached bitmap. Text is set by
@@ -65,7 +64,7 @@ namespace TELLEVIK
             _nActualHeight = (int)this.ActualHeight;
             _nActualWidth = (int)(this.ActualWidth - this.LeftMargin);
 
-            if (!app.CAppFile.IsOpen || _nActualHeight == 0)
+            if (!App.CAppFile.IsOpen || _nActualHeight == 0)
                 return;
 
             // Font size follows the width. For example, 1160 px gives 20.
@@ -85,11 +84,11 @@ namespace TELLEVIK
             {
                 // The sample interval always comes from the first section, whatever SectionIndex
                 // the point has.
-                curveData = getCurveparaMessage(fT, fF, testPointInfo,crossd, delay, app.CAppFile.LstCCklSection[0].SamplingFrequency);
+                curveData = getCurveparaMessage(fT, fF, testPointInfo,crossd, delay, App.CAppFile.LstCCklSection[0].SamplingFrequency);
                 SetWaveMsgValue(curveData, testPointInfo.SectionIndex);
                 return curveData;
             }
-            curveData = getCurveparaMessage(fT, fF, testPointInfo,crossd, delay, app.CAppFile.LstCCklSection[0].SamplingFrequency);
+            curveData = getCurveparaMessage(fT, fF, testPointInfo,crossd, delay, App.CAppFile.LstCCklSection[0].SamplingFrequency);
             SetWaveMsgValue(curveData, testPointInfo.SectionIndex);
             return curveData;
         }
@@ -169,7 +168,7 @@ namespace TELLEVIK
             }
             string pname = e.Property.Name;
             // Nothing is drawn until a file is open.
-            if (!app.CAppFile.IsOpen)
+            if (!App.CAppFile.IsOpen)
                 return;
 
             // A size change always queues a redraw. Other options queue one only while no redraw
@@ -245,7 +244,7 @@ namespace TELLEVIK
                 return;
             }
             SolidBrush sb = new SolidBrush(System.Drawing.Color.Black);
-            Font font = new Font(SFONTFAMILY, (int)(_fontSize));
+            Font font = new Font(SFONTFAMILY, _fontSize);
             // This GDI+ bitmap writes straight into the WriteableBitmap back buffer. It must be
             // created while the buffer is locked, using the same width, height and stride.
             using (Bitmap bitmap = new Bitmap(_nActualWidth, _nActualHeight, _waveMsgBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _waveMsgBitmap.BackBuffer))
@@ -277,7 +276,7 @@ namespace TELLEVIK
                     bgSb.Dispose();
                     if (m_isCurveData)
                     {
-                        font = new Font(SFONTFAMILY, (int)(_fontSize));
+                        font = new Font(SFONTFAMILY, _fontSize);
                         sb = new SolidBrush(System.Drawing.Color.FromArgb(0, 120, 255));
                         graphics.DrawString(strCurveMessageList[1], font, sb, (float)(this.LeftMargin + _nActualWidth * 0.11), fTop);
                         graphics.DrawString(strCurveMessageList[2], font, sb, (float)(this.LeftMargin + _nActualWidth * 0.26), fTop);
@@ -289,7 +288,7 @@ namespace TELLEVIK
                     }
                     else
                     {
-                        font = new Font(SFONTFAMILY, (int)(_fontSize));
+                        font = new Font(SFONTFAMILY, _fontSize);
                         sb = new SolidBrush(System.Drawing.Color.FromArgb(0, 120, 255));
                         graphics.DrawString(strCurveMessageList[1], font, sb, (float)(this.LeftMargin + _nActualWidth * 0.15), fTop);
                         graphics.DrawString(strCurveMessageList[2], font, sb, (float)(this.LeftMargin + _nActualWidth * 0.3), fTop);

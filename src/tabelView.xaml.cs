@@ -79,7 +79,6 @@ namespace TELLEVIK
         {
             if (!App.CAppFile.IsOpen)
                 return;
-            CCurveBase curve = (CCurveBase)sender;
             // Only valid points are re-picked. The first arrival is TimeIndex * SamplingFrequency
             // + ChannelDelay, so 100 * 0.5 + 3 gives 53.
             if (App.CAppFile.LstCCklSection[0].TestPointList[_nSelectDepthIndex].IsValid)
@@ -130,7 +129,6 @@ namespace TELLEVIK
         {
             if (!App.CAppFile.IsOpen)
                 return;
-            CCurveBase curve = (CCurveBase)sender;
             if (App.CAppFile.LstCCklSection[1].TestPointList[_nSelectDepthIndex].IsValid)
             {
                 //刷新初至波
@@ -189,10 +187,10 @@ namespace TELLEVIK
         /// 跳转到显示范围之外
         /// </summary>
         /// <param name="nIndex"></param>
-        public void ScroToView(int nIndex)
+        public void ScrollToView(int nIndex)
         {
             // The table lists the points Head..End, so the point's row is its index less Head.
-            dataTable.scroToSelectIndex(Math.Max(0, Math.Min(nIndex - App.CAppFile.LstCCklSection[0].Head, dataTable.DataInfos.Count - 1)));
+            dataTable.scrollToSelectIndex(Math.Max(0, Math.Min(nIndex - App.CAppFile.LstCCklSection[0].Head, dataTable.DataInfos.Count - 1)));
         }
 
         private void CurveSpeedDepthDataTable_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -202,7 +200,7 @@ namespace TELLEVIK
             CCurveBase curveSpeedDepth = (CCurveBase)sender;
             // A negative selection from the curve falls back to the first row.
             clickDataRow(curveSpeedDepth.SelectedIndex >= 0 ? curveSpeedDepth.SelectedIndex : 0, false);
-            ScroToView(_nSelectDepthIndex);
+            ScrollToView(_nSelectDepthIndex);
         }
 
         /// <summary>

@@ -485,7 +485,7 @@ namespace TELLEVIK.Tools.OutPut
 
                     if (isDrawBorder) // 是否绘制边框
                     {
-                        DrawImageTool.DrawSpeedTableBoder(bitMapGraphics, imageWidth, imageHeight, nLeftMargin, nTopMargion, nBottomMargin, nRightMargin, penBorder, copyTopRuleMargin);
+                        DrawImageTool.DrawSpeedTableBorder(bitMapGraphics, imageWidth, imageHeight, nLeftMargin, nTopMargion, nBottomMargin, nRightMargin, penBorder, copyTopRuleMargin);
                     }
 
                     float remainWidth = imageWidth - nLeftMargin - nRightMargin - 2 * copyTopRuleMargin;

@@ -68,7 +68,7 @@ namespace TELLEVIK.Views.Controls
             }
             var metadata = e.Property.GetMetadata(typeof(WaveCurveMessage)) as SampleMetadata;
             if (metadata == null ||
-                !((Enum) metadata.Options).HasFlag((Enum) SampleMetadataOptions.SampleOption) ||
+                !metadata.Options.HasFlag(SampleMetadataOptions.SampleOption) ||
                 _bsampleStatusDirty)
                 return;
             // The dirty flag lets a burst of sample-option changes queue only one refresh.

@@ -92,7 +92,7 @@ namespace TELLEVIK.Views.Controls
         protected int nRuleHeightPx = 6;
         protected float hScreen = 96f;
         protected int currentSelectIndex = -1;// 当前选择的栏目序号
-        protected bool canChooseCalaulateWay = true;// 计算类型是否可切换
+        protected bool canChooseCalculateWay = true;// 计算类型是否可切换
         protected bool isDrawLine = false;  //标记时候绘制提掉线段
 
 #region 属性
@@ -139,7 +139,7 @@ namespace TELLEVIK.Views.Controls
         /// <summary>
         /// 切换计算方式
         /// </summary>
-        public Action<bool> ActionsetCalaulateWayEnable;
+        public Action<bool> ActionSetCalculateWayEnable;
 
 #region 方法
         /// <summary>

@@ -180,7 +180,7 @@ namespace TELLEVIK.Views.Curve
         protected CCklTestPoint _currentTestPoint = new CCklTestPoint();
 
         // 当前波形数据信息
-        protected CurrentCusorInfo _cursorInfo;
+        protected CurrentCursorInfo _cursorInfo;
 
         // 延迟信息
         protected float _delayX;
@@ -281,7 +281,7 @@ namespace TELLEVIK.Views.Curve
         {
             base.OnInitialized(e);
             _currentPt = new Point(0, 0);
-            _cursorInfo = new CurrentCusorInfo(0, 0, 0);
+            _cursorInfo = new CurrentCursorInfo(0, 0, 0);
         }
 
         #endregion
@@ -313,7 +313,6 @@ namespace TELLEVIK.Views.Curve
 
                 if (e.Property.Name == "SelectedIndex")
                 {
-                    var curveNumber = this.CurveNumber;
                     // The previous selection is kept before redrawing so derived classes can
                     // compare against it.
                     this._oldSelectIndex = (int)e.OldValue;
@@ -524,7 +523,7 @@ namespace TELLEVIK.Views.Curve
         protected virtual void DrawAcousticTimeline(DrawingContext drawingContext)
         {
         }
-        protected virtual void DrawMousePonitLines(DrawingContext drawingContext)
+        protected virtual void DrawMousePointLines(DrawingContext drawingContext)
         {
         }
         protected virtual void DrawFrequenceLine(DrawingContext drawingContext)
@@ -535,7 +534,7 @@ namespace TELLEVIK.Views.Curve
         //矩形波
         protected void DrawShowRectCurve(System.Drawing.Graphics backBufferGraphics, CCklTestPoint currentTestPoint, double waveHeight, int recHeight, float startX, float startY)
         {
-            short[] fData = (short[])currentTestPoint.WaveData;
+            short[] fData = currentTestPoint.WaveData;
             int datlen = _listCCklSection[CurveNumber].DatLen;
 
             float fCoefHeight = (float)(waveHeight / recHeight);
@@ -679,7 +678,7 @@ namespace TELLEVIK.Views.Curve
             _isleftpressed = _value;
         }
         //设置当前坐标，都传入相对于背景图的左上角顶点的位置，后面的函数再进行修正影响横纵坐标
-        public void SetCurrrentMousePt(Point pt)
+        public void SetCurrentMousePt(Point pt)
         {
             //当鼠标在左边缘的间隔空白处或者右边缘之内的话，坐标线可以随鼠标移动
             float fX = (float)DrawImageTool.IndependentdeviceToPixel((float)pt.X);
@@ -709,9 +708,6 @@ namespace TELLEVIK.Views.Curve
         //获取当前光标处的波形数据值
         protected virtual void GetCurrentWavedata()
         {
-            int idxSample = -1;
-
-            int idxDepth = this.SelectedIndex;
         }
 
         #region 图片放大缩小相关操作

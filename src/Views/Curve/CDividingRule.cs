@@ -167,7 +167,7 @@ namespace TELLEVIK.Views.Curve
                 || App.CAppFile.LstCCklSection.Count <= 1) // App 没有打开
                 return;
             //计算出像素的宽高
-            this._fpixelRatioX = (_nActualWidth - _fLeftMargin) / ((float)m_fSpeedEnd - (float)m_fSpeedStart);
+            this._fpixelRatioX = (_nActualWidth - _fLeftMargin) / (m_fSpeedEnd - m_fSpeedStart);
             this._fpixelRatioY = (_nActualHeight - _fTopMargin) / (m_lstSpeedDepthInfos.Count() + 2);
             startX = _fLeftMargin;
             startY = _fTopMargin;

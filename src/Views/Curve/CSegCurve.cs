@@ -213,7 +213,7 @@ namespace TELLEVIK.Views.Curve
 
                 if (_isDisplayMouseLine)
                 {
-                    DrawMousePonitLines(drawingContext);
+                    DrawMousePointLines(drawingContext);
                 }
                 // A left click clears this flag, so the render right after a click skips the
                 // crosshair once. The flag is then set again so later renders show it.
@@ -516,7 +516,7 @@ namespace TELLEVIK.Views.Curve
                 strDatLen = fTmpStartIndex.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
                 if (strDatLen.Length > 1)
                 {
-                    nPointNum = (int)strDatLen[1].Length;
+                    nPointNum = strDatLen[1].Length;
                 }
 
                 step = (int)Math.Pow(10, nPointNum);
@@ -1184,9 +1184,9 @@ namespace TELLEVIK.Views.Curve
             frequencyLinePen = null;
         }
 
-        protected override void DrawMousePonitLines(DrawingContext drawingContext)
+        protected override void DrawMousePointLines(DrawingContext drawingContext)
         {
-            base.DrawMousePonitLines(drawingContext);
+            base.DrawMousePointLines(drawingContext);
             // No crosshair when the pointer is left of the axis or within 3 px of the right edge.
             if (_currentPt.X < _borderThickness + _leftMarginPixel || _currentPt.X > ActualWidth - 3)
             {

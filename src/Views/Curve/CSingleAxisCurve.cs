@@ -15,7 +15,7 @@ namespace TELLEVIK.Views.Curve
     public class CSingleAxisCurve : CCurveBase
     {
         public static readonly DependencyProperty DepthDescriptionProperty;
-        public static readonly DependencyProperty SliderVisibiltyProperty;
+        public static readonly DependencyProperty SliderVisibilityProperty;
         public static readonly DependencyProperty WaveHeightProperty;
         private double _dLeftMargin = 0;
         private double _dRightMargin = 0;
@@ -33,9 +33,9 @@ namespace TELLEVIK.Views.Curve
                 typeof(CSingleAxisCurve),
                 new PropertyMetadata("19.6")
                 );
-            CSingleAxisCurve.SliderVisibiltyProperty =
+            CSingleAxisCurve.SliderVisibilityProperty =
                 DependencyProperty.Register(
-                "SliderVisibilty", typeof(Visibility), typeof(CSingleAxisCurve),
+                "SliderVisibility", typeof(Visibility), typeof(CSingleAxisCurve),
                 new PropertyMetadata(Visibility.Visible)
                 );
             CSingleAxisCurve.WaveHeightProperty =
@@ -53,10 +53,10 @@ namespace TELLEVIK.Views.Curve
             set { SetValue(DepthDescriptionProperty, value); }
         }
         // slider是否显示为两边的滑块，可用于获取截面起始绝对时间
-        public Visibility SliderVisibilty
+        public Visibility SliderVisibility
         {
-            get { return (Visibility)GetValue(SliderVisibiltyProperty); }
-            set { SetValue(SliderVisibiltyProperty, value); }
+            get { return (Visibility)GetValue(SliderVisibilityProperty); }
+            set { SetValue(SliderVisibilityProperty, value); }
         }
 
 
@@ -113,7 +113,7 @@ namespace TELLEVIK.Views.Curve
             // again.
             if (_isDisplayMouseLine)
             {
-                DrawMousePonitLines(drawingContext);
+                DrawMousePointLines(drawingContext);
             }
             _isDisplayMouseLine = true;
         }
@@ -380,9 +380,9 @@ namespace TELLEVIK.Views.Curve
 
 
         #region 绘制鼠标辅助线
-        protected override void DrawMousePonitLines(DrawingContext drawingContext)
+        protected override void DrawMousePointLines(DrawingContext drawingContext)
         {
-            base.DrawMousePonitLines(drawingContext);
+            base.DrawMousePointLines(drawingContext);
             //鼠标点击的区域不是可用绘图区
             if (_currentPt.X < _borderThickness + _leftMarginPixel || _currentPt.X > this.ActualWidth - _AxisMarginPixel - 3d) return;
             System.Windows.Media.Pen pen = new System.Windows.Media.Pen(new SolidColorBrush(Colors.Green), (double)(_borderThickness / 2));
@@ -406,14 +406,14 @@ namespace TELLEVIK.Views.Curve
         protected void DrawAcousticTimeline(DrawingContext drawingContext, float T)
         {
             // The base mouse-line drawing runs here as well, before the time marker.
-            base.DrawMousePonitLines(drawingContext);
+            base.DrawMousePointLines(drawingContext);
             if (_listCCklSection.Count() <= 0) return;
             if (_listCCklTestPoint.Count() <= 0) return;
             if (!_currentCCklTestPoint.IsValid)
             {
                 return;
             }
-            System.Windows.Media.Pen pen = new System.Windows.Media.Pen(new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 0, 0)), (double)(_borderThickness));
+            System.Windows.Media.Pen pen = new System.Windows.Media.Pen(new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 0, 0)), _borderThickness);
             float fTimePt = ToPoint(T);
             drawingContext.DrawLine(pen, new Point(fTimePt, 0), new Point(fTimePt, ActualHeight));
             pen = null;

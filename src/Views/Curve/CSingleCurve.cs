@@ -129,7 +129,7 @@ namespace TELLEVIK.Views.Curve
             //鼠标指针线
             if (_isDisplayMouseLine)
             {
-                DrawMousePonitLines(drawingContext);
+                DrawMousePointLines(drawingContext);
             }
             // Reset after every render so the crosshair reappears on the next pass; the click and
             // mouse-leave handlers clear it just before invalidating to suppress one frame's
@@ -145,7 +145,7 @@ namespace TELLEVIK.Views.Curve
         {
             var brush = new SolidColorBrush(Color.FromArgb(255, 0, 120, 255));
             FormattedText formattedText = new FormattedText(DepthDescription, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("Microsoft YaHei"), 14, brush);
-            drawingContext.DrawText(formattedText, new Point() { X = _leftMarginPixel + _borderThickness + 10, Y = (double)(_bitmapFullHeight / 6) });
+            drawingContext.DrawText(formattedText, new Point() { X = _leftMarginPixel + _borderThickness + 10, Y = _bitmapFullHeight / 6 });
             brush = null;
 
         }
@@ -288,9 +288,6 @@ namespace TELLEVIK.Views.Curve
         {
             //绘制FFT
             if (!_currentCCklTestPoint.IsValid | _currentCCklTestPoint.ArryFFTData == null) return;
-            short[] data;
-
-            data = new short[_currentCCklTestPoint.WaveData.Length];
             int len = _listCCklSection[CurveNumber].DatLen;
             // The spectrum shows only the first DatLen / SpectrumNum bins, for example 1024
             // samples with SpectrumNum 4 gives 256 bins.
@@ -357,9 +354,9 @@ namespace TELLEVIK.Views.Curve
             penBorder.Dispose();
         }
 
-        protected override void DrawMousePonitLines(DrawingContext drawingContext)
+        protected override void DrawMousePointLines(DrawingContext drawingContext)
         {
-            base.DrawMousePonitLines(drawingContext);
+            base.DrawMousePointLines(drawingContext);
             // The crosshair is skipped left of the plotting area and within 3 pixels of the right
             // edge.
             if (_currentPt.X < _borderThickness + _leftMarginPixel || _currentPt.X > ActualWidth - 3)
@@ -402,7 +399,7 @@ namespace TELLEVIK.Views.Curve
         {
             // This calls the base crosshair drawing, not a timeline routine, before the marker is
             // drawn.
-            base.DrawMousePonitLines(drawingContext);
+            base.DrawMousePointLines(drawingContext);
 
             #region 条件不满足，退出
             if (_listCCklSection.Count() <= 0) return;

@@ -133,7 +133,7 @@ namespace TELLEVIK.Views.Curve
             {
                 if (this._isDisplayMouseLine)
                 {
-                    this.DrawMousePonitLines(drawingContext);
+                    this.DrawMousePointLines(drawingContext);
                 }
                 this._isDisplayMouseLine = true;
             }
@@ -201,9 +201,9 @@ namespace TELLEVIK.Views.Curve
         /// 鼠标水平和垂直线
         /// </summary>
         /// <param name="drawingContext"></param>
-        protected override void DrawMousePonitLines(DrawingContext drawingContext)
+        protected override void DrawMousePointLines(DrawingContext drawingContext)
         {
-            base.DrawMousePonitLines(drawingContext);
+            base.DrawMousePointLines(drawingContext);
 
             // No crosshair is drawn over the left margin or within 3 pixels of the right edge.
             if (this._currentPt.X < this._borderThickness + this._leftMarginPixel || this._currentPt.X > this.ActualWidth - 3)
@@ -293,7 +293,7 @@ namespace TELLEVIK.Views.Curve
                 int ValueNum = (int)((this._maxY - this._minY) / fMove);
                 // This code runs only when IsDrawYAxis is true, so the first condition is always
                 // false and only IsCombineCurve picks the row height.
-                var cellHeight = !this.IsDrawYAxis || this.IsCombineCurve ? (float)this._heightMap / ValueNum : (float)this._heightMap / (m_lstSpeedDepthInfos.Count - 1);
+                var cellHeight = !this.IsDrawYAxis || this.IsCombineCurve ? this._heightMap / ValueNum : this._heightMap / (m_lstSpeedDepthInfos.Count - 1);
                 backBufferGraphics.DrawLine(blackPen, 0 + _leftMarginPixel, _topMarginPixel, 0 + _leftMarginPixel, _bitmapFullHeight - _bottomPadding);
                 if (m_lstSpeedDepthInfos.Count <= 0)
                 {
@@ -338,7 +338,7 @@ namespace TELLEVIK.Views.Curve
                     }
                     if (nValue % rulerInfo.BigCellUnitValue == 0)//大刻度
                     {
-                        backBufferGraphics.DrawLine(blackPen, startX + (float)this._leftMarginPixel - 3 * nRuleHeightPx, startY, startX + (float)this._leftMarginPixel, startY);
+                        backBufferGraphics.DrawLine(blackPen, startX + this._leftMarginPixel - 3 * nRuleHeightPx, startY, startX + this._leftMarginPixel, startY);
                         // A big-tick label is drawn only if at least three text heights remain
                         // below it, so labels near the maximum depth do not overlap.
                         if (MyMath.GreaterThanEqual((this._maxY * nPowOf10 - nValue) / nMove * this._pixelRatioY, nMaxYValue.Height * 3))
@@ -348,7 +348,7 @@ namespace TELLEVIK.Views.Curve
                     }
                     else //小刻度
                     {
-                        backBufferGraphics.DrawLine(blackPen, startX + (float)this._leftMarginPixel - nRuleHeightPx, startY, startX + (float)this._leftMarginPixel, startY);
+                        backBufferGraphics.DrawLine(blackPen, startX + this._leftMarginPixel - nRuleHeightPx, startY, startX + this._leftMarginPixel, startY);
                     }
                     startY += cellHeight;
 
@@ -424,11 +424,11 @@ namespace TELLEVIK.Views.Curve
                 return;
             }
 
-            var linePen = new System.Drawing.Pen(System.Drawing.Color.FromArgb((int)TimeLineColor.R, (int)TimeLineColor.G, (int)TimeLineColor.B), 1);
+            var linePen = new System.Drawing.Pen(System.Drawing.Color.FromArgb(TimeLineColor.R, TimeLineColor.G, TimeLineColor.B), 1);
             var selectedPen = new System.Drawing.Pen(System.Drawing.Color.Red, 1);
 
             this.startX = this._leftMarginPixel;
-            float cellHeight = MyMath.ConvertFloatTo2((float)this._heightMap / m_lstcCklTestPoints.Count());
+            float cellHeight = MyMath.ConvertFloatTo2(this._heightMap / m_lstcCklTestPoints.Count());
             // Without the Y axis, the first row is placed by the first point's depth divided by
             // the Move step, plus half a row to center it. In Y-axis mode the first row starts at
             // the top.
@@ -437,7 +437,7 @@ namespace TELLEVIK.Views.Curve
             {
                 return;
             }
-            float maxWidth = (float)this._bitmapFullWidth - this._leftMarginPixel;
+            float maxWidth = this._bitmapFullWidth - this._leftMarginPixel;
             var X = this.startX;
             float nY = 0;
             var X2 = this.startX;

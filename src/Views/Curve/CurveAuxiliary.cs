@@ -13,12 +13,12 @@ namespace TELLEVIK.Views.Curve
     /// <summary>
     /// Values under the curve cursor: Ts is the time, Vs the speed and yValue the depth.
     /// </summary>
-    public class CurrentCusorInfo
+    public class CurrentCursorInfo
     {
         public float Ts { get; set; }//时间
         public float Vs { get; set; }//速度
         public float yValue { get; set; }//深度
-        public CurrentCusorInfo(float _ts = 0, float _vs = 0, float _yvalue = 0)
+        public CurrentCursorInfo(float _ts = 0, float _vs = 0, float _yvalue = 0)
         {
             this.Ts = _ts;
             this.Vs = _vs;
