@@ -25,11 +25,11 @@ namespace TELLEVIK
         {
             // Only trailing spaces are trimmed. Trailing NUL bytes in a fixed-width field stay in
             // the result as '\0' characters.
-            char cDataz = ' ';
+            char cPadding = ' ';
 
             // length counts bytes, not characters, because one Chinese character takes two bytes
             // in GB2312.
-            string str = Encoding.GetEncoding("GB2312").GetString(buffer, offset, length).TrimEnd(cDataz);
+            string str = Encoding.GetEncoding("GB2312").GetString(buffer, offset, length).TrimEnd(cPadding);
 
             return str;
         }
@@ -44,11 +44,11 @@ namespace TELLEVIK
         /// <returns></returns>
         public static string GetStringByUnicode(byte[] buffer, int offset, int length)
         {
-            char cDataz = ' ';
+            char cPadding = ' ';
 
             // "Unicode" here is UTF-16 little-endian, so length should be even: two bytes decode
             // to one character, so 8 bytes give 4 characters.
-            string str = Encoding.GetEncoding("Unicode").GetString(buffer, offset, length).TrimEnd(cDataz);
+            string str = Encoding.GetEncoding("Unicode").GetString(buffer, offset, length).TrimEnd(cPadding);
 
             return str;
         }

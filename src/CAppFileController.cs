@@ -435,18 +435,18 @@ namespace TELLEVIK
             var pileh = m_lstCCklSection[0].TestPointList.Max(t => t.SourDepth);
             if (pilen < pileh)
             {
-                int aaaa = 0;
+                int nMatched = 0;
                 // Move is in metres here, like the depths; the exact-match test uses float
                 // equality.
                 for (int m = 0; m < ((float)pileh / move); m++)
                 {
                     if (pilen == (pileh - (m * move)))
                     {
-                        aaaa = 1;
+                        nMatched = 1;
                         break;
                     }
                 }
-                if (aaaa == 0)
+                if (nMatched == 0)
                 {
                     for (int m = 0; m < ((float)pileh / move); m++)
                     {
@@ -894,7 +894,7 @@ namespace TELLEVIK
             try
             {
                 //先初始化剖面配置集合
-                List<CCklSection> lstSeciocCklSections = initSection();
+                List<CCklSection> lstInitSections = initSection();
                 //接着赋值剖面基本信息段
                 List<byte[]> arryByte = m_dicPara.Where(p => p.Key.Contains(m_arryStrParaTitle[4])).First().Value;
                 if (arryByte.Count <= 2)
@@ -936,15 +936,15 @@ namespace TELLEVIK
                     */
 
                     //如果测线数大于设备管线数说明测线配置信息错误，就取桩中心孔
-                    if (lstSeciocCklSections.Count<=cCklSection.SectionIndex)
+                    if (lstInitSections.Count<=cCklSection.SectionIndex)
                     {
                         cCklSection.SourPipe = 0;
                         cCklSection.DestPipe = 1;
                     }
                     else
                     {
-                        cCklSection.SourPipe = lstSeciocCklSections[cCklSection.SectionIndex].SourPipe;
-                        cCklSection.DestPipe = lstSeciocCklSections[cCklSection.SectionIndex].DestPipe;
+                        cCklSection.SourPipe = lstInitSections[cCklSection.SectionIndex].SourPipe;
+                        cCklSection.DestPipe = lstInitSections[cCklSection.SectionIndex].DestPipe;
                     }
                     m_lstCCklSection.Add(cCklSection);
                 }
@@ -997,8 +997,8 @@ namespace TELLEVIK
                         case "m_way":
                             // m_way is stored on disk as 1-based, and a stored 0 maps to way 1;
                             // writem_rulerInfo adds 1 back, so values round-trip except 0.
-                            int nCirtory = getIntValue(strValue) - 1;
-                            m_cCklAnalysisParams.CalculateWay = nCirtory == -1 ? 1 : nCirtory;
+                            int nCalculateWay = getIntValue(strValue) - 1;
+                            m_cCklAnalysisParams.CalculateWay = nCalculateWay == -1 ? 1 : nCalculateWay;
                             continue;
                         case "m_tag1":
                             m_cCklAnalysisParams.Tag1 = getIntValue(strValue);
@@ -2197,10 +2197,10 @@ namespace TELLEVIK
         {
             // The byte buffer is sized by character count, so Chinese text that needs more bytes
             // than characters overflows it.
-            byte[] bConent = Enumerable.Repeat<byte>(32, content.Length).ToArray();
+            byte[] bContent = Enumerable.Repeat<byte>(32, content.Length).ToArray();
             if (!string.IsNullOrEmpty(content))
             {
-                Encoding.GetEncoding("GB2312").GetBytes(content, 0, content.Length, bConent, 0);
+                Encoding.GetEncoding("GB2312").GetBytes(content, 0, content.Length, bContent, 0);
             }
             byte[] bArray = Enumerable.Repeat<byte>(32, nCount).ToArray();
             if (isFrontWhiteSpace)
@@ -2208,11 +2208,11 @@ namespace TELLEVIK
                 // Content longer than nCount makes BlockCopy fail, so every value written must fit
                 // its column; bytes are counted in GB2312, where a Chinese character takes two
                 // bytes.
-                Buffer.BlockCopy(bConent, 0, bArray, bArray.Length - bConent.Length, bConent.Length);
+                Buffer.BlockCopy(bContent, 0, bArray, bArray.Length - bContent.Length, bContent.Length);
             }
             else
             {
-                Buffer.BlockCopy(bConent, 0, bArray, 0, bConent.Length);
+                Buffer.BlockCopy(bContent, 0, bArray, 0, bContent.Length);
             }
             return Encoding.GetEncoding("GB2312").GetString(bArray, 0, bArray.Length);
         }

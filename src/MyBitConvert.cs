@@ -183,11 +183,11 @@ namespace TELLEVIK
         /// <summary>
         /// 字节数组到图像
         /// </summary>
-        /// <param name="iamgebytes"></param>
+        /// <param name="imagebytes"></param>
         /// <returns></returns>
-        static public System.Drawing.Image ByteArrayToImage(byte[] iamgebytes)
+        static public System.Drawing.Image ByteArrayToImage(byte[] imagebytes)
         {
-            MemoryStream ms = new MemoryStream(iamgebytes);
+            MemoryStream ms = new MemoryStream(imagebytes);
             // Image.FromStream needs its stream for the image's lifetime, so the MemoryStream is
             // not closed here.
             System.Drawing.Image image = System.Drawing.Image.FromStream(ms);

@@ -426,7 +426,7 @@ namespace TELLEVIK
             string[] RomanNum = {"I","V", "IV", "X", "IX", "L", 
                                   "XL", "C", "XC", "D",
                                   "CD", "M", "CM"};
-            int[] AbraNum = { 1, 5, 4, 10, 9, 50, 40, 100,
+            int[] ArabNum = { 1, 5, 4, 10, 9, 50, 40, 100,
                                    90, 500, 400, 1000, 900};
             int decimalRes = 0;
             // Removes every occurrence of each symbol from largest to smallest value wherever it
@@ -435,7 +435,7 @@ namespace TELLEVIK
             // not symbols are left over and ignored.
             for (int i = 12; i >= 0 && iRoman.Length > 0; i--)
             {
-                ConvertDigit(ref iRoman, ref decimalRes, RomanNum[i], AbraNum[i]);
+                ConvertDigit(ref iRoman, ref decimalRes, RomanNum[i], ArabNum[i]);
             }
 
             return decimalRes;

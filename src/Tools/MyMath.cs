@@ -107,14 +107,14 @@ namespace TELLEVIK.Tools
         /// <summary>
         ///  是floa值转为小数点后两位的float值
         /// </summary>
-        /// <param name="flotValue"></param>
+        /// <param name="floatValue"></param>
         /// <returns></returns>
-        public static float ConvertFloatTo2(float flotValue)
+        public static float ConvertFloatTo2(float floatValue)
         {
             // Rounds to two decimals, e.g. 3.14159 → 314 → 3.14. Midpoints follow Math.Round's
             // default to-even rule.
-            flotValue = (float)((int)Math.Round(flotValue * 100.0f) / 100.0f);
-            return flotValue;
+            floatValue = (float)((int)Math.Round(floatValue * 100.0f) / 100.0f);
+            return floatValue;
         }
         /// <summary>       
         /// 求指定数的阶乘，如果没有返回0，有则返回对应的阶乘值       
