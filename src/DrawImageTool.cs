@@ -110,10 +110,10 @@ namespace TELLEVIK
         /// <summary>
         /// The time axis in µs, from the channel delay to delay + dataLen·interval, along the
         /// bottom edge y: ticks rise from y, labels stand above them. It spans width from x, or
-        /// to the edge of the drawing when that comes first. isContaisTrangle adds an arrow head.
+        /// to the edge of the drawing when that comes first. isContainsTriangle adds an arrow head.
         /// </summary>
         public static void DrawXRuler(Graphics g, float x, float y, float width, float channelDelay, int dataLen, float interval,
-                                      float ruleHeight, float borderThickness, bool isContaisTrangle, System.Drawing.Font font, Pen pen, SolidBrush brush)
+                                      float ruleHeight, float borderThickness, bool isContainsTriangle, System.Drawing.Font font, Pen pen, SolidBrush brush)
         {
             float right = Math.Min(x + width, g.VisibleClipBounds.Right - borderThickness);
             float timeLength = dataLen * interval;
@@ -126,7 +126,7 @@ namespace TELLEVIK
             float endTime = channelDelay + timeLength;
             float labelWidth = g.MeasureString(endTime.ToString("F0"), font).Width * 2;
             DrawXTicks(g, pen, brush, font, x, y, ruleHeight, pixelRatio, channelDelay, endTime, NiceStep(labelWidth / pixelRatio), "F0");
-            if (isContaisTrangle)
+            if (isContainsTriangle)
             {
                 g.DrawLine(pen, right, y, right - 2 * ruleHeight, y - ruleHeight);
                 g.DrawLine(pen, right, y, right - 2 * ruleHeight, y + ruleHeight);

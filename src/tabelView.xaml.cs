@@ -305,13 +305,13 @@ namespace TELLEVIK
         /// <summary>
         /// 刷新表格
         /// </summary>
-        /// <param name="isRefeshDataTable"></param>
-        private void refreshDataTable(bool isRefeshDataTable)
+        /// <param name="isRefreshDataTable"></param>
+        private void refreshDataTable(bool isRefreshDataTable)
         {
             // modifyDataTableItem returns the list that replaces the held one, and the table is
             // then bound to that result.
             m_lstDataTableInfos = MainWindow.modifyDataTableItem(m_lstDataTableInfos, _nSelectDepthIndex);
-            dataTable.refreshTableData(m_lstDataTableInfos, _nSelectDepthIndex, isRefeshDataTable);
+            dataTable.refreshTableData(m_lstDataTableInfos, _nSelectDepthIndex, isRefreshDataTable);
         }
         /// <summary>
         /// 刷新属性控件

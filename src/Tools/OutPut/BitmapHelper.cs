@@ -319,7 +319,7 @@ namespace TELLEVIK.Tools.OutPut
         /// negative labels go downward.
         /// </summary>
         private static void DrawLeftYRuler(Graphics graphics, float startX, float startY, float mapHeight, float waveHeight,
-                                           float[] arryAValue, float move, float rulerWidth, float borderThickness, bool isContaisTrangle, Font font, Pen penSmallCellRuler, SolidBrush brush)
+                                           float[] arryAValue, float move, float rulerWidth, float borderThickness, bool isContainsTriangle, Font font, Pen penSmallCellRuler, SolidBrush brush)
         {
             graphics.DrawLine(penSmallCellRuler, startX, startY, startX, startY + mapHeight);
             // Min and Max throw on an empty array. The caller already returns when the length is

@@ -185,11 +185,11 @@ namespace TELLEVIK.Views.Curve
                 return;
             }
 
-            System.Windows.Rect ractDes = new System.Windows.Rect(0, 0, ActualWidth, ActualHeight);
+            System.Windows.Rect rectDes = new System.Windows.Rect(0, 0, ActualWidth, ActualHeight);
 
             if (_bitmapFull != null)
             {
-                drawingContext.DrawImage(_bitmapFull, ractDes);
+                drawingContext.DrawImage(_bitmapFull, rectDes);
 
                 //高亮显示             
                 HighLightSelect(drawingContext);
@@ -443,8 +443,8 @@ namespace TELLEVIK.Views.Curve
             // curve number.
             _listCCklTestPoint = App.CAppFile.LstCCklSection[CurveNumber].TestPointList;
 
-            float desiredHight = (float)(ActualHeight - _bottomPadding - _topMarginPixel - _topPadding);
-            float heightPerCurve = desiredHight / (_listCCklTestPoint.Count() + 1 + 1);
+            float desiredHeight = (float)(ActualHeight - _bottomPadding - _topMarginPixel - _topPadding);
+            float heightPerCurve = desiredHeight / (_listCCklTestPoint.Count() + 1 + 1);
             // The bottom margin reserves two trace heights, where the height is split over Count +
             // 2 slots.
             _bottomMarginPixel = 2.0f * heightPerCurve;

@@ -287,14 +287,14 @@ namespace TELLEVIK.Views.Curve
             var nArryCountValue = MyMath.GreaterThanEqual(Math.Abs(_minY), Math.Abs(_maxY)) ? Math.Abs(_minY) : Math.Abs(_maxY);
             nArryCountValue = nArryCountValue * nDamp;
             var nArryCount = Convert.ToInt32(nArryCountValue);
-            var rullerData = calculateRuler(backBufferGraphics, _bitmapFullHeight / 2, nArryCount, nArryCountValue, _fontRule);
+            var rulerData = calculateRuler(backBufferGraphics, _bitmapFullHeight / 2, nArryCount, nArryCountValue, _fontRule);
             // This ratio spreads nArryCount units over each half of the axis and is only for the
             // tick positions; the wave uses _pixelRatioY.
             var fRatioY = (float)(_bitmapFullHeight - 2f * _topMarginPixel) / (nArryCount * 2);//绘制波形时用的参数，绘制刻度时应另外计算
 
             // The label step is a fifth of the big-cell value, then rounded up to a multiple of
             // five when above five. A big-cell value of 30 gives 6, raised to 10.
-            int nNumOfCell = (int)(rullerData.BigCellUnitValue / 5);
+            int nNumOfCell = (int)(rulerData.BigCellUnitValue / 5);
             while (nNumOfCell % 5 != 0 && nNumOfCell > 5)
             {
                 nNumOfCell++;
@@ -333,15 +333,15 @@ namespace TELLEVIK.Views.Curve
             if (nArryCountValue <= 0 || MyMath.LessThanEqual(fLength, 0)) return sr;
             SizeF sizeF = backBufferGraphics.MeasureString(fMax.ToString(), font);
             float nCellHeight = fLength / nArryCountValue;
-            int nUnitVaule = 1;
+            int nUnitValue = 1;
             while (MyMath.LessThan(nCellHeight, sizeF.Height * 2))
             {
-                nUnitVaule++;
-                nCellHeight = ((fLength / nArryCountValue) * nUnitVaule);
+                nUnitValue++;
+                nCellHeight = ((fLength / nArryCountValue) * nUnitValue);
             }
-            sr.SmallCellsNum = (int)(nArryCountValue / nUnitVaule) + 1;
+            sr.SmallCellsNum = (int)(nArryCountValue / nUnitValue) + 1;
             sr.BigCellsNum = sr.SmallCellsNum / 5;
-            sr.BigCellUnitValue = nUnitVaule * 5;
+            sr.BigCellUnitValue = nUnitValue * 5;
             return sr;
         }
 
