@@ -35,7 +35,7 @@ namespace TELLEVIK.Tools
                 // those ten units. For example, with 595.3 pt of A4 width and 72 pt margins, each
                 // unit is (595.3 - 144) / 10 = 45.13 pt.
                 double minCellWidth = (builder.PageSetup.PageWidth - builder.PageSetup.LeftMargin - builder.PageSetup.RightMargin) / 10;
-                if (!MyMath.Equal((float)cPrintSet.StapleMargin,0))
+                if (!MyMath.Equal(cPrintSet.StapleMargin,0))
                 {
                     // The gutter set in initDocumentPage also takes width from the page, so its
                     // share is taken off each of the ten units.
@@ -89,10 +89,10 @@ namespace TELLEVIK.Tools
             font.Spacing = 0;
         }
 
-        private static void insertSegTable(DocumentBuilder builder, double minCellWidth, CCklFile dataFormatIfo,CPrintSet cPrintSet,string imagepath)
+        private static void insertSegTable(DocumentBuilder builder, double minCellWidth, CCklFile dataFormatInfo,CPrintSet cPrintSet,string imagepath)
         {
             builder.StartTable();
-            insertTableHeader(builder, minCellWidth, dataFormatIfo);
+            insertTableHeader(builder, minCellWidth, dataFormatInfo);
 
             builder.InsertCell();
             builder.CellFormat.HorizontalMerge = Aspose.Words.Tables.CellMerge.First;
@@ -104,7 +104,7 @@ namespace TELLEVIK.Tools
 
             // This is the number of text rows taken by the four header rows, plus 4. The unit line
             // is measured at five columns because it sits in a five-unit cell.
-            int nRow = calculateTextRow("检测单位：" + dataFormatIfo.Unit, minCellWidth * 5) + 4;
+            int nRow = calculateTextRow("检测单位：" + dataFormatInfo.Unit, minCellWidth * 5) + 4;
             // The page is treated as 42 rows, each dView_Height / 42 + 0.158 pt high, and the
             // chart gets the rows that are left. For example, with nRow = 6 and dView_Height =
             // 700, (42 - 6) * (16.667 + 0.158) = 605.7 pt.
@@ -160,7 +160,7 @@ namespace TELLEVIK.Tools
             builder.EndTable();
         }
 
-        private static void insertDataTable(DocumentBuilder builder, double minCellWidth, CCklFile dataFormatIfo, System.Collections.Generic.List<CCklSection> cCklSectionList)
+        private static void insertDataTable(DocumentBuilder builder, double minCellWidth, CCklFile dataFormatInfo, System.Collections.Generic.List<CCklSection> cCklSectionList)
         {
             if (cCklSectionList.Count() <= 0)
             {
@@ -168,7 +168,7 @@ namespace TELLEVIK.Tools
             }
 
             builder.StartTable();
-            insertTableHeader(builder, minCellWidth, dataFormatIfo);
+            insertTableHeader(builder, minCellWidth, dataFormatInfo);
 
             insertCell(builder, "1-2 跨距：" + cCklSectionList[0].CrossD,5);
             insertCell(builder, "1-3 跨距：" + (cCklSectionList.Count > 1 ? cCklSectionList[1].CrossD.ToString() : ""), 5);
@@ -231,7 +231,7 @@ namespace TELLEVIK.Tools
             builder.EndTable();
         }
 
-        private static void insertTableHeader(DocumentBuilder builder, double minCellWidth, CCklFile dataFormatIfo)
+        private static void insertTableHeader(DocumentBuilder builder, double minCellWidth, CCklFile dataFormatInfo)
         {
             builder.CellFormat.Width = minCellWidth;
             builder.CellFormat.LeftPadding = 0;
@@ -243,19 +243,19 @@ namespace TELLEVIK.Tools
             builder.CellFormat.VerticalAlignment = CellVerticalAlignment.Center;
             builder.ParagraphFormat.Alignment = ParagraphAlignment.Left;
 
-            insertCell(builder, "工程名称：" + dataFormatIfo.Site, 10);
+            insertCell(builder, "工程名称：" + dataFormatInfo.Site, 10);
             builder.EndRow();
 
-            insertCell(builder, "检测单位：" + dataFormatIfo.Unit, 5);
-            insertCell(builder, "仪器：" + dataFormatIfo.Inst, 5);
+            insertCell(builder, "检测单位：" + dataFormatInfo.Unit, 5);
+            insertCell(builder, "仪器：" + dataFormatInfo.Inst, 5);
             builder.EndRow();
 
-            insertCell(builder, "桩号：" + dataFormatIfo.Pileid, 5);
-            insertCell(builder, "检测日期：" + dataFormatIfo.Date, 5);
+            insertCell(builder, "桩号：" + dataFormatInfo.Pileid, 5);
+            insertCell(builder, "检测日期：" + dataFormatInfo.Date, 5);
             builder.EndRow();
 
-            insertCell(builder, "桩长：" + dataFormatIfo.PileLen, 5);
-            insertCell(builder, "桩径：" + dataFormatIfo.Piled, 5);
+            insertCell(builder, "桩长：" + dataFormatInfo.PileLen, 5);
+            insertCell(builder, "桩径：" + dataFormatInfo.Piled, 5);
             builder.EndRow();
         }
 
@@ -392,7 +392,7 @@ namespace TELLEVIK.Tools
             builder.InsertCell();
             builder.CellFormat.HorizontalMerge = Aspose.Words.Tables.CellMerge.Previous;
             builder.CellFormat.VerticalMerge = Aspose.Words.Tables.CellMerge.None;
-            for (int nCandies = 0; nCandies < nSpanColumns-2; ++nCandies)
+            for (int nCell = 0; nCell < nSpanColumns-2; ++nCell)
             {
                 builder.InsertCell();
             }
@@ -452,18 +452,18 @@ namespace TELLEVIK.Tools
             // Bytes in the system default code page are used as a width measure. On a double-byte
             // code page, a Chinese character counts 2 and a Latin character 1, so bytes / 2
             // approximates full-width characters.
-            int charatorNum = System.Text.Encoding.Default.GetBytes(strContent).Length;
+            int characterNum = System.Text.Encoding.Default.GetBytes(strContent).Length;
             // Each full-width character is counted as 12 pt wide, matching the 12 pt font. For
             // example, 225.6 pt fits 18 characters, and 40 bytes (20 characters) need 2 rows.
             int nMaxFontNumber = (int)(maxWidth / 12);
             int nRowNum = 1;
-            if ((charatorNum / 2f % nMaxFontNumber) == 0)
+            if ((characterNum / 2f % nMaxFontNumber) == 0)
             {
-                nRowNum = charatorNum / 2 / (nMaxFontNumber);
+                nRowNum = characterNum / 2 / (nMaxFontNumber);
             }
             else
             {
-                nRowNum = charatorNum / 2 / (nMaxFontNumber) + 1;
+                nRowNum = characterNum / 2 / (nMaxFontNumber) + 1;
             }
             return nRowNum;
         }

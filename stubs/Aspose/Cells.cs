@@ -105,7 +105,7 @@ namespace Aspose.Cells
         /// <summary>With isConverted, text that reads as a number is stored as that number.</summary>
         public void PutValue(string value, bool isConverted)
         {
-            Value = isConverted && double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double number) ? number : (object)value;
+            Value = isConverted && double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out double number) ? number : value;
         }
 
         public void SetStyle(Style style)

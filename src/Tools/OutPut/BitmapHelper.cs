@@ -38,7 +38,7 @@ namespace TELLEVIK.Tools.OutPut
 
         private static int m_nSelectIndex = 0; //测点索引
 
-        public static bool SaveTestPointWaveBMP(string imgPath, int nBitmapWidth, int nBitmapHeight, int nSelectIndex, int nLeftMargin, int nTopMargion, int nBottomMargin, int nRightMargin, int nBorderThickness)
+        public static bool SaveTestPointWaveBMP(string imgPath, int nBitmapWidth, int nBitmapHeight, int nSelectIndex, int nLeftMargin, int nTopMargin, int nBottomMargin, int nRightMargin, int nBorderThickness)
         {
             // DrawHeader reads the selected point from this static field rather than from a
             // parameter, so it must be set before DrawHeader runs.
@@ -62,19 +62,19 @@ namespace TELLEVIK.Tools.OutPut
                 // Integer division runs before the border is subtracted. With a height of 1100 and
                 // margins of 50 each, (1000 / 11) = 90, minus a border of 1 gives a row height of
                 // 89 px. The header takes two such rows.
-                float betweenRowHeightA = (nBitmapHeight - nTopMargion - nBottomMargin) / 11 - nBorderThickness;
+                float betweenRowHeightA = (nBitmapHeight - nTopMargin - nBottomMargin) / 11 - nBorderThickness;
                 // The header table has five equal columns. A 1000 px wide area with a border of 1
                 // gives 1000 / 5 - 1 = 199 px per column.
                 float betweenColumnWidthA = (nBitmapWidth - nLeftMargin - nRightMargin) / 5 - nBorderThickness;
 
                 Pen penTable = new Pen(System.Drawing.Color.Black, nBorderThickness);
                 float drawStartPointX = nLeftMargin;
-                float drawStartPointY = nTopMargion;
+                float drawStartPointY = nTopMargin;
                 float width = nBitmapWidth - nLeftMargin - nRightMargin;
                 // The space left below the two header rows is split evenly between the A-channel
                 // and B-channel panels. With 1000 px available and 89 px rows, (1000 - 178) / 2 =
                 // 411 px per panel.
-                float height = (nBitmapHeight - nTopMargion - nBottomMargin - 2 * betweenRowHeightA) / 2;
+                float height = (nBitmapHeight - nTopMargin - nBottomMargin - 2 * betweenRowHeightA) / 2;
                 float fRuleHeight = 3;
 
                 Font drawFont = new Font("微软雅黑", 7);
@@ -95,17 +95,17 @@ namespace TELLEVIK.Tools.OutPut
                         System.Drawing.Color backColor = System.Drawing.Color.White;
                         backBufferGraphics.Clear(backColor);
 
-                        DrawHeader(backBufferGraphics, penTable, nBitmapWidth, nBitmapHeight, betweenRowHeightA, betweenColumnWidthA, nLeftMargin, nTopMargion, nBottomMargin, nRightMargin, nBorderThickness);
+                        DrawHeader(backBufferGraphics, penTable, nBitmapWidth, nBitmapHeight, betweenRowHeightA, betweenColumnWidthA, nLeftMargin, nTopMargin, nBottomMargin, nRightMargin, nBorderThickness);
 
                         drawStartPointX = nLeftMargin;
                         // The first panel starts directly under the two header rows.
-                        drawStartPointY = nTopMargion + 2 * betweenRowHeightA;
+                        drawStartPointY = nTopMargin + 2 * betweenRowHeightA;
                         DrawSingleWave(backBufferGraphics, 0, drawStartPointX, drawStartPointY, height, width, fRuleHeight, 0, currentATestPoint, nBorderThickness, drawFont, penTable, sBrush);
 
                         drawStartPointX = nLeftMargin;
                         // The second panel is stacked right below the first and reuses the same
                         // height, width and ruler settings.
-                        drawStartPointY = nTopMargion + 2 * betweenRowHeightA + height;
+                        drawStartPointY = nTopMargin + 2 * betweenRowHeightA + height;
                         DrawSingleWave(backBufferGraphics, 1, drawStartPointX, drawStartPointY, height, width, fRuleHeight, 0, currentBTestPoint, nBorderThickness, drawFont, penTable, sBrush);
 
                         backBufferGraphics.Flush();
@@ -154,9 +154,9 @@ namespace TELLEVIK.Tools.OutPut
             float fChannelD = App.CAppFile.LstCCklSection[SecIndex].ChannelDelay;
             int nDatalen = App.CAppFile.LstCCklSection[SecIndex].DatLen;
             float nInterval = App.CAppFile.LstCCklSection[SecIndex].SamplingFrequency;
-            float chageRatio = App.CAppFile.LstCCklSection[SecIndex].Move;
+            float changeRatio = App.CAppFile.LstCCklSection[SecIndex].Move;
 
-            DrawLeftYRuler(graphics, startX, startY, mapHeight, mapHeight, cCklTestPoint.ArryAData, chageRatio, ruler, borderThickness, false, font, pen, brush);
+            DrawLeftYRuler(graphics, startX, startY, mapHeight, mapHeight, cCklTestPoint.ArryAData, changeRatio, ruler, borderThickness, false, font, pen, brush);
             DrawImageTool.DrawXRuler(graphics, startX, startY + mapHeight - borderThickness, mapWidth, fChannelD, nDatalen, nInterval, ruler, borderThickness, false, font, pen, brush);
 
             // One sample maps to pixelRatio pixels horizontally. For example, 800 px across 1024
@@ -175,7 +175,7 @@ namespace TELLEVIK.Tools.OutPut
         /// The header lays out a two-row, five-column table. The first five labels go in row one
         /// and the remaining five in row two.
         /// </summary>
-        private static void DrawHeader(Graphics graphics, Pen pen, int nBitmapWidth, int nBitmapHeight, float rowHeight, float columnWidth, int nLeftMargin, int nTopMargion, int nBottomMargin, int nRightMargin, int nBorderThickness)
+        private static void DrawHeader(Graphics graphics, Pen pen, int nBitmapWidth, int nBitmapHeight, float rowHeight, float columnWidth, int nLeftMargin, int nTopMargin, int nBottomMargin, int nRightMargin, int nBorderThickness)
         {
             // This guard only covers an empty section list. Index 1 is read below, so at least two
             // sections are still needed.
@@ -192,18 +192,18 @@ namespace TELLEVIK.Tools.OutPut
             Font drawFont = new Font("微软雅黑", 10);
             SolidBrush sBrush = new SolidBrush(System.Drawing.Color.Black);
 
-            graphics.DrawLine(pen, nLeftMargin, nTopMargion, nBitmapWidth - nRightMargin, nTopMargion);
+            graphics.DrawLine(pen, nLeftMargin, nTopMargin, nBitmapWidth - nRightMargin, nTopMargin);
             graphics.DrawLine(pen, nLeftMargin, nBitmapHeight - nBottomMargin, nBitmapWidth - nRightMargin, nBitmapHeight - nBottomMargin);
-            graphics.DrawLine(pen, nLeftMargin, nTopMargion, nLeftMargin, nBitmapHeight - nBottomMargin);
-            graphics.DrawLine(pen, nBitmapWidth - nRightMargin, nTopMargion, nBitmapWidth - nRightMargin, nBitmapHeight - nBottomMargin);
+            graphics.DrawLine(pen, nLeftMargin, nTopMargin, nLeftMargin, nBitmapHeight - nBottomMargin);
+            graphics.DrawLine(pen, nBitmapWidth - nRightMargin, nTopMargin, nBitmapWidth - nRightMargin, nBitmapHeight - nBottomMargin);
 
-            graphics.DrawLine(pen, nLeftMargin, nTopMargion + rowHeight, nBitmapWidth - nRightMargin, nTopMargion + rowHeight);
-            graphics.DrawLine(pen, nLeftMargin, nTopMargion + 2 * rowHeight, nBitmapWidth - nRightMargin, nTopMargion + 2 * rowHeight);
+            graphics.DrawLine(pen, nLeftMargin, nTopMargin + rowHeight, nBitmapWidth - nRightMargin, nTopMargin + rowHeight);
+            graphics.DrawLine(pen, nLeftMargin, nTopMargin + 2 * rowHeight, nBitmapWidth - nRightMargin, nTopMargin + 2 * rowHeight);
 
-            graphics.DrawLine(pen, nLeftMargin + columnWidth, nTopMargion, nLeftMargin + columnWidth, nTopMargion + 2 * rowHeight);
-            graphics.DrawLine(pen, nLeftMargin + 2 * columnWidth, nTopMargion, nLeftMargin + 2 * columnWidth, nTopMargion + 2 * rowHeight);
-            graphics.DrawLine(pen, nLeftMargin + 3 * columnWidth, nTopMargion, nLeftMargin + 3 * columnWidth, nTopMargion + 2 * rowHeight);
-            graphics.DrawLine(pen, nLeftMargin + 4 * columnWidth, nTopMargion, nLeftMargin + 4 * columnWidth, nTopMargion + 2 * rowHeight);
+            graphics.DrawLine(pen, nLeftMargin + columnWidth, nTopMargin, nLeftMargin + columnWidth, nTopMargin + 2 * rowHeight);
+            graphics.DrawLine(pen, nLeftMargin + 2 * columnWidth, nTopMargin, nLeftMargin + 2 * columnWidth, nTopMargin + 2 * rowHeight);
+            graphics.DrawLine(pen, nLeftMargin + 3 * columnWidth, nTopMargin, nLeftMargin + 3 * columnWidth, nTopMargin + 2 * rowHeight);
+            graphics.DrawLine(pen, nLeftMargin + 4 * columnWidth, nTopMargin, nLeftMargin + 4 * columnWidth, nTopMargin + 2 * rowHeight);
 
             // 计算波速： 距离 / (T2-T1)
             float speed = 0;
@@ -234,14 +234,14 @@ namespace TELLEVIK.Tools.OutPut
                 {
                     // Text starts 15 px inside each cell and sits half a row down from the top
                     // line.
-                    graphics.DrawString(tableHeaders[i], drawFont, sBrush, nLeftMargin + i * columnWidth + 15, nTopMargion + rowHeight / 2);
+                    graphics.DrawString(tableHeaders[i], drawFont, sBrush, nLeftMargin + i * columnWidth + 15, nTopMargin + rowHeight / 2);
                 }
                 else
                 {
                     int drawIndex = i - 5;
                     // Labels from index 5 onward wrap to the second row. (rowHeight * 3) / 2
                     // places them in the middle band of that row.
-                    graphics.DrawString(tableHeaders[i], drawFont, sBrush, nLeftMargin + drawIndex * columnWidth + 15, nTopMargion + (rowHeight * 3) / 2);
+                    graphics.DrawString(tableHeaders[i], drawFont, sBrush, nLeftMargin + drawIndex * columnWidth + 15, nTopMargin + (rowHeight * 3) / 2);
 
                 }
             }
@@ -332,8 +332,8 @@ namespace TELLEVIK.Tools.OutPut
             {
                 return;
             }
-            float nextsmallCelly = startY + mapHeight / 2;
-            float nextsmallCelly2 = startY + mapHeight / 2;
+            float nextsmallCellY = startY + mapHeight / 2;
+            float nextsmallCellY2 = startY + mapHeight / 2;
             float curtainRatio = mapHeight / (float)waveHeight;
             // The larger absolute value sets the ruler range, so the ruler stays symmetric even
             // when the wave is lopsided.
@@ -344,7 +344,7 @@ namespace TELLEVIK.Tools.OutPut
             int nLengthValue = Convert.ToInt32(fMax);
 
 
-            sRulerInfo sRulerDataInfo = calculateRuler1(graphics, (mapHeight) / 2, nLengthValue, fMax, font);
+            sRulerInfo sRulerDataInfo = calculateLeftYRuler(graphics, (mapHeight) / 2, nLengthValue, fMax, font);
             // One unit step takes 80% of the panel height spread over 2·n units. For example, a
             // 400 px panel with n = 100 gives 320 / 200 = 1.6 px per unit.
             float y = (mapHeight * 8 / 10) / (nLengthValue * 2);
@@ -354,7 +354,7 @@ namespace TELLEVIK.Tools.OutPut
             }
             // A label is drawn every fifth of a big cell. Integer division turns a big-cell value
             // of 10 into a label every 2 units.
-            int scale1 = (int)sRulerDataInfo.BigCellUnitValue / (int)5;
+            int scale1 = (int)sRulerDataInfo.BigCellUnitValue / 5;
             // When the interval is above 5, it is rounded up to the next multiple of 5. For
             // example, 7 becomes 10 and 12 becomes 15. An interval of 5 or less is kept as it is.
             for (; scale1 % 5 != 0 && scale1 > 5; scale1 += 1) ;
@@ -367,20 +367,20 @@ namespace TELLEVIK.Tools.OutPut
                     // Index 0 is skipped because the centre line already marks zero.
                     if (index % scale1 == 0 && index != 0)
                     {
-                        graphics.DrawLine(penSmallCellRuler, startX, nextsmallCelly, startX + rulerWidth * 2, nextsmallCelly);
-                        graphics.DrawString(index.ToString(), font, brush, startX + rulerWidth * 2, nextsmallCelly - 5);
+                        graphics.DrawLine(penSmallCellRuler, startX, nextsmallCellY, startX + rulerWidth * 2, nextsmallCellY);
+                        graphics.DrawString(index.ToString(), font, brush, startX + rulerWidth * 2, nextsmallCellY - 5);
 
-                        graphics.DrawLine(penSmallCellRuler, startX, nextsmallCelly2, startX + rulerWidth * 2, nextsmallCelly2);
-                        graphics.DrawString((-index).ToString(), font, brush, startX + rulerWidth * 2 + 5, nextsmallCelly2 - 5);
+                        graphics.DrawLine(penSmallCellRuler, startX, nextsmallCellY2, startX + rulerWidth * 2, nextsmallCellY2);
+                        graphics.DrawString((-index).ToString(), font, brush, startX + rulerWidth * 2 + 5, nextsmallCellY2 - 5);
                     }
                 }
-                nextsmallCelly -= y;
-                nextsmallCelly2 += y;
+                nextsmallCellY -= y;
+                nextsmallCellY2 += y;
             }
         }
 
         //计算列尺信息
-        private static sRulerInfo calculateRuler1(Graphics backBufferGraphics, float fLength,
+        private static sRulerInfo calculateLeftYRuler(Graphics backBufferGraphics, float fLength,
                                           float nArryCountValue, float fMax, Font font)
         {
             sRulerInfo sRulerInfo = new sRulerInfo()
@@ -424,7 +424,7 @@ namespace TELLEVIK.Tools.OutPut
 
 
         #region 导出波速曲线
-        public static bool SaveSpeedCurveBMP(string imgPath, int imageWidth, int imageHeight, float move, float fSpeedStart, float fSpeedEnd, float fStartDepth, float fEndDepth, List<CDataTableInfo> lstSpeedDepthInfos, int nLeftMargin, int nTopMargion, int nBottomMargin, int nRightMargin, int borderThickness, bool isDrawBorder = false)
+        public static bool SaveSpeedCurveBMP(string imgPath, int imageWidth, int imageHeight, float move, float fSpeedStart, float fSpeedEnd, float fStartDepth, float fEndDepth, List<CDataTableInfo> lstSpeedDepthInfos, int nLeftMargin, int nTopMargin, int nBottomMargin, int nRightMargin, int borderThickness, bool isDrawBorder = false)
         {
             try
             {
@@ -439,7 +439,7 @@ namespace TELLEVIK.Tools.OutPut
                 lstSpeedDepthInfos = lstSpeedDepthInfos.FindAll(p => p.Depth >= fStartDepth && p.Depth <= end);
                 // The full fStartDepth to fEndDepth range is still passed on, so the axis keeps
                 // its full length even when the data ends earlier.
-                DrawImgVHCurve(imgPath, imageWidth, imageHeight, move, fSpeedStart, fSpeedEnd, fStartDepth, fEndDepth, lstSpeedDepthInfos, listCCklTestPoint, nLeftMargin, nTopMargion, nBottomMargin, nRightMargin, borderThickness, isDrawBorder);
+                DrawImgVHCurve(imgPath, imageWidth, imageHeight, move, fSpeedStart, fSpeedEnd, fStartDepth, fEndDepth, lstSpeedDepthInfos, listCCklTestPoint, nLeftMargin, nTopMargin, nBottomMargin, nRightMargin, borderThickness, isDrawBorder);
                 return true;
             }
             catch (Exception ex)
@@ -448,7 +448,7 @@ namespace TELLEVIK.Tools.OutPut
                 return false;
             }
         }
-        private static bool DrawImgVHCurve(string strPath, int imageWidth, int imageHeight, float move, float fSpeedStart, float fSpeedEnd, float fStartDepth, float fEndDepth, List<CDataTableInfo> lstSpeedDepthInfos, List<CCklTestPoint> listCCklTestPoint, int nLeftMargin, int nTopMargion, int nBottomMargin, int nRightMargin, int borderThickness, bool isDrawBorder = false)
+        private static bool DrawImgVHCurve(string strPath, int imageWidth, int imageHeight, float move, float fSpeedStart, float fSpeedEnd, float fStartDepth, float fEndDepth, List<CDataTableInfo> lstSpeedDepthInfos, List<CCklTestPoint> listCCklTestPoint, int nLeftMargin, int nTopMargin, int nBottomMargin, int nRightMargin, int borderThickness, bool isDrawBorder = false)
         {
             // This margin sets both the gap the speed ruler takes above the plot and the left
             // inset of the curve area.
@@ -485,16 +485,16 @@ namespace TELLEVIK.Tools.OutPut
 
                     if (isDrawBorder) // 是否绘制边框
                     {
-                        DrawImageTool.DrawSpeedTableBorder(bitMapGraphics, imageWidth, imageHeight, nLeftMargin, nTopMargion, nBottomMargin, nRightMargin, penBorder, copyTopRuleMargin);
+                        DrawImageTool.DrawSpeedTableBorder(bitMapGraphics, imageWidth, imageHeight, nLeftMargin, nTopMargin, nBottomMargin, nRightMargin, penBorder, copyTopRuleMargin);
                     }
 
                     float remainWidth = imageWidth - nLeftMargin - nRightMargin - 2 * copyTopRuleMargin;
                     float startX = nLeftMargin + 2 * copyTopRuleMargin;
-                    float remainHeight = imageHeight - nTopMargion - nBottomMargin;
+                    float remainHeight = imageHeight - nTopMargin - nBottomMargin;
                     // Pixels per unit of speed along the top ruler. For example, 600 px spanning
                     // speeds from 1000 to 5000 gives 0.15 px per unit.
                     float pixelRatio = remainWidth / (fSpeedEnd - fSpeedStart);
-                    DrawImageTool.DrawTopSpeedRuler(bitMapGraphics, startX, nTopMargion - 3 * copyTopRuleMargin, 100, imageWidth - nRightMargin, true, copyTopRuleMargin,
+                    DrawImageTool.DrawTopSpeedRuler(bitMapGraphics, startX, nTopMargin - 3 * copyTopRuleMargin, 100, imageWidth - nRightMargin, true, copyTopRuleMargin,
                                       pixelRatio, fSpeedStart, fSpeedEnd, FFONTTABLE); // 绘制顶部波速标尺
 
                     // move is in mm, so dividing by 1000 gives the depth step in metres. For
@@ -505,10 +505,10 @@ namespace TELLEVIK.Tools.OutPut
                     // 5.05 px per step. A range that yields only one row divides by zero here.
                     float fPixelRatioY = remainHeight / (DepthColumns - 1);
 
-                    DrawImageTool.DrawVHCurveYaxis(bitMapGraphics, fStartDepth, fEndDepth, move, remainHeight, copyTopRuleMargin, nLeftMargin, nTopMargion,
+                    DrawImageTool.DrawVHCurveYaxis(bitMapGraphics, fStartDepth, fEndDepth, move, remainHeight, copyTopRuleMargin, nLeftMargin, nTopMargin,
                         borderThickness, penBorder, FFONTTABLE, 55, fPixelRatioY); // 绘制深度标尺
                     DrawImageTool.DrawVHCurve(bitMapGraphics, imageWidth - nLeftMargin - nRightMargin - 2 * copyTopRuleMargin, move, remainHeight,
-                        fStartDepth, fEndDepth, fSpeedStart, fSpeedEnd, nLeftMargin + 2 * copyTopRuleMargin, nTopMargion, borderThickness,
+                        fStartDepth, fEndDepth, fSpeedStart, fSpeedEnd, nLeftMargin + 2 * copyTopRuleMargin, nTopMargin, borderThickness,
                         lstSpeedDepthInfos, listCCklTestPoint, copyTopRuleMargin, penBorder, fPixelRatioY);// 绘制波速曲线
                     // The Graphics object has to be disposed before the metafile, so that the
                     // recording is closed off before the file is released.
@@ -541,15 +541,15 @@ namespace TELLEVIK.Tools.OutPut
                 // Every layout size scales with the half width. At a half width of 500, the header
                 // row is 77 px and the bottom band is 92.5 px. The left depth axis is 77 px wide,
                 // or 0 when hasVerticalAxis is false.
-                float boderWidth = width / 2;
-                float rowHeight = 0.154f * boderWidth;
-                float leftAlongWidth = 0.154f * boderWidth;
-                float topRulerHeight = 0.015f * boderWidth;
+                float borderWidth = width / 2;
+                float rowHeight = 0.154f * borderWidth;
+                float leftAlongWidth = 0.154f * borderWidth;
+                float topRulerHeight = 0.015f * borderWidth;
                 if (!hasVerticalAxis)
                 {
                     leftAlongWidth = 0;
                 }
-                float betweenColumnWidth = 0.185f * boderWidth;
+                float betweenColumnWidth = 0.185f * borderWidth;
 
                 Pen penTable = new Pen(System.Drawing.Color.Black, _borderThickness);
                 SolidBrush sBrush = new SolidBrush(System.Drawing.Color.Black);
@@ -572,7 +572,7 @@ namespace TELLEVIK.Tools.OutPut
                 float fChannelD1 = fChannelD + cCklSection.DatLen * cCklSection.SamplingFrequency;
                 // Pixels per time unit inside one half, after the borders and depth axis are
                 // removed. Both halves use this ratio from the first section.
-                float pixelRatioX = ((float)boderWidth - 2 * _borderThickness - leftAlongWidth) / ((fChannelD1 - fChannelD));
+                float pixelRatioX = ((float)borderWidth - 2 * _borderThickness - leftAlongWidth) / ((fChannelD1 - fChannelD));
 
                 // Move is stored in mm. It is converted to metres and rounded to two decimals, so
                 // 125 mm becomes 0.13 m.
@@ -595,7 +595,7 @@ namespace TELLEVIK.Tools.OutPut
                         System.Drawing.Color backColor = System.Drawing.Color.White;
                         bitMapGraphics.Clear(backColor);
 
-                        float temWidth = boderWidth - leftAlongWidth - _borderThickness;
+                        float temWidth = borderWidth - leftAlongWidth - _borderThickness;
                         DrawImgRuler(bitMapGraphics, cCklSection, (int)temWidth, (int)height, fStartDepth, fEndDepth,
                             topRulerHeight, leftAlongWidth, rowHeight, betweenColumnWidth, pixelRatioX, fWith, sBrush, _borderThickness,
                             hasVerticalAxis, fChannelD, fChannelD1);
@@ -609,7 +609,7 @@ namespace TELLEVIK.Tools.OutPut
                         fChannelD1 = fChannelD + cCklSection.DatLen * cCklSection.SamplingFrequency;
                         // The whole second panel moves right by exactly one half width, the depth
                         // axis included.
-                        leftAlongWidth += boderWidth;
+                        leftAlongWidth += borderWidth;
                         DrawImgRuler(bitMapGraphics, cCklSection, (int)temWidth, (int)height, fStartDepth, fEndDepth,
                             topRulerHeight, leftAlongWidth, rowHeight, betweenColumnWidth, pixelRatioX, fWith, sBrush, _borderThickness,
                             hasVerticalAxis, fChannelD, fChannelD1);
@@ -743,7 +743,7 @@ namespace TELLEVIK.Tools.OutPut
             float ruler = App.CAppFile.CCklFileData.ReportMaxDepth;
             // Convert.ToUInt16 only accepts 0 to 65535. A negative start, or a start beyond that
             // range after scaling (such as 700 m × 100), throws OverflowException.
-            for (float index = (float)Convert.ToUInt16(fStartDepth * iDecimalTimes); MyMath.LessThan(index, fEndDepth * iDecimalTimes); index += step)
+            for (float index = Convert.ToUInt16(fStartDepth * iDecimalTimes); MyMath.LessThan(index, fEndDepth * iDecimalTimes); index += step)
             {
                 // The depth ruler stops once it reaches the report maximum depth.
                 if (MyMath.GreaterThanEqual(MyMath.ConvertFloatTo2(index / iDecimalTimes), ruler) || nextsmallCellY > nextsmallCellY + imgheight - topMargin - bottomMargin - _borderThickness * 2)
@@ -940,7 +940,7 @@ namespace TELLEVIK.Tools.OutPut
                 }
             }
 
-            sRulerInfo.SmallCellsNum = (int)(nArryCountValue / num) + 1;
+            sRulerInfo.SmallCellsNum = nArryCountValue / num + 1;
             sRulerInfo.BigCellsNum = sRulerInfo.SmallCellsNum / 5;
             sRulerInfo.BigCellUnitValue = num * 5;
 
@@ -962,7 +962,7 @@ namespace TELLEVIK.Tools.OutPut
         /// <param name="cCklAnalysisParams"> 分析参数.</param>
         /// <param name="cCklLeftLayer"> 地质分层.</param>
         /// <param name="cCklRightLayer"> 右边分层数据.</param>
-        public static bool SavAnalysisImg(string imgPath, float width, float height,
+        public static bool SaveAnalysisImg(string imgPath, float width, float height,
                                           float fStartDepth, float fEndDepth, float move, float fPerPageDepth,
                                           CCklAnalysisParams cCklAnalysisParams, List<CCklLeftLayer> cCklLeftLayer, List<CCklRightLayer> cCklRightLayer,
                                           List<CDataTableInfo> lstSpeedDepthInfos)
@@ -1020,8 +1020,8 @@ namespace TELLEVIK.Tools.OutPut
             }
 
             float nRuleHeight = 1;                          //标尺高度
-            float fcolmnWidth = (imageWidth - rightMargin - leftMargin) / 15;                //宽度等分，设定一个竖格子长度
-            float fLeftTableWidth = fcolmnWidth * 4;            //左边表格长度
+            float fColumnWidth = (imageWidth - rightMargin - leftMargin) / 15;                //宽度等分，设定一个竖格子长度
+            float fLeftTableWidth = fColumnWidth * 4;            //左边表格长度
             // There are four header rows of 30 px: one title row and three rows for the column
             // headings and the speed ruler.
             float fRowHeight2 = 30;                       //第二行开始打印，竖格子高度
@@ -1058,7 +1058,7 @@ namespace TELLEVIK.Tools.OutPut
 
                     drawImgHeader(bitMapGraphics, imageWidth, emfHeight, nRuleHeight,
                                      leftMargin, rightMargin, topMargin, bottomMargin,
-                                   fLeftTableWidth, fcolmnWidth,
+                                   fLeftTableWidth, fColumnWidth,
                                      cCklAnalysisParams, cCklRightLayer, lstSpeedDepthInfos,
                                      fRowHeight2, fRowHeight,
                                      fontTableHeader, fontDW);
@@ -1067,12 +1067,12 @@ namespace TELLEVIK.Tools.OutPut
                     //绘制左边表格
                     drawImgLeftTable(bitMapGraphics, imageWidth, emfHeight, fStartDepth, fEndDepth, move / 1000, pixelRatioY,
                                         nRuleHeight, leftMargin, rightMargin, topMargin, bottomMargin,
-                                   fLeftTableWidth, fcolmnWidth,
+                                   fLeftTableWidth, fColumnWidth,
                                         cCklLeftLayer, fontStr);
                     //绘制右边表格
                     drawImgRightTable(bitMapGraphics, imageWidth, emfHeight, fStartDepth, fEndDepth, move / 1000, pixelRatioY, fPerPageDepth,
                                         nRuleHeight, leftMargin, rightMargin, topMargin, bottomMargin,
-                                   fLeftTableWidth, fcolmnWidth,
+                                   fLeftTableWidth, fColumnWidth,
                                       cCklAnalysisParams, cCklRightLayer, lstSpeedDepthInfos,
                                      fRowHeight2, fRowHeight, fontDW);
                     bitMapGraphics.Save();
@@ -1114,8 +1114,8 @@ namespace TELLEVIK.Tools.OutPut
             }
             bitmap.Lock();
             float nRuleHeight = 1;                          //标尺高度
-            float fcolmnWidth = (imageWidth - rightMargin - leftMargin) / 15;                //宽度等分，设定一个竖格子长度
-            float fLeftTableWidth = fcolmnWidth * 4;            //左边表格长度
+            float fColumnWidth = (imageWidth - rightMargin - leftMargin) / 15;                //宽度等分，设定一个竖格子长度
+            float fLeftTableWidth = fColumnWidth * 4;            //左边表格长度
             float fRowHeight2 = 30;                       //第二行开始打印，竖格子高度
             int emfHeight = imageHeight;
             //打印高度根据打印深度增加
@@ -1140,7 +1140,7 @@ namespace TELLEVIK.Tools.OutPut
 
                     drawImgHeader(backBufferGraphics, imageWidth, emfHeight, nRuleHeight,
                                      leftMargin, rightMargin, topMargin, bottomMargin,
-                                   fLeftTableWidth, fcolmnWidth,
+                                   fLeftTableWidth, fColumnWidth,
                                      cCklAnalysisParams, cCklRightLayer, lstSpeedDepthInfos,
                                      fRowHeight2, fRowHeight,
                                      fontTableHeader, fontDW);
@@ -1149,12 +1149,12 @@ namespace TELLEVIK.Tools.OutPut
                     //绘制左边表格
                     drawImgLeftTable(backBufferGraphics, imageWidth, emfHeight, fStartDepth, fEndDepth, move / 1000, pixelRatioY,
                                         nRuleHeight, leftMargin, rightMargin, topMargin, bottomMargin,
-                                   fLeftTableWidth, fcolmnWidth,
+                                   fLeftTableWidth, fColumnWidth,
                                         cCklLeftLayer, fontStr);
                     //绘制右边表格
                     drawImgRightTable(backBufferGraphics, imageWidth, emfHeight, fStartDepth, fEndDepth, move / 1000, pixelRatioY, fPerPageDepth,
                                         nRuleHeight, leftMargin, rightMargin, topMargin, bottomMargin,
-                                   fLeftTableWidth, fcolmnWidth,
+                                   fLeftTableWidth, fColumnWidth,
                                       cCklAnalysisParams, cCklRightLayer, lstSpeedDepthInfos,
                                      fRowHeight2, fRowHeight, fontDW);
                     backBufferGraphics.Flush();
@@ -1177,7 +1177,7 @@ namespace TELLEVIK.Tools.OutPut
                                        float fStartDepth, float fEndDepth, float move, float fpixelRatioY,
                                        float borderThickness, float leftMargin,
                                        float rightMargin, float topMargin, float bottomMargin,
-                                        float fLeftTableWidth, float fcolmnWidth,
+                                        float fLeftTableWidth, float fColumnWidth,
                                        List<CCklLeftLayer> allLeftLayerLst, Font fontRule)
         {
             SolidBrush blackBrush = new SolidBrush(System.Drawing.Color.Black);
@@ -1221,21 +1221,21 @@ namespace TELLEVIK.Tools.OutPut
                         Image bitmap = Image.FromFile(cCklLeftLayer[i].ImgPath);
 
                         //绘图区图片高度大于图片或者表格宽度大于图片需要重新裁剪图片
-                        if (drawheight < bitmap.Height || fcolmnWidth < bitmap.Width)
+                        if (drawheight < bitmap.Height || fColumnWidth < bitmap.Width)
                         {
-                            bitmap = DrawImageTool.resizeImage(bitmap, new System.Windows.Size() { Width = fcolmnWidth, Height = bitmap.Height });
+                            bitmap = DrawImageTool.resizeImage(bitmap, new System.Windows.Size() { Width = fColumnWidth, Height = bitmap.Height });
                         }
                         TextureBrush texture = new TextureBrush(bitmap);
                         // The lithology texture fills the third column (index 2) and tiles down
                         // the layer band.
-                        backBufferGraphics.FillRectangle(texture, leftMargin + 2 * fcolmnWidth + borderThickness,
-                                                    vertical - drawheight, (int)(fcolmnWidth - 2 * borderThickness), (int)drawheight);
+                        backBufferGraphics.FillRectangle(texture, leftMargin + 2 * fColumnWidth + borderThickness,
+                                                    vertical - drawheight, (int)(fColumnWidth - 2 * borderThickness), (int)drawheight);
                         bitmap.Dispose();
                     }
 
 
                     // The rock description wraps inside the first two columns.
-                    drawString(2 * fcolmnWidth - 2 * borderThickness - 10, drawheight, cCklLeftLayer[i].GeotechnicalProperties,
+                    drawString(2 * fColumnWidth - 2 * borderThickness - 10, drawheight, cCklLeftLayer[i].GeotechnicalProperties,
                                      leftMargin + 10, vertical - drawheight,
                              backBufferGraphics, blackBrush, fontRule);
 
@@ -1243,7 +1243,7 @@ namespace TELLEVIK.Tools.OutPut
                     // line.
                     backBufferGraphics.DrawString(cCklLeftLayer[i].LayerBottomDepth.ToString("F2"),
                                                fontRule, blackBrush,
-                                             leftMargin + 3 * fcolmnWidth + 2 * borderThickness + 5, vertical - 20);//此处采用height调整竖向位置
+                                             leftMargin + 3 * fColumnWidth + 2 * borderThickness + 5, vertical - 20);//此处采用height调整竖向位置
 
 
                     backBufferGraphics.DrawLine(penBorder, leftMargin, vertical, fLeftTableWidth + leftMargin, vertical);
@@ -1257,14 +1257,14 @@ namespace TELLEVIK.Tools.OutPut
                 if (!string.IsNullOrEmpty(nextLayer.ImgPath))
                 {
                     Image bitmap2 = Image.FromFile(nextLayer.ImgPath);
-                    bitmap2 = DrawImageTool.resizeImage(bitmap2, new System.Windows.Size() { Width = fcolmnWidth, Height = bitmap2.Height });
+                    bitmap2 = DrawImageTool.resizeImage(bitmap2, new System.Windows.Size() { Width = fColumnWidth, Height = bitmap2.Height });
                     TextureBrush texture = new TextureBrush(bitmap2);
-                    backBufferGraphics.FillRectangle(texture, leftMargin + 2 * fcolmnWidth + borderThickness,
-                                                vertical, (int)(fcolmnWidth - 2 * borderThickness), (int)(imageHeight - bottomMargin - vertical));
+                    backBufferGraphics.FillRectangle(texture, leftMargin + 2 * fColumnWidth + borderThickness,
+                                                vertical, (int)(fColumnWidth - 2 * borderThickness), (int)(imageHeight - bottomMargin - vertical));
                     texture.Dispose();
                     bitmap2.Dispose();
                 }
-                drawString(2 * fcolmnWidth - 2 * borderThickness - 10, (int)(imageHeight - bottomMargin - vertical), nextLayer.GeotechnicalProperties,
+                drawString(2 * fColumnWidth - 2 * borderThickness - 10, (int)(imageHeight - bottomMargin - vertical), nextLayer.GeotechnicalProperties,
                                  leftMargin + 10, vertical,
                          backBufferGraphics, blackBrush, fontRule);
             }
@@ -1280,7 +1280,7 @@ namespace TELLEVIK.Tools.OutPut
         private static void drawImgRightTable(Graphics backBufferGraphics, int imageWidth, int imageHeight, float fStartDepth, float fEndDepth, float move, float fpixelRatioY, float fPerPageDepth,
                                     float borderThickness, float leftMargin,
                                    float rightMargin, float topMargin, float bottomMargin,
-                                    float fLeftTableWidth, float fcolmnWidth,
+                                    float fLeftTableWidth, float fColumnWidth,
                                   CCklAnalysisParams cCklAnalysisParams, List<CCklRightLayer> cCklRightLayer, List<CDataTableInfo> lstSpeedDepthInfos,
                                  float fRowHeight, float nRuleHeight, Font fontRule)
         {
@@ -1321,11 +1321,11 @@ namespace TELLEVIK.Tools.OutPut
                 columnsNumber = 11;
                 showAnalysisResult = false;
             }
-            float fCurveWidth = columnsNumber * fcolmnWidth;
+            float fCurveWidth = columnsNumber * fColumnWidth;
 
             //绘制表格竖线
             float fStartDepthCurve = App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveStart;
-            float fEDdepthCurve = App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveEnd;
+            float fEndDepthCurve = App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveEnd;
 
             //绘制波速曲线,列表长度至少为2
             List<CCklTestPoint> listCCklTestPoint = App.CAppFile.LstCCklSection[0].TestPointList.Where(p => p.SourDepth <= fEndDepth).ToList();
@@ -1338,9 +1338,9 @@ namespace TELLEVIK.Tools.OutPut
             // The depth ruler sits in the first column of the right table, and the curve spans the
             // four columns after it.
             DrawImageTool.DrawVHCurveYaxis(backBufferGraphics, fStartDepth, fEndDepth, move * 1000, imageHeight - topMargin - bottomMargin, nRuleHeight,
-               nextsmallCellX+fcolmnWidth - 2*nRuleHeight, topMargin, borderThickness, penBorder, fontRule,30, fpixelRatioY); // 绘制深度标尺
-            DrawImageTool.DrawVHCurve(backBufferGraphics, 4 * fcolmnWidth, move * 1000, imageHeight - topMargin - bottomMargin,
-                fStartDepth, fEndDepth, fStartDepthCurve, fEDdepthCurve, nextsmallCellX + fcolmnWidth, topMargin, borderThickness,
+               nextsmallCellX+fColumnWidth - 2*nRuleHeight, topMargin, borderThickness, penBorder, fontRule,30, fpixelRatioY); // 绘制深度标尺
+            DrawImageTool.DrawVHCurve(backBufferGraphics, 4 * fColumnWidth, move * 1000, imageHeight - topMargin - bottomMargin,
+                fStartDepth, fEndDepth, fStartDepthCurve, fEndDepthCurve, nextsmallCellX + fColumnWidth, topMargin, borderThickness,
                 lstSpeedDepthInfos, listCCklTestPoint, nRuleHeight,
                 penBorder, fpixelRatioY);// 绘制波速曲线                      
             if (showAnalysisResult)
@@ -1349,8 +1349,8 @@ namespace TELLEVIK.Tools.OutPut
                 // header.
                 for (int i = 8; i < columnsNumber; i += 1)
                 {
-                    backBufferGraphics.DrawLine(penBorder, nextsmallCellX + i * fcolmnWidth, topMargin,
-                                                    nextsmallCellX + i * fcolmnWidth, imageHeight - bottomMargin);
+                    backBufferGraphics.DrawLine(penBorder, nextsmallCellX + i * fColumnWidth, topMargin,
+                                                    nextsmallCellX + i * fColumnWidth, imageHeight - bottomMargin);
                 }
             }
 
@@ -1379,14 +1379,14 @@ namespace TELLEVIK.Tools.OutPut
 
                     backBufferGraphics.DrawString(currentPageLayer[i].Depth.ToString("F2"),
                                                      fontRule, blackBrush,
-                                                     nextsmallCellX + 5 * fcolmnWidth + 10,
+                                                     nextsmallCellX + 5 * fColumnWidth + 10,
                                                      vertical - 20);//此处采用height调整竖向位置
                     //横线
-                    backBufferGraphics.DrawLine(penBorder, nextsmallCellX + 5 * fcolmnWidth, vertical,
+                    backBufferGraphics.DrawLine(penBorder, nextsmallCellX + 5 * fColumnWidth, vertical,
                                                   nextsmallCellX + fCurveWidth, vertical);
                     backBufferGraphics.DrawString(currentPageLayer[i].AverageSpeed.ToString(),
                                                       fontRule, blackBrush,
-                                                      nextsmallCellX + 6 * fcolmnWidth + 10,
+                                                      nextsmallCellX + 6 * fColumnWidth + 10,
                                                       vertical - 20);//此处采用height调整竖向位置
 
                     // With exactly 7 columns, only depth and average speed are printed.
@@ -1394,8 +1394,8 @@ namespace TELLEVIK.Tools.OutPut
                     {
                         if (!showAnalysisResult)
                         {
-                            drawString(4 * fcolmnWidth - 2 * borderThickness - 10, drawheight, currentPageLayer[i].AcousticInterpretation,
-                                                                       nextsmallCellX + 7 * fcolmnWidth + 10, vertical - drawheight,
+                            drawString(4 * fColumnWidth - 2 * borderThickness - 10, drawheight, currentPageLayer[i].AcousticInterpretation,
+                                                                       nextsmallCellX + 7 * fColumnWidth + 10, vertical - drawheight,
                                                                backBufferGraphics, blackBrush, fontRule);
                         }
                         else
@@ -1407,28 +1407,28 @@ namespace TELLEVIK.Tools.OutPut
                             if (cCklAnalysisParams.Tag2 == 1)
                             {
                                 backBufferGraphics.DrawString(currentPageLayer[i].ConvertedCapacity.ToString("F1"), fontRule, blackBrush,
-                                                             nextsmallCellX + nByColumns * fcolmnWidth + 10,
+                                                             nextsmallCellX + nByColumns * fColumnWidth + 10,
                                                              vertical - 20);
                                 nByColumns += 1;
                             }
                             if (cCklAnalysisParams.Tag1 == 1)
                             {
                                 backBufferGraphics.DrawString(currentPageLayer[i].PoissonRatio.ToString("F2"), fontRule, blackBrush,
-                                                             nextsmallCellX + nByColumns * fcolmnWidth + 10,
+                                                             nextsmallCellX + nByColumns * fColumnWidth + 10,
                                                              vertical - 20);
                                 nByColumns += 1;
                             }
                             if (cCklAnalysisParams.Tag1 == 1 && cCklAnalysisParams.Tag2 == 1)
                             {
                                 backBufferGraphics.DrawString(currentPageLayer[i].DynamicElasticModulus.ToString("F1"), fontRule, blackBrush,
-                                                             nextsmallCellX + nByColumns * fcolmnWidth + 10,
+                                                             nextsmallCellX + nByColumns * fColumnWidth + 10,
                                                              vertical - 20);
                                 nByColumns += 1;
                             }
                             if (cCklAnalysisParams.Tag3 == 1)
                             {
                                 backBufferGraphics.DrawString(currentPageLayer[i].IntegrityIndex.ToString("F2"), fontRule, blackBrush,
-                                                             nextsmallCellX + nByColumns * fcolmnWidth + 10,
+                                                             nextsmallCellX + nByColumns * fColumnWidth + 10,
                                                              vertical - 20);
                             }
 
@@ -1440,9 +1440,9 @@ namespace TELLEVIK.Tools.OutPut
                 CCklRightLayer nextLayer = cCklRightLayer.Where(p => p.Depth >= fEndDepth).OrderBy(p => p.Depth).FirstOrDefault();
                 if (fEndDepth < App.CAppFile.CCklFileData.ReportMaxDepth && nextLayer != null)
                 {
-                    drawString(4 * fcolmnWidth - 2 * borderThickness - 10, (int)(imageHeight - bottomMargin - vertical),
+                    drawString(4 * fColumnWidth - 2 * borderThickness - 10, (int)(imageHeight - bottomMargin - vertical),
                                      nextLayer.AcousticInterpretation,
-                                                                  nextsmallCellX + 7 * fcolmnWidth + 10, vertical,
+                                                                  nextsmallCellX + 7 * fColumnWidth + 10, vertical,
                                                           backBufferGraphics, blackBrush, fontRule);
                 }
             }
@@ -1458,7 +1458,7 @@ namespace TELLEVIK.Tools.OutPut
         /// <param name="backBufferGraphics"> Graphics对象.</param>
         private static void drawImgHeader(Graphics backBufferGraphics, int imageWidth, int imageHeight, float borderThickness,
                                         float leftMargin, float rightMargin, float topMargin, float bottomMargin,
-                                        float fLeftTableWidth, float fcolmnWidth,
+                                        float fLeftTableWidth, float fColumnWidth,
                                         CCklAnalysisParams cCklAnalysisParams, List<CCklRightLayer> cCklRightLayer, List<CDataTableInfo> lstSpeedDepthInfos,
                                         float fRowHeight2, float nRuleHeight,
                                         Font fontRule, Font fontDW)
@@ -1475,68 +1475,68 @@ namespace TELLEVIK.Tools.OutPut
                                         fLeftTableWidth + leftMargin, topMargin + fRowHeight2);
             backBufferGraphics.DrawLine(penBorder, leftMargin, topMargin + 4 * fRowHeight2,
                                                      fLeftTableWidth + leftMargin, topMargin + 4 * fRowHeight2);
-            backBufferGraphics.DrawLine(penBorder, leftMargin + 2 * fcolmnWidth, topMargin + fRowHeight2,
-                                                     leftMargin + 2 * fcolmnWidth, imageHeight - bottomMargin);
-            backBufferGraphics.DrawLine(penBorder, leftMargin + 3 * fcolmnWidth, topMargin + fRowHeight2,
-                                                     leftMargin + 3 * fcolmnWidth, imageHeight - bottomMargin);
+            backBufferGraphics.DrawLine(penBorder, leftMargin + 2 * fColumnWidth, topMargin + fRowHeight2,
+                                                     leftMargin + 2 * fColumnWidth, imageHeight - bottomMargin);
+            backBufferGraphics.DrawLine(penBorder, leftMargin + 3 * fColumnWidth, topMargin + fRowHeight2,
+                                                     leftMargin + 3 * fColumnWidth, imageHeight - bottomMargin);
             backBufferGraphics.DrawString("钻探资料", fontRule, blackBrush,
-                                                 leftMargin + fcolmnWidth,                   // X-coordinate
+                                                 leftMargin + fColumnWidth,                   // X-coordinate
                                                  topMargin + 5);      //标题与两条线上下居中间距
             // Header cell positions are given in thirds of a column. For example, 7/3 places text
             // a third of the way into column 2.
             backBufferGraphics.DrawString("岩", fontRule, blackBrush,
-                                                 leftMargin + fcolmnWidth*2/3,                   // X-coordinate
+                                                 leftMargin + fColumnWidth*2/3,                   // X-coordinate
                                                  topMargin + fRowHeight2 + 10);
             backBufferGraphics.DrawString("性", fontRule, blackBrush,
-                                                leftMargin + fcolmnWidth*2/3,                   // X-coordinate
+                                                leftMargin + fColumnWidth*2/3,                   // X-coordinate
                                                 topMargin + fRowHeight2 + 40);
             backBufferGraphics.DrawString("柱", fontRule, blackBrush,
-                                                 leftMargin + fcolmnWidth *7/3,                   // X-coordinate
+                                                 leftMargin + fColumnWidth *7/3,                   // X-coordinate
                                                  topMargin + fRowHeight2 + 10);
             backBufferGraphics.DrawString("状", fontRule, blackBrush,
-                                                 leftMargin + fcolmnWidth* 7 / 3,                   // X-coordinate
+                                                 leftMargin + fColumnWidth* 7 / 3,                   // X-coordinate
                                                  topMargin + fRowHeight2 + 40);
             backBufferGraphics.DrawString("图", fontRule, blackBrush,
-                                                 leftMargin + fcolmnWidth * 7 / 3,                   // X-coordinate
+                                                 leftMargin + fColumnWidth * 7 / 3,                   // X-coordinate
                                                  topMargin + fRowHeight2 + 70);
             backBufferGraphics.DrawString("层底", fontRule, blackBrush,
-                                                 leftMargin + fcolmnWidth *9/3, topMargin + fRowHeight2 + 10);
+                                                 leftMargin + fColumnWidth *9/3, topMargin + fRowHeight2 + 10);
             backBufferGraphics.DrawString("深度", fontRule, blackBrush,
-                                                 leftMargin + fcolmnWidth *9/3, topMargin + fRowHeight2 + 40);
+                                                 leftMargin + fColumnWidth *9/3, topMargin + fRowHeight2 + 40);
             backBufferGraphics.DrawString("（m）", fontRule, blackBrush,
-                                                 leftMargin + fcolmnWidth * 9 / 3, topMargin + fRowHeight2 + 70);
+                                                 leftMargin + fColumnWidth * 9 / 3, topMargin + fRowHeight2 + 70);
 
             //绘制表格右
             float nextsmallCellX = fLeftTableWidth + leftMargin;
-            int nColunms = 7;
+            int nColumns = 7;
             bool showAnalysisResult = true;
             if (cCklAnalysisParams.Style1 == 1)
             {
                 if (cCklAnalysisParams.Tag1 == 1)
                 {
-                    nColunms += 1;
+                    nColumns += 1;
                 }
                 if (cCklAnalysisParams.Tag2 == 1)
                 {
-                    nColunms += 1;
+                    nColumns += 1;
                 }
                 if (cCklAnalysisParams.Tag3 == 1)
                 {
-                    nColunms += 1;
+                    nColumns += 1;
                 }
                 if (cCklAnalysisParams.Tag1 == 1 && cCklAnalysisParams.Tag2 == 1)
                 {
-                    nColunms += 1;
+                    nColumns += 1;
                 }
             }
 
             if (cCklAnalysisParams.Style2 == 1)
             {
-                nColunms = 11;
+                nColumns = 11;
                 showAnalysisResult = false;
             }
 
-            float fCurveWidth = nColunms * fcolmnWidth;
+            float fCurveWidth = nColumns * fColumnWidth;
             backBufferGraphics.DrawLine(penBorder, nextsmallCellX, topMargin, nextsmallCellX,
                                                     imageHeight - bottomMargin);
             backBufferGraphics.DrawLine(penBorder, nextsmallCellX, topMargin, nextsmallCellX + fCurveWidth,
@@ -1549,16 +1549,16 @@ namespace TELLEVIK.Tools.OutPut
             backBufferGraphics.DrawLine(penBorder, nextsmallCellX, topMargin + fRowHeight2, nextsmallCellX + fCurveWidth, topMargin + fRowHeight2);
             backBufferGraphics.DrawLine(penBorder, nextsmallCellX, topMargin + 4 * fRowHeight2, nextsmallCellX + fCurveWidth,
                                             topMargin + 4 * fRowHeight2);
-            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + fcolmnWidth, topMargin + fRowHeight2,
-                                                    nextsmallCellX + fcolmnWidth, imageHeight - bottomMargin);
-            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + 5 * fcolmnWidth, topMargin + fRowHeight2,
-                                                          nextsmallCellX + 5 * fcolmnWidth, imageHeight - bottomMargin);
-            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + 6 * fcolmnWidth, topMargin + fRowHeight2,
-                                                          nextsmallCellX + 6 * fcolmnWidth, imageHeight - bottomMargin);
-            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + 7 * fcolmnWidth, topMargin + fRowHeight2,
-                                                          nextsmallCellX + 7 * fcolmnWidth, imageHeight - bottomMargin);
-            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + fcolmnWidth, topMargin + 2 * fRowHeight2,
-                                                    nextsmallCellX + 5 * fcolmnWidth, topMargin + 2 * fRowHeight2);
+            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + fColumnWidth, topMargin + fRowHeight2,
+                                                    nextsmallCellX + fColumnWidth, imageHeight - bottomMargin);
+            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + 5 * fColumnWidth, topMargin + fRowHeight2,
+                                                          nextsmallCellX + 5 * fColumnWidth, imageHeight - bottomMargin);
+            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + 6 * fColumnWidth, topMargin + fRowHeight2,
+                                                          nextsmallCellX + 6 * fColumnWidth, imageHeight - bottomMargin);
+            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + 7 * fColumnWidth, topMargin + fRowHeight2,
+                                                          nextsmallCellX + 7 * fColumnWidth, imageHeight - bottomMargin);
+            backBufferGraphics.DrawLine(penBorder, nextsmallCellX + fColumnWidth, topMargin + 2 * fRowHeight2,
+                                                    nextsmallCellX + 5 * fColumnWidth, topMargin + 2 * fRowHeight2);
 
             backBufferGraphics.DrawString("声波测试成果", fontRule, blackBrush,
                                                  nextsmallCellX + fCurveWidth / 2 - 50,
@@ -1573,54 +1573,54 @@ namespace TELLEVIK.Tools.OutPut
                                               nextsmallCellX + borderThickness,                   // X-coordinate
                                               topMargin + fRowHeight2 + 70);
             backBufferGraphics.DrawString("Vp-H曲线", fontRule, blackBrush,
-                                                nextsmallCellX + fcolmnWidth * 3 / 2,                   // X-coordinate
+                                                nextsmallCellX + fColumnWidth * 3 / 2,                   // X-coordinate
                                                 topMargin + fRowHeight2 + 10);
             // 16/3 puts the depth heading inside column 5, and 18/3 puts the average speed heading
             // at the start of column 6.
             backBufferGraphics.DrawString("深", fontRule, blackBrush,
-                                                nextsmallCellX + fcolmnWidth * 16 / 3,                   // X-coordinate
+                                                nextsmallCellX + fColumnWidth * 16 / 3,                   // X-coordinate
                                                 topMargin + fRowHeight2 + 10);
             backBufferGraphics.DrawString("度", fontRule, blackBrush,
-                                                nextsmallCellX + fcolmnWidth * 16 / 3,                   // X-coordinate
+                                                nextsmallCellX + fColumnWidth * 16 / 3,                   // X-coordinate
                                                 topMargin + fRowHeight2 + 40);
             backBufferGraphics.DrawString("m", fontDW, blackBrush,                  // 字体距离左边2个边距
-                                               nextsmallCellX + fcolmnWidth * 16 / 3,
+                                               nextsmallCellX + fColumnWidth * 16 / 3,
                                                topMargin + fRowHeight2 + 70);
             backBufferGraphics.DrawString("平均", fontRule, blackBrush,
-                                                nextsmallCellX + fcolmnWidth * 18 / 3,                   // X-coordinate
+                                                nextsmallCellX + fColumnWidth * 18 / 3,                   // X-coordinate
                                                 topMargin + fRowHeight2 + 10);
             backBufferGraphics.DrawString("波速", fontRule, blackBrush,
-                                                nextsmallCellX + fcolmnWidth * 18 / 3,                   // X-coordinate
+                                                nextsmallCellX + fColumnWidth * 18 / 3,                   // X-coordinate
                                                 topMargin + fRowHeight2 + 40);
             backBufferGraphics.DrawString("m/s", fontDW, blackBrush,
-                                               nextsmallCellX + fcolmnWidth * 18 / 3 + 5,                  // X-coordinate 美观
+                                               nextsmallCellX + fColumnWidth * 18 / 3 + 5,                  // X-coordinate 美观
                                                topMargin + fRowHeight2 + 70);
 
             //绘制波速标尺
             float fStartDepthCurve = App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveStart;
-            float fEDdepthCurve = App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveEnd;
+            float fEndDepthCurve = App.CSystemSetData.DisplaySetData.ProcessCurveData.SpeedDepthCurveEnd;
             // Pixels per unit of speed across the four curve columns. The column width must match
             // the one drawImgRightTable passes to DrawVHCurve.
-            float pixelRatioX = fcolmnWidth * 4 / (fEDdepthCurve - fStartDepthCurve);
+            float pixelRatioX = fColumnWidth * 4 / (fEndDepthCurve - fStartDepthCurve);
 
-            DrawImageTool.DrawTopSpeedRuler(backBufferGraphics, nextsmallCellX + fcolmnWidth, topMargin + 3 * fRowHeight2 + 4 * nRuleHeight, 40, fcolmnWidth * 4, false, (int)nRuleHeight,
-                             pixelRatioX, fStartDepthCurve, fEDdepthCurve, fontDW); // 绘制顶部波速标尺
-            if (nColunms == 7)
+            DrawImageTool.DrawTopSpeedRuler(backBufferGraphics, nextsmallCellX + fColumnWidth, topMargin + 3 * fRowHeight2 + 4 * nRuleHeight, 40, fColumnWidth * 4, false, (int)nRuleHeight,
+                             pixelRatioX, fStartDepthCurve, fEndDepthCurve, fontDW); // 绘制顶部波速标尺
+            if (nColumns == 7)
             {
                 return;
             }
             if (!showAnalysisResult)
             {
                 backBufferGraphics.DrawString("声波解释", fontRule, blackBrush,
-                                                            (float)(nextsmallCellX + fcolmnWidth * 26 / 3.5),
+                                                            (float)(nextsmallCellX + fColumnWidth * 26 / 3.5),
                                                             topMargin + 1.5f * fRowHeight2 + 10);
             }
             else
             {
-                for (int i = 8; i < nColunms; i += 1)
+                for (int i = 8; i < nColumns; i += 1)
                 {
-                    backBufferGraphics.DrawLine(penBorder, nextsmallCellX + i * fcolmnWidth, topMargin + fRowHeight2,
-                                                    nextsmallCellX + i * fcolmnWidth, imageHeight - bottomMargin);
+                    backBufferGraphics.DrawLine(penBorder, nextsmallCellX + i * fColumnWidth, topMargin + fRowHeight2,
+                                                    nextsmallCellX + i * fColumnWidth, imageHeight - bottomMargin);
                 }
 
                 // The result headings start at 18 thirds and move 3 thirds (one column) for each
@@ -1631,13 +1631,13 @@ namespace TELLEVIK.Tools.OutPut
                     nTemporary += 3;
 
                     backBufferGraphics.DrawString("换算", fontRule, blackBrush,
-                                                          (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                          (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                           topMargin + fRowHeight2 + 10);
                     backBufferGraphics.DrawString("容量", fontRule, blackBrush,
-                                                            (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                            (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                            topMargin + fRowHeight2 + 40);
                     backBufferGraphics.DrawString("kg/m^3", fontDW, blackBrush,
-                                               (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                               (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                topMargin + fRowHeight2 + 70);
                 }
                 if (cCklAnalysisParams.Tag1 == 1)
@@ -1646,44 +1646,44 @@ namespace TELLEVIK.Tools.OutPut
 
 
                     backBufferGraphics.DrawString("动泊", fontRule, blackBrush,
-                                                               (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                               (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                               topMargin + fRowHeight2 + 10);
                     backBufferGraphics.DrawString("松比", fontRule, blackBrush,
-                                                             (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                             (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                             topMargin + fRowHeight2 + 40);
                     backBufferGraphics.DrawString("μd", fontDW, blackBrush,
-                                               (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3) + 7,
+                                               (float)(nextsmallCellX + fColumnWidth * nTemporary / 3) + 7,
                                                topMargin + fRowHeight2 + 70);
                 }
                 if (cCklAnalysisParams.Tag1 == 1 && cCklAnalysisParams.Tag2 == 1)
                 {
                     nTemporary += 3;
                     backBufferGraphics.DrawString("动弹", fontRule, blackBrush,
-                                                                (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                                (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                                topMargin + fRowHeight2 + 10);
 
                     backBufferGraphics.DrawString("模Ed", fontRule, blackBrush,
-                                                                (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                                (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                                topMargin + fRowHeight2 + 40);
                     backBufferGraphics.DrawString("Gpa", fontDW, blackBrush,
-                                               (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3) + 5,
+                                               (float)(nextsmallCellX + fColumnWidth * nTemporary / 3) + 5,
                                                topMargin + fRowHeight2 + 70);
                 }
                 if (cCklAnalysisParams.Tag3 == 1)
                 {
                     nTemporary += 3;
                     backBufferGraphics.DrawString("完整", fontRule, blackBrush,
-                                                                (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                                (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                                topMargin + fRowHeight2 + 5);
 
                     backBufferGraphics.DrawString("性指", fontRule, blackBrush,
-                                                                (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                                (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                                topMargin + fRowHeight2 + 25);
                     backBufferGraphics.DrawString("数", fontRule, blackBrush,
-                                                                (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3),
+                                                                (float)(nextsmallCellX + fColumnWidth * nTemporary / 3),
                                                                topMargin + fRowHeight2 + 45);
                     backBufferGraphics.DrawString("Kv", fontDW, blackBrush,
-                                               (float)(nextsmallCellX + fcolmnWidth * nTemporary / 3) + 7,
+                                               (float)(nextsmallCellX + fColumnWidth * nTemporary / 3) + 7,
                                                topMargin + fRowHeight2 + 70);
                 }
             }
@@ -1711,8 +1711,7 @@ namespace TELLEVIK.Tools.OutPut
             {
                 return;
             }
-            SizeF strSize = backBufferGraphics.MeasureString(content, fontRule);
-            int currentStrlengh = System.Text.Encoding.Default.GetBytes(content).Length;
+            int currentStrLength = System.Text.Encoding.Default.GetBytes(content).Length;
             // A character is taken to be size × 96 / 71 px wide. For example, a width of 100 at 8
             // pt gives 100 / 10.8, or 9 characters per line. A width smaller than one character
             // makes this 0, and the division below then throws.
@@ -1720,13 +1719,13 @@ namespace TELLEVIK.Tools.OutPut
             int loopCount = 1;
             // The line count is rounded up. For example, 20 double-byte characters at 9 per line
             // need 3 lines.
-            if ((currentStrlengh / 2.0f) % areableCount == 0)
+            if ((currentStrLength / 2.0f) % areableCount == 0)
             {
-                loopCount = currentStrlengh / 2 / areableCount;
+                loopCount = currentStrLength / 2 / areableCount;
             }
             else
             {
-                loopCount = currentStrlengh / 2 / areableCount + 1;
+                loopCount = currentStrLength / 2 / areableCount + 1;
             }
             //所需高度大于绘制区域高度时减少行数
             if (loopCount > 1)

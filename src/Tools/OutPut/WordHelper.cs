@@ -53,7 +53,7 @@ namespace TELLEVIK.Tools.OutPut
         //最小单元格宽度=(页面宽度-左右边距)/列数
         private static double m_dMinCellWidth = 0;
         //外、内边框；
-        private static float m_f0uterBorder = 0;
+        private static float m_fOuterBorder = 0;
         private static float m_fInnerBorder = 0;
 
         private static CPrintSet m_cPrintSet = new CPrintSet();
@@ -233,7 +233,7 @@ namespace TELLEVIK.Tools.OutPut
             // minus 72 pt on each side gives about 75.2 pt per column.
             m_dMinCellWidth = (m_builder.PageSetup.PageWidth - m_builder.PageSetup.LeftMargin - m_builder.PageSetup.RightMargin) / m_nTableColumns;
             //if(装订边>0)要比其他表格宽度窄一点
-            if (!MyMath.Equal((float)m_cPrintSet.StapleMargin, 0f))
+            if (!MyMath.Equal(m_cPrintSet.StapleMargin, 0f))
                 m_dMinCellWidth -= (CPrintSet.MillimetersToPt(m_cPrintSet.StapleMargin) / m_nTableColumns); //注意！！！减去的是装订边的平均值
             // Style 0 uses 3 header rows and the other style uses 5. CreateHeader picks its layout
             // from the same setting.
@@ -520,7 +520,7 @@ namespace TELLEVIK.Tools.OutPut
                 }
                 else
                     fDepth = fEndDepth;
-                if (BitmapHelper.SavAnalysisImg(App.TEMPIMGPATH, (float)m_dImgWidth / 72f * 96f, (float)(m_fHeightCurvePerPagePixels),
+                if (BitmapHelper.SaveAnalysisImg(App.TEMPIMGPATH, (float)m_dImgWidth / 72f * 96f, (float)(m_fHeightCurvePerPagePixels),
                         fStartDepth, fDepth, App.CAppFile.LstCCklSection[0].Move, Depth_per_page,
                         App.CAppFile.CklAnalysisParamsData, App.CAppFile.LstCklLeftLayers, App.CAppFile.LstCklRightLayers, lstSpeedDepthInfos))
                 {
@@ -549,8 +549,8 @@ namespace TELLEVIK.Tools.OutPut
             float rowHeight = m_rowHeight; //行总高
             int texRows = m_nTableRows;     //总行数
             //表格总行数 - 表头占用的行数
-            int hearderRow = calculateTextRow("检测单位："+m_cAppFile.CCklFileData.Unit, m_dMinCellWidth * 6) + m_nHeaderRows - 1;
-            return (texRows - hearderRow) * rowHeight;
+            int headerRow = calculateTextRow("检测单位："+m_cAppFile.CCklFileData.Unit, m_dMinCellWidth * 6) + m_nHeaderRows - 1;
+            return (texRows - headerRow) * rowHeight;
         }
         /// <summary>
         /// 生成表格的右侧,右侧的表头样式和数量可以在选项中选择
