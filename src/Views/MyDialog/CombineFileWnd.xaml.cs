@@ -44,18 +44,18 @@ namespace TELLEVIK.Views.MyDialog
         {
             get
             {
-                return m_newscetionIDList;
+                return m_newSectionIDList;
             }
             set
             {
-                m_newscetionIDList = value;
+                m_newSectionIDList = value;
                 this.OnPropertyChanged("NewSectionIDList");
             }
         }
 
         // 截面列表
         private ObservableCollection<viewSection> m_viewSectionList { get; set; } = new ObservableCollection<viewSection>();
-        private ObservableCollection<SecTrans> m_newscetionIDList { get; set; } = new ObservableCollection<SecTrans>();
+        private ObservableCollection<SecTrans> m_newSectionIDList { get; set; } = new ObservableCollection<SecTrans>();
         #endregion
 
         #region 定义数据成员
@@ -181,34 +181,34 @@ namespace TELLEVIK.Views.MyDialog
                     continue;
                 }
                 
-                int num1;
-                int num2;
+                int nFirstPipe;
+                int nSecondPipe;
                 if (str == "发射在上")
                 {
-                    num1 = 1;
-                    num2 = 2;
+                    nFirstPipe = 1;
+                    nSecondPipe = 2;
                 }
                 else if (str == "发射在下")
                 {
-                    num1 = 1;
-                    num2 = 3;
+                    nFirstPipe = 1;
+                    nSecondPipe = 3;
                 }
                 else
                 {
-                    num1 = int.Parse(str.Split('-')[0]);
-                    num2 = int.Parse(str.Split('-')[1]);
+                    nFirstPipe = int.Parse(str.Split('-')[0]);
+                    nSecondPipe = int.Parse(str.Split('-')[1]);
                 }
 
                 // The chosen pair must lie within the tube count of the opened file.
-                if (num1 > m_readFileData.PipeNum || num2 > m_readFileData.PipeNum)
+                if (nFirstPipe > m_readFileData.PipeNum || nSecondPipe > m_readFileData.PipeNum)
                 {
                     MessageBox.Show("管数错误");
                     return;
                 }
-                // Slot of pair num1-num2 (num1 < num2) in the triangular layout: 1-2→0, 1-3→1,
+                // Slot of pair nFirstPipe-nSecondPipe (nFirstPipe < nSecondPipe) in the triangular layout: 1-2→0, 1-3→1,
                 // 2-3→2, 1-4→3, 2-4→4, 3-4→5. "发射在上" lands in slot 0 and "发射在下" in slot 1. A later
                 // section mapped to the same pair replaces the earlier one.
-                int index = (num2 - 1) * (num2 - 2) / 2 + (num1 - 1);
+                int index = (nSecondPipe - 1) * (nSecondPipe - 2) / 2 + (nFirstPipe - 1);
                 this.m_writeSectionList[index] = m_readSectionList[i];
                 this.NewSectionIDList[index].NewSecText = str;
             }
@@ -364,7 +364,7 @@ namespace TELLEVIK.Views.MyDialog
         /// <summary>
         /// 管数选择改变
         /// </summary>
-        private void OnSelecteChangePipeNum(object sender, SelectionChangedEventArgs e)
+        private void OnSelectChangePipeNum(object sender, SelectionChangedEventArgs e)
         {
             // Index 0 stands for 2 tubes. Changing the count discards the merge in progress, since
             // slot positions depend on it.
@@ -481,7 +481,7 @@ namespace TELLEVIK.Views.MyDialog
             this.txtPiled.Text = m_fileInfo.PipeD.ToString("F2");
             if (this.chkAutoPipe.IsChecked.Value || this.cmbPipeNum.SelectedIndex == -1)
             {
-                // Setting SelectedIndex raises OnSelecteChangePipeNum when the index changes, and
+                // Setting SelectedIndex raises OnSelectChangePipeNum when the index changes, and
                 // that runs Clean and drops any merge in progress. A count below 2 gives -1 (no
                 // selection); 3 tubes give index 1.
                 this.cmbPipeNum.SelectedIndex = (m_fileInfo.PipeNum - 2 < -1) ? -1 : m_fileInfo.PipeNum - 2;
@@ -640,7 +640,7 @@ namespace TELLEVIK.Views.MyDialog
                         if (currentFilePath.Split('\\')[0] + "\\" == info.Name)
                         {
                             item.IsExpanded = true;
-                            openSpeialPath(info, currentFilePath, item);
+                            openSpecialPath(info, currentFilePath, item);
                         }
                     }
                     topNode.Items.Add(item);
@@ -648,7 +648,7 @@ namespace TELLEVIK.Views.MyDialog
             }
         }
 
-        private void openSpeialPath(object obj, string filePath, TreeViewItem item)
+        private void openSpecialPath(object obj, string filePath, TreeViewItem item)
         {
             DirectoryInfo info;
             if (obj is DriveInfo)
@@ -664,33 +664,33 @@ namespace TELLEVIK.Views.MyDialog
 
             try
             {
-                foreach (FileSystemInfo info2 in info.GetFileSystemInfos())
+                foreach (FileSystemInfo subInfo in info.GetFileSystemInfos())
                 {
                     // The extension compare is case-sensitive, so only ".CHT" files are listed.
-                    if ((info2) is FileInfo && info2.Extension == ".CHT")
+                    if ((subInfo) is FileInfo && subInfo.Extension == ".CHT")
                     {
-                        if (filePath == info2.FullName)
+                        if (filePath == subInfo.FullName)
                         {
                             item.IsExpanded = true;
                         }
-                        TreeViewItem item2 = new TreeViewItem();
-                        item2.Tag = info2;
-                        item2.Header = info2.ToString();
-                        item.Items.Add(item2);
+                        TreeViewItem fileItem = new TreeViewItem();
+                        fileItem.Tag = subInfo;
+                        fileItem.Header = subInfo.ToString();
+                        item.Items.Add(fileItem);
                     }
-                    else if (info2 is DirectoryInfo)
+                    else if (subInfo is DirectoryInfo)
                     {
-                        TreeViewItem item3 = new TreeViewItem();
-                        item3.Tag = info2;
-                        item3.Header = info2.ToString();
-                        item3.Items.Add("*");
-                        item.Items.Add(item3);
+                        TreeViewItem folderItem = new TreeViewItem();
+                        folderItem.Tag = subInfo;
+                        folderItem.Header = subInfo.ToString();
+                        folderItem.Items.Add("*");
+                        item.Items.Add(folderItem);
                         // Any folder whose name occurs anywhere in the path is expanded and
                         // walked, not only folders on the path.
-                        if (filePath.Contains(info2.Name))
+                        if (filePath.Contains(subInfo.Name))
                         {
                             item.IsExpanded = true;
-                            openSpeialPath(info2, filePath, item3);
+                            openSpecialPath(subInfo, filePath, folderItem);
                         }
                     }
                 }
@@ -727,22 +727,22 @@ namespace TELLEVIK.Views.MyDialog
 
             try
             {
-                foreach (FileSystemInfo info2 in info.GetFileSystemInfos())
+                foreach (FileSystemInfo subInfo in info.GetFileSystemInfos())
                 {
-                    if ((info2) is FileInfo && info2.Extension == ".CHT")
+                    if ((subInfo) is FileInfo && subInfo.Extension == ".CHT")
                     {
-                        TreeViewItem item2 = new TreeViewItem();
-                        item2.Tag = info2;
-                        item2.Header = info2.ToString();
-                        tvi.Items.Add(item2);
+                        TreeViewItem fileItem = new TreeViewItem();
+                        fileItem.Tag = subInfo;
+                        fileItem.Header = subInfo.ToString();
+                        tvi.Items.Add(fileItem);
                     }
-                    else if (info2 is DirectoryInfo)
+                    else if (subInfo is DirectoryInfo)
                     {
-                        TreeViewItem item3 = new TreeViewItem();
-                        item3.Tag = info2;
-                        item3.Header = info2.ToString();
-                        item3.Items.Add("*");
-                        tvi.Items.Add(item3);
+                        TreeViewItem folderItem = new TreeViewItem();
+                        folderItem.Tag = subInfo;
+                        folderItem.Header = subInfo.ToString();
+                        folderItem.Items.Add("*");
+                        tvi.Items.Add(folderItem);
                     }
                 }
             }
