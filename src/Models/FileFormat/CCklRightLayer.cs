@@ -16,27 +16,27 @@ namespace TELLEVIK.Models.FileFormat
         /// The speed fields are int while the other values are float, so the speeds are stored as
         /// whole numbers.
         /// </summary>
-        private int m_fAverageSpeed { get; set; }
+        private int m_nAverageSpeed { get; set; }
         private float m_fConvertedCapacity { get; set; }
         private float m_fPoissonRatio { get; set; }
         private float m_fDynamicElasticModulus { get; set; }
         private float m_fIntegrityIndex { get; set; }
-        private int m_fAverageTransverseSpeed { get; set; }
+        private int m_nAverageTransverseSpeed { get; set; }
         private float m_fDensity { get; set; }
-        private int m_fRockWave { get; set; }
+        private int m_nRockWaveSpeed { get; set; }
         private float m_fParamPoissonRatio { get; set; }
         public int AverageTransverseSpeed  //平均横波 
         { 
             get 
             { 
-                return m_fAverageTransverseSpeed; 
+                return m_nAverageTransverseSpeed; 
             } 
             set 
             { 
                 // Speeds are compared as int, so any change of at least 1 raises a notification.
-                if (value != m_fAverageTransverseSpeed) 
+                if (value != m_nAverageTransverseSpeed) 
                 { 
-                    m_fAverageTransverseSpeed = value; 
+                    m_nAverageTransverseSpeed = value; 
                     this.OnPropertyChanged("AverageTransverseSpeed"); 
                 } 
             } 
@@ -62,13 +62,13 @@ namespace TELLEVIK.Models.FileFormat
         { 
             get 
             { 
-                return m_fRockWave; 
+                return m_nRockWaveSpeed; 
             } 
             set 
             { 
-                if (value != m_fRockWave) 
+                if (value != m_nRockWaveSpeed) 
                 { 
-                    m_fRockWave = value; 
+                    m_nRockWaveSpeed = value; 
                     this.OnPropertyChanged("RockWaveSpeed"); 
                 } 
             } 
@@ -107,13 +107,13 @@ namespace TELLEVIK.Models.FileFormat
         { 
             get 
             { 
-                return m_fAverageSpeed; 
+                return m_nAverageSpeed; 
             } 
             set 
             { 
-                if (value != m_fAverageSpeed) 
+                if (value != m_nAverageSpeed) 
                 { 
-                    m_fAverageSpeed = value; 
+                    m_nAverageSpeed = value; 
                     this.OnPropertyChanged("AverageSpeed"); 
                 } 
             } 
